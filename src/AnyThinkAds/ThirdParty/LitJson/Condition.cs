@@ -1,0 +1,14 @@
+/*
+ * Parser conditions covering array or object context, property positions and value positions.
+ */
+namespace AnyThinkAds.ThirdParty.LitJson
+{
+	enum Condition
+	{
+		InArray,
+		InObject,
+		NotAProperty,
+		Property,
+		Value
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class ImageCeiling : MonoBehaviour
+{
+    private Image selfImage;
+    void Awake()
+    {
+        selfImage = GetComponent<Image>();
+        EventCenter.AddListener<string,int>(EventType.ChangeSkin, ChangeSkin);
+        selfImage.sprite = GameManager.Instance.resManager.GetSprite("Skin", GameManager.Instance.dataManager.curSkinDict["Ceiling"].ToString());
+    }
+
+    private void ChangeSkin(string type, int id)
+    {
+        if (type == "Ceiling")
+        {
+            selfImage.sprite = GameManager.Instance.resManager.GetSprite("Skin", id.ToString());
+        }
+    }
+}

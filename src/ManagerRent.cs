@@ -1,0 +1,50 @@
+using DG.Tweening;
+using LitJson;
+using UnityEngine;
+
+public class ManagerRent : StoryNPC
+{
+
+	protected override void GetDialog()
+	{
+		textName.transform.parent.gameObject.SetActive(false);
+		var file = GameManager.Instance.resManager.GetTextAsset("Story");
+		jd = JsonMapper.ToObject(file.text);
+		jd = jd["Manager"];
+		dialogInfo = jd["dialog_1"].ToString().Split(new[] {'#'}, System.StringSplitOptions.RemoveEmptyEntries);
+		ShowNPCDialog();
+	}
+
+	protected override void Leave()
+	{
+		dialogText.EndDialog();
+		if (jd["event"] != null)
+		{
+			NPCEventHandler npcEvent = new NPCEventHandler();
+			npcEvent.EventHandler(jd["event"].ToString());
+
+		}
+
+		GameManager.Instance.uiManager.imagePatience.Hide();
+		GetComponent<RectTransform>().DOAnchorPosY(-Screen.height, 1f)
+			.SetEase(Ease.InOutBack).OnComplete(()=> 
+			{
+				Destroy();
+			});
+		
+	}
+	
+	
+	protected override void Destroy()
+	{
+		textName.transform.parent.gameObject.SetActive(false);
+		EventCenter.RemoveListener<int>(EventType.DialogButtonClick, ButtonDialogOnClick);
+		EventCenter.RemoveListener<System.Collections.Generic.List<System.Collections.Generic.List<int>>>(
+			EventType.GiveJuiceToNPC, Comment);
+		EventCenter.RemoveListener(EventType.TalkEnd,EndTalkAnimation);
+		EventCenter.RemoveListener(EventType.TalkStart, StartTalkAnimation);
+		GameManager.Instance.SetGameStatus(GameStatus.AdPerson);
+		Destroy(gameObject);
+	}
+
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Net;
+using UnityEngine;
+
+public class NetWorkTime : Singeton<NetWorkTime>
+{
+    public DateTime GetNetDateTime()
+    {
+        WebRequest wr = null;
+        WebResponse res = null;
+        WebHeaderCollection collection = null;
+        DateTime dt = DateTime.MinValue;
+        try
+        {
+            wr = WebRequest.Create("https://www.baidu.com");
+            wr.Timeout = 3000;
+            wr.Credentials = CredentialCache.DefaultCredentials;
+            res = wr.GetResponse();
+            collection = res.Headers;
+            foreach (var key in collection.AllKeys)
+            {
+                if (key == "Date") dt = Convert.ToDateTime(collection[key]);
+            }
+            return dt;
+        }
+        catch (Exception)
+        {
+            Debug.LogError(DateTime.Now);
+            return DateTime.Now;
+        }
+        finally
+        {
+            wr?.Abort(); res?.Close(); collection?.Clear();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PanelDayLock : MonoBehaviour
+{
+    public void Close()
+    {
+        Destroy(this.gameObject);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PanelDialog : MonoBehaviour
+{
+    public void ButtoDialogClick(int i)
+    {
+        EventCenter.Broadcast(EventType.DialogButtonClick,i);
+    }
+}

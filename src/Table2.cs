@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class Table2 : MonoBehaviour
+{
+    private Image selfImage;
+    void Awake()
+    {
+        selfImage = GetComponent<Image>();
+        EventCenter.AddListener<string,int>(EventType.ChangeSkin, ChangeSkin);
+        selfImage.sprite = GameManager.Instance.resManager.GetSprite("Skin", GameManager.Instance.dataManager.curSkinDict["Table"] + "_2");
+    }
+
+    private void ChangeSkin(string type, int id)
+    {
+        if (type == "Table")
+        {
+            selfImage.sprite = GameManager.Instance.resManager.GetSprite("Skin", id + "_2");
+        }
+    }
+}
