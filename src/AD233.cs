@@ -4,6 +4,7 @@
  * handling, or an interstitial, each at a fixed placement ID. The callbacks log each ad event, and
  * the game's delegate runs only from the rewarded video's reward event.
  */
+using FenvaDex.Union;
 using UnityEngine;
 using Meta.Ad;
 

@@ -4,6 +4,7 @@
  * AnyThink and keep a rewarded video preloaded. For MoMoYu, the constructor initializes ADMoMoYu,
  * and ShowReward and ShowInter do nothing.
  */
+using FenvaDex.Union;
 using AnyThinkAds.Api;
 using MOMOSDK;
 using System.Collections.Generic;

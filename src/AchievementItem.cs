@@ -45,7 +45,7 @@ public class AchievementItem : MonoBehaviour
 
         // A missing title for the current tier means every tier is claimed. status then steps back
         // to the last tier so the texts and bar below still find their keys.
-        if (jd["T_" + status] == null)
+        if (!jd.ContainsKey("T_" + status))
         {
             transform.SetAsLastSibling();
             transform.Find("ButtonReward").gameObject.SetActive(false);

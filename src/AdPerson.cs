@@ -24,7 +24,7 @@ public class AdPerson : StoryNPC
         dialogText.EndDialog();
 
         // The event is optional; an entry without it skips the handler.
-        if (jd["event"] != null)
+        if (jd.ContainsKey("event"))
         {
             NPCEventHandler handler = new NPCEventHandler();
             handler.EventHandler(jd["event"].ToString());

@@ -103,7 +103,7 @@ public class Bowl : MonoBehaviour, IDragHandler,IBeginDragHandler,IEndDragHandle
 
             // The juicer takes a bowl only when it is idle and empty. Otherwise the bowl tweens
             // back with raycasts off, so it cannot be grabbed mid-flight.
-            if (juicer.status == Juicer.STATUS.IDLE && juicer.hasFruits == false)
+            if (juicer.status == Juicer.Status.Normal && juicer.hasFruits == false)
             {
                 if (GameManager.Instance.guideManager.guideStatus == 8)
                 {
@@ -155,7 +155,7 @@ public class Bowl : MonoBehaviour, IDragHandler,IBeginDragHandler,IEndDragHandle
         // Unlike the drag path, this finds the juicer by the object name Juicer, and a refused
         // bowl returns in 0.1 s.
         var juicer = GameObject.Find("Juicer").GetComponent<Juicer>();
-        if (juicer.status == Juicer.STATUS.IDLE && juicer.hasFruits == false)
+        if (juicer.status == Juicer.Status.Normal && juicer.hasFruits == false)
         {
             if (GameManager.Instance.guideManager.guideStatus == 8)
             {

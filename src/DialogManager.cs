@@ -10,7 +10,7 @@ public class DialogManager : CommonCanvasScript<DialogManager>
     private GameObject _dialog;
 
 
-    public void ShowDialog(string title, System.Action okCallBack,System.Action cancelCallBack)
+    public void ShowDialog(string title, System.Action okCallBack,System.Action cancelCallBack = null)
     {
         GetDialog().ShowDialog(title,okCallBack,cancelCallBack);
     }

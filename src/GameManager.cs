@@ -1,3 +1,4 @@
+using FenvaDex.Union;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -233,7 +234,7 @@ public class GameManager : MonoBehaviour
                 }
 
                 curStoryJd = todayStoryJd[todayStoryNPCIndex.ToString()];
-                if (curStoryJd["condition"] != null && (storyNPCHasCameSet.Contains(curStoryJd["Character"].ToString()) ||
+                if (curStoryJd.ContainsKey("condition") && (storyNPCHasCameSet.Contains(curStoryJd["Character"].ToString()) ||
                                                         !StoryConditionJudgement(curStoryJd["condition"].ToString())))
                 {
                     todayStoryNPCIndex++;
@@ -400,14 +401,15 @@ public class GameManager : MonoBehaviour
     {
         storyNPCHasCameSet = new HashSet<string>();
         var storyTable = resManager.GetTextAsset("Story");
-        todayStoryJd = JsonMapper.ToObject(storyTable.text)[dataManager.gameDay.ToString()];
+        var storyJd = JsonMapper.ToObject(storyTable.text);
+        todayStoryJd = storyJd.ContainsKey(dataManager.gameDay.ToString()) ? storyJd[dataManager.gameDay.ToString()] : null;
         if (todayStoryJd == null)
         {
             return;
         }
 
         todayStoryNPCNum = todayStoryJd.Count;
-        if (todayStoryJd["News"] != null)
+        if (todayStoryJd.ContainsKey("News"))
         {
             todayStoryNPCNum--;
         }

@@ -17,7 +17,7 @@ public class ManagerFine : StoryNPC
 	protected override void Leave()
 	{
 		dialogText.EndDialog();
-		if (jd["event"] != null)
+		if (jd.ContainsKey("event"))
 		{
 			NPCEventHandler npcEvent = new NPCEventHandler();
 			npcEvent.EventHandler(jd["event"].ToString());

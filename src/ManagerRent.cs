@@ -18,7 +18,7 @@ public class ManagerRent : StoryNPC
 	protected override void Leave()
 	{
 		dialogText.EndDialog();
-		if (jd["event"] != null)
+		if (jd.ContainsKey("event"))
 		{
 			NPCEventHandler npcEvent = new NPCEventHandler();
 			npcEvent.EventHandler(jd["event"].ToString());

@@ -1,3 +1,4 @@
+using FenvaDex.Union;
 using System;
 using System.Net;
 using UnityEngine;
@@ -12,7 +13,7 @@ public class NetWorkTime : Singeton<NetWorkTime>
         DateTime dt = DateTime.MinValue;
         try
         {
-            wr = WebRequest.Create("https://www.baidu.com");
+            wr = WebRequest.Create(Environment.GetEnvironmentVariable("NETWORK_TIME_URL") ?? "https://www.baidu.com");
             wr.Timeout = 3000;
             wr.Credentials = CredentialCache.DefaultCredentials;
             res = wr.GetResponse();

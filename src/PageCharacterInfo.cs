@@ -77,7 +77,7 @@ public class PageCharacterInfo : MonoBehaviour
         storyButtons[2].interactable = re >= 100;
 
         // Without a second story, both extra buttons are hidden.
-        if (jd[index]["Story_2"] == null || string.IsNullOrEmpty(jd[index]["Story_2"].ToString()))
+        if (!jd[index].ContainsKey("Story_2") || string.IsNullOrEmpty(jd[index]["Story_2"].ToString()))
         {
             storyButtons[1].gameObject.SetActive(false);
             storyButtons[2].gameObject.SetActive(false);

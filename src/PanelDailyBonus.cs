@@ -1,3 +1,4 @@
+using FenvaDex.Union;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -66,7 +66,7 @@ public class PanelNews : MonoBehaviour {
     private void GetNews() {
         TextAsset ta = GameManager.Instance.resManager.GetTextAsset("Story");
         jd = LitJson.JsonMapper.ToObject(ta.text);
-        if (jd[GameManager.Instance.dataManager.gameDay.ToString()] != null && jd[GameManager.Instance.dataManager.gameDay.ToString()]["News"] != null) {
+        if (jd.ContainsKey(GameManager.Instance.dataManager.gameDay.ToString()) && jd[GameManager.Instance.dataManager.gameDay.ToString()].ContainsKey("News")) {
             textNews.text = jd[GameManager.Instance.dataManager.gameDay.ToString()]["News"].ToString();
             Sprite temp = GameManager.Instance.resManager.GetSprite("NewsPic", GameManager.Instance.dataManager.gameDay.ToString());
             if (temp == null) {

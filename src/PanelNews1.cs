@@ -45,7 +45,7 @@ public class PanelNews1 : MonoBehaviour
     private void GetNews()
     {
         JsonData storyJd = JsonMapper.ToObject(GameManager.Instance.resManager.GetTextAsset("Story").text);
-        if (storyJd[GameManager.Instance.dataManager.gameDay.ToString()] == null || storyJd[GameManager.Instance.dataManager.gameDay.ToString()]["News"] == null)
+        if (!storyJd.ContainsKey(GameManager.Instance.dataManager.gameDay.ToString()) || !storyJd[GameManager.Instance.dataManager.gameDay.ToString()].ContainsKey("News"))
         {
             Close();
             return;

@@ -6,6 +6,7 @@
  * step runs, so GetSprite and GetTextAsset must only be used after loading finishes. Both lookups
  * return null for an unknown name instead of throwing.
  */
+using FenvaDex.Union;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -74,9 +75,9 @@ public class ResManager{
             normalNPCList.Add(item);
         }
 
-        // KuaiBaoNPC prefabs join the random NPC pool only on the Normal channel; because
+        // KuaiBaoNPC prefabs join the random NPC pool only on the KuaiBao channel; because
         // currentChannel starts as TapTap, they are otherwise loaded but not used.
-        if(Singeton<UmengManager>.Instance.currentChannel == Channel.Normal){
+        if(Singeton<UmengManager>.Instance.currentChannel == Channel.KuaiBao){
             foreach (var item in kuaiBaoNPCPrefabList){
                 normalNPCList.Add(item);
             }

@@ -108,7 +108,7 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
     protected virtual void GetDialog()
     {
         dialogInfo = jd["dialog_1"].ToString().Split('#');  
-        if(jd["recipe"]!=null&&!string.IsNullOrEmpty(jd["recipe"].ToString()))
+        if(jd.ContainsKey("recipe")&&!string.IsNullOrEmpty(jd["recipe"].ToString()))
         {
             string[] temp = jd["recipe"].ToString().Split('#');
             int length = temp.Length;
@@ -626,7 +626,7 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
     protected virtual void Leave()
     {   
         dialogText.EndDialog();
-        if(jd["event"] != null)
+        if(jd.ContainsKey("event"))
         {
             NPCEventHandler npcEventHandler = new NPCEventHandler();
             npcEventHandler.EventHandler(jd["event"].ToString());

@@ -69,11 +69,11 @@ public class TaskManager{
             int id = int.Parse(index);
 
             var jd = achievementJd[index] as JsonData;
-            // Reads Tar_0, Tar_1, … until a stage lookup yields null. A series with Tar_0 and
+            // Reads Tar_0, Tar_1, … until a Tar_i key is missing. A series with Tar_0 and
             // Tar_1 gives keys "3_0" and "3_1" for id 3. Each stage also needs a matching R_i
             // entry.
             for(int i = 0; i >= 0; i++){
-                if(jd["Tar_" + i] == null){
+                if(!jd.ContainsKey("Tar_" + i)){
                     break;
                 }
                 achievementTarget.Add(id + "_" + i, int.Parse(jd["Tar_" + i].ToString()));

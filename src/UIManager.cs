@@ -2,7 +2,8 @@
  * Collects the UI prefabs from Resources by name and caches the top status bar, the patience
  * image, CanvasUI and CanvasGuide. It then fades the Mask image to transparent over 2 s and hides
  * it. It must be constructed after these scene objects exist, since GameObject.Find returns null
- * for missing or inactive objects.
+ * for missing or inactive objects. ShowWarning broadcasts are shown with ImageWarning objects, which
+ * return to a pool when they hide.
  */
 using DG.Tweening;
 using System.Collections.Generic;
@@ -27,6 +28,9 @@ public class UIManager{
 
     public Image mask;
 
+    //提示条的对象池
+    private Queue<GameObject> warningPool = new Queue<GameObject>();
+
     public UIManager(){
         uiPrefabs = new Dictionary<string, GameObject>();
 
@@ -47,6 +51,11 @@ public class UIManager{
         mask.gameObject.SetActive(true);
         mask.DOFade(0, 2).SetEase(Ease.Linear).OnComplete(() => {
             mask.gameObject.SetActive(false);
+        });
+
+        EventCenter.AddListener<string>(EventType.ShowWarning, text => {
+            var warning = warningPool.Count > 0 ? warningPool.Dequeue() : Object.Instantiate(uiPrefabs["ImageWarning"], canvasUI.transform);
+            warning.GetComponent<ImageWarning>().SetText(text, warningPool);
         });
     }
 }

@@ -3,13 +3,10 @@
  * channel it also runs the anti-addiction kit: Init with a result callback, then Startup with the
  * device identifier as player id.
  */
+using FenvaDex.Union;
 using Plugins.AntiAddictionUIKit;
 using UnityEngine;
 
-
-public enum Channel{
-    Normal, TapTap
-}
 
 public class UmengManager : Singeton<UmengManager>{
     [HideInInspector]

@@ -1,6 +1,7 @@
 /*
  * Delegates that write an object to a JsonWriter, in untyped internal and typed public forms.
  */
+using LitJson;
 namespace AnyThinkAds.ThirdParty.LitJson
 {
 	internal delegate void ExporterFunc (object obj, JsonWriter writer);
