@@ -1,0 +1,36 @@
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class BootTests
+{
+    [Fact]
+    public void J01_Boot()
+    {
+        Game.Boot();
+        Assert.Equal("100.00%", GameObject.Find("Canvas").transform.Find("PanelLoading/Text").GetComponent<Text>().text);
+        var save = JObject.Parse(File.ReadAllLines(Path.Combine(Application.persistentDataPath, "Save", "AutoSave.json"))[0]);
+        Assert.Equal(1, (int)save["intSaveDict"]["gameDate"]);
+        Assert.Equal(50, (int)save["intSaveDict"]["paperMoney"]);
+        Assert.True(GameObject.Find("ButtonStart").activeInHierarchy);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J02_EnterGame()
+    {
+        Game.Boot();
+        Game.Enter();
+        Assert.Equal(GameStatus.Menu, Game.Manager.gameStatus);
+        Assert.Equal("BGMMenu", Game.Manager.transform.Find("BGMPlayer").GetComponent<AudioSource>().clip.name);
+        var guide = GameObject.Find("CanvasGuide");
+        Assert.Equal("点击进入商店", guide.transform.Find("Image/Text").GetComponent<Text>().text);
+        var store = GameObject.Find("CanvasUI").transform.Find("PanelLeftUI/ButtonStore");
+        Assert.Equal(store.gameObject, guide.transform.Find("GuideMask").GetComponent<EventPermeate>().target);
+        Assert.Equal(store.position, Game.Manager.guideManager.finger.Single().transform.position);
+        Assert.Empty(Engine.Exceptions);
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Boots the game as the Player does, in a fresh persistentDataPath, for one test.
+public static class Game
+{
+    public static GameManager Manager => GameManager.Instance;
+    public static DataManager Data => GameManager.Instance.dataManager;
+
+    /// <summary>Start scene loaded and resources read: the start panel shows.</summary>
+    public static void Boot(string dataPath = null)
+    {
+        Engine.Reset();
+        GameManager.Instance = null;
+        EventCenter.ClearTable();
+        Application.persistentDataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "juice-tests", Guid.NewGuid().ToString("N"));
+        Scenes.Register();
+        SceneManager.LoadScene("Start");
+        Engine.Step();
+        var shown = false;
+        preloaded = false;
+        EventCenter.AddListener(EventType.ShowStartPanel, () => shown = true);
+        EventCenter.AddListener(EventType.LoadSceneIsDone, () => preloaded = true);
+        Assert.True(Engine.RunUntil(() => shown), "the start panel did not show");
+    }
+
+    static bool preloaded;
+
+    /// <summary>From the start panel (once the Game scene has preloaded) through the back story into the Menu.</summary>
+    public static void Enter()
+    {
+        Assert.True(Engine.RunUntil(() => preloaded && UnityEngine.Object.FindObjectOfType<LoadingSceneManager>().startPanel.activeSelf));
+        GameObject.Find("ButtonStart").GetComponent<ButtonStart>().ButtonStartOnClick();
+        Assert.True(Engine.RunUntil(() => GameObject.Find("PanelBackStory") != null));
+        Input.Press();
+        Engine.Step();
+        Input.Release();
+        Assert.True(Engine.RunUntil(() => Engine.ActiveScene == "Game" && Manager.uiManager != null), "the Game scene did not load");
+        Engine.RunSeconds(0.5f);
+    }
+}
