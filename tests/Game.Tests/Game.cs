@@ -12,14 +12,16 @@ public static class Game
     public static GameManager Manager => GameManager.Instance;
     public static DataManager Data => GameManager.Instance.dataManager;
 
-    /// <summary>Start scene loaded and resources read: the start panel shows.</summary>
-    public static void Boot(string dataPath = null)
+    /// <summary>Start scene loaded and resources read: the start panel shows. prefabs registers the
+    /// prefabs the test needs (before ResManager reads them).</summary>
+    public static void Boot(Action prefabs = null, string dataPath = null)
     {
         Engine.Reset();
         GameManager.Instance = null;
         EventCenter.ClearTable();
         Application.persistentDataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "juice-tests", Guid.NewGuid().ToString("N"));
         Scenes.Register();
+        prefabs?.Invoke();
         SceneManager.LoadScene("Start");
         Engine.Step();
         var shown = false;
