@@ -91,9 +91,11 @@ namespace UnityEngine
             return condition();
         }
 
-        /// <summary>Destroys every live object, drops waits, invokes and tweens, and sets time running again.</summary>
+        /// <summary>Destroys every live object, forgets the registered prefabs, drops waits, invokes and
+        /// tweens, and sets time running again.</summary>
         public static void Reset()
         {
+            prefabs.Clear();
             foreach (var r in roots.ToList()) DestroyNow(r);
             roots.Clear();
             behaviours.Clear();
