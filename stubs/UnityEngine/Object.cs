@@ -27,7 +27,7 @@ namespace UnityEngine
 
         public static bool operator !=(Object x, Object y) => !(x == y);
         public static implicit operator bool(Object exists) => !IsNull(exists);
-        public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
+        public override bool Equals(object other) => ReferenceEquals(this, other);
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => destroyed ? "null" : $"{name} ({GetType().Name})";
 
