@@ -233,6 +233,7 @@ public class DataManager {
     }
 
     public void Save(bool isAuto) {
+        SetFloat("juicerDurability", juicerDurability);
         SaveClass saveData = new SaveClass();
         // Item ids are converted to string keys for the JSON object; LoadSave parses them back.
         foreach(int key in itemStatusTable.Keys) {

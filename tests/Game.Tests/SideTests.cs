@@ -1,0 +1,191 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+// Side features (J29-J36): the monkey show, piggy bank, mint pot, juicer repair, ad car, sharing,
+// the side menu and test buttons, animation events and the screen wave.
+public class SideTests
+{
+    static GameObject UI => Game.Manager.uiManager.canvasUI;
+    static int Paper => Game.Data.paperMoney;
+    static PointerEventData Tap => new PointerEventData(EventSystem.current);
+
+    // Boots into the Menu with the side panels' prefabs registered and the paper money icon the
+    // flying notes aim at.
+    static void Start()
+    {
+        Game.Boot(() =>
+        {
+            Build.Prefab("Prefabs/UIPrefabs/ImagePaperMoney", p => p.AddComponent<Image>());
+            Build.Prefab("Prefabs/UIPrefabs/PanelMonkey", p =>
+            {
+                for (var i = 0; i < 6; i++)
+                {
+                    var monkey = Build.Add<Image>(p, "Monkey" + i).gameObject;
+                    monkey.AddComponent<ParticleSystem>();
+                    Build.Hidden(monkey, "PunchAnimation");
+                }
+                p.AddComponent<PanelMonkey>();
+            });
+            Build.Prefab("Prefabs/UIPrefabs/PanelPiggyBank", p =>
+            {
+                p.AddComponent<Button>();
+                Build.Add<Text>(p, "Image/TextTips");
+                Build.Add<Image>(p, "Image/ImageBarBg/ImageBar");
+                p.AddComponent<PanelPiggyBank>();
+            });
+            Build.Prefab("Prefabs/UIPrefabs/PanelMintPot", p =>
+            {
+                p.AddComponent<Button>();
+                Build.Add<Button>(p, "Image/ButtonWater");
+                Build.Go(p, "Image/ButtonGetMint");
+                for (var i = 0; i < 3; i++) Build.Go(p, "Image/ImageBar/Leaf" + i);
+                p.AddComponent<PanelMintPot>();
+            });
+            Build.Prefab("Prefabs/UIPrefabs/PanelRepairJuicer", p =>
+            {
+                p.AddComponent<Button>();
+                Build.Go(p, "Image");
+                p.AddComponent<PanelRepairJuicer>();
+            });
+            Build.Prefab("Prefabs/UIPrefabs/PanelADCar", p =>
+            {
+                Build.Go(p, "Image");
+                Build.Go(p, "ImageMask");
+                p.AddComponent<PanelADCar>();
+            });
+        });
+        Game.Enter();
+        Engine.Build(() => Build.Add<Image>(UI, "PanelTopUI/ImagePaperMoney/Image"));
+    }
+
+    // A serialized private field, as the editor would fill it.
+    static void Set(object target, string field, object value)
+        => target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+
+    static JObject SaveFile()
+        => JObject.Parse(File.ReadAllLines(Path.Combine(Application.persistentDataPath, "Save", "AutoSave.json"))[0]);
+
+    [Fact]
+    public void J29_MonkeyShow()
+    {
+        Start();
+        Game.Data.AddDay(3);
+        Game.Data.curSkinDict["Pendant"] = 205;
+        Game.Manager.SetGameStatus(GameStatus.MakeJuice);
+        Engine.Step();
+        Assert.Null(Object.FindObjectOfType<PanelMonkey>());
+
+        Game.Data.curSkinDict["Pendant"] = -1;
+        Game.Manager.SetGameStatus(GameStatus.MakeJuice);
+        var monkey = Object.FindObjectOfType<PanelMonkey>();
+        Assert.Equal(UI.transform, monkey.transform.parent);
+        Assert.True(Engine.RunUntil(() => Paper < 50, 20));
+        Engine.RunSeconds(2);
+        monkey.Hit(0);
+        var left = Paper;
+        Assert.True(left < 49);
+        Assert.Equal(50 - left, Game.Manager.curLost);
+        Engine.RunSeconds(10);
+        Assert.Equal(left, Paper);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J30_PiggyBank()
+    {
+        Start();
+        var panel = Object.Instantiate(Game.Manager.uiManager.uiPrefabs["PanelPiggyBank"], UI.transform).GetComponent<PanelPiggyBank>();
+        panel.GetTips();
+        Engine.Step();
+        Assert.Equal(50, Paper);
+
+        Game.Data.AddTips(10);
+        Assert.Equal("10/50", panel.transform.Find("Image/TextTips").GetComponent<Text>().text);
+        panel.GetTips();
+        Assert.Equal(60, Paper);
+        Assert.Equal(0, Game.Data.tips);
+        Assert.True(Engine.RunUntil(() => panel == null, 3));
+        Assert.Equal(1, Time.timeScale);
+
+        Game.Data.AddTips(10);
+        panel = Object.Instantiate(Game.Manager.uiManager.uiPrefabs["PanelPiggyBank"], UI.transform).GetComponent<PanelPiggyBank>();
+        panel.DoubleTips();
+        Assert.Equal(80, Paper);
+        Assert.Equal(80, (int)SaveFile()["intSaveDict"]["paperMoney"]);
+        Assert.Contains(("piggy", "piggy_double"), Umeng.Analytics.Events);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J31_MintPot()
+    {
+        Start();
+        Game.Data.AddItem(7, 0);
+        MintPot pot = null;
+        Engine.Build(() =>
+        {
+            pot = Build.Add<MintPot>(GameObject.Find("CanvasGamePlay"), "PanelMain/FrontDesk/MintPot");
+            Build.Go(pot.gameObject, "UIWater");
+            Build.Go(pot.gameObject, "UIGetMint");
+            Build.Add<Image>(pot.gameObject, "ImageWateringCan");
+            Build.Add<Image>(pot.gameObject, "ImagePot");
+            pot.gameObject.AddComponent<ParticleSystem>();
+            Set(pot, "statusGameObjects", Enumerable.Range(1, 3).Select(i => Build.Add<Image>(pot.gameObject, "Status" + i).gameObject).ToArray());
+        });
+        PanelMintPot Open()
+        {
+            Assert.True(Engine.RunUntil(() => UI.GetComponentInChildren<PanelMintPot>() == null, 2));
+            pot.OnPointerClick(Tap);
+            Engine.Step();
+            return UI.GetComponentInChildren<PanelMintPot>();
+        }
+
+        Open().Water();
+        Assert.Equal(1, pot.status);
+        var panel = Open();
+        Assert.False(panel.transform.Find("Image/ButtonWater").GetComponent<Button>().interactable);
+        panel.SpeedUp();
+        Open().SpeedUp();
+        Assert.Equal(3, pot.status);
+        panel = Open();
+        Assert.True(panel.transform.Find("Image/ButtonGetMint").gameObject.activeSelf);
+        panel.GetMint();
+        Assert.Equal(0, pot.status);
+        Assert.Equal(10, Game.Data.itemStatusTable[7]);
+        Assert.Contains(("mint", "mint_get"), Umeng.Analytics.Events);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J32_RepairJuicer()
+    {
+        Start();
+        PanelRepairJuicer Open() => Object.Instantiate(Game.Manager.uiManager.uiPrefabs["PanelRepairJuicer"], UI.transform).GetComponent<PanelRepairJuicer>();
+        Game.Data.juicerDurability = 40;
+        Game.Data.AutoSave();
+        Game.Data.LoadSave();
+        Assert.Equal(40, Game.Data.juicerDurability);
+
+        var panel = Open();
+        Assert.Equal(0, Time.timeScale);
+        panel.Repair(0);
+        Assert.Equal(100, Game.Data.juicerDurability);
+        Assert.Equal(30, Paper);
+        Assert.True(Engine.RunUntil(() => panel == null, 2));
+        Assert.Equal(1, Time.timeScale);
+
+        Game.Data.juicerDurability = 40;
+        Open().Repair(1);
+        Assert.Equal(30, Paper);
+        Game.Data.juicerDurability = 0;
+        Game.Data.LoadSave();
+        Assert.Equal(100, Game.Data.juicerDurability);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
