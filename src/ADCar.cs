@@ -45,7 +45,7 @@ public class ADCar : MonoBehaviour,IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        
+        Instantiate(GameManager.Instance.uiManager.uiPrefabs["PanelADCar"], GameManager.Instance.uiManager.canvasUI.transform);
     }
 
     protected virtual void Show()

@@ -76,12 +76,12 @@ public class SideTests
     {
         Start();
         Game.Data.AddDay(3);
-        Game.Data.curSkinDict["Pendant"] = 205;
+        Game.Data.ChangeSkin("Pendant", 205);
         Game.Manager.SetGameStatus(GameStatus.MakeJuice);
         Engine.Step();
         Assert.Null(Object.FindObjectOfType<PanelMonkey>());
 
-        Game.Data.curSkinDict["Pendant"] = -1;
+        Game.Data.ChangeSkin("Pendant", -1);
         Game.Manager.SetGameStatus(GameStatus.MakeJuice);
         var monkey = Object.FindObjectOfType<PanelMonkey>();
         Assert.Equal(UI.transform, monkey.transform.parent);
@@ -186,6 +186,167 @@ public class SideTests
         Game.Data.juicerDurability = 0;
         Game.Data.LoadSave();
         Assert.Equal(100, Game.Data.juicerDurability);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J33_AdCar()
+    {
+        Start();
+        var prefab = Build.Prefab("Prefabs/ADCar", p =>
+        {
+            p.GetComponent<RectTransform>().anchoredPosition = new Vector2(-200, 0);
+            p.AddComponent<Image>();
+            Build.Go(p, "ImageCar");
+            Build.Go(p, "Wheel_0");
+            Build.Go(p, "Wheel_1");
+            p.AddComponent<ADCar>();
+        });
+        GameObject imageBg = null;
+        Engine.Build(() => imageBg = Build.Go(null, "CanvasBg/PanelBg/Bg/ImageBg"));
+        var car = Object.Instantiate(prefab, imageBg.transform).GetComponent<ADCar>();
+        Assert.True(Engine.RunUntil(() => car.GetComponent<Image>().raycastTarget, 11));
+
+        for (var i = 1; i <= 3; i++)
+        {
+            car.OnPointerClick(Tap);
+            var panel = UI.GetComponentInChildren<PanelADCar>();
+            Engine.RunSeconds(0.6f);
+            Assert.Equal(0, Time.timeScale);
+            panel.RewardAD();
+            Assert.Equal(50 + 20 * i, Paper);
+            Assert.True(Engine.RunUntil(() => panel == null, 1));
+            Assert.Equal(1, Time.timeScale);
+        }
+        Assert.False(car.GetComponent<Image>().raycastTarget);
+        Assert.True(Engine.RunUntil(() => car == null, 11));
+        Assert.Equal(110, (int)SaveFile()["intSaveDict"]["paperMoney"]);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J34_Share()
+    {
+        Start();
+        ButtonCamera button = null;
+        Engine.Build(() =>
+        {
+            Build.Add<RawImage>(Build.Hidden(UI, "PanelShare"), "Image/RawImage");
+            button = Build.Add<ButtonCamera>(UI, "ButtonCamera");
+            button.gameObject.AddComponent<ButtonShareTest>();
+        });
+        Assert.False(button.gameObject.activeSelf);
+        Game.Data.Unlock(150);
+        Assert.True(button.gameObject.activeSelf);
+        Engine.Step();
+        var shares = Umeng.Analytics.Events.Count(e => e.id == "share_success");
+
+        button.OnPointerClick(Tap);
+        Assert.True(Engine.RunUntil(() => Paper == 65, 3));
+        var file = Path.Combine(Application.persistentDataPath, "screencapture.png");
+        Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(file).Take(4));
+        Assert.False(UI.transform.Find("PanelShare").gameObject.activeSelf);
+        Assert.Equal(System.DateTime.Now.Date, Game.Data.lastShareDate);
+
+        Engine.RunSeconds(1.5f);
+        button.GetComponent<ButtonShareTest>().SharePicture();
+        Engine.RunSeconds(3);
+        Assert.Equal(shares + 2, Umeng.Analytics.Events.Count(e => e.id == "share_success"));
+        Assert.Equal(65, Paper);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J35_SideMenuAndTestButtons()
+    {
+        Start();
+        PanelLeftUI left = null;
+        ButtonTest test = null;
+        Engine.Build(() =>
+        {
+            Build.Go(UI, "ButtonOpen");
+            Build.Go(UI, "ButtonSave");
+            var go = Build.Go(UI, "PanelLeftUI");
+            go.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 1080);
+            Build.Add<Image>(go, "ButtonControl").gameObject.AddComponent<Button>();
+            Build.Add<Button>(go, "ButtonLottery");
+            Build.Add<Button>(go, "ButtonHire");
+            left = go.AddComponent<PanelLeftUI>();
+            left.spritesButtonControl = new[] { new Sprite(), new Sprite() };
+            test = Build.Add<ButtonTest>(UI, "ButtonTest");
+            Build.Hidden(GameObject.Find("CanvasGamePlay"), "PanelMain/FrontDesk/ButtonTask/ImageHint");
+        });
+        var control = left.transform.Find("ButtonControl").GetComponent<Button>();
+        var hire = left.transform.Find("ButtonHire").GetComponent<Button>();
+
+        Game.Manager.gameStatus = GameStatus.Open;
+        control.onClick.Invoke();
+        Engine.RunSeconds(0.6f);
+        Assert.Equal(-300, left.GetComponent<RectTransform>().anchoredPosition.x);
+        Assert.Same(left.spritesButtonControl[1], control.image.sprite);
+        Assert.False(hire.interactable);
+        test.MinusDay();
+        Assert.Equal(1, Game.Data.gameDay);
+
+        Game.Manager.gameStatus = GameStatus.Menu;
+        control.onClick.Invoke();
+        Engine.RunSeconds(0.6f);
+        Assert.Equal(0, left.GetComponent<RectTransform>().anchoredPosition.x);
+        Assert.Same(left.spritesButtonControl[0], control.image.sprite);
+        Assert.True(hire.interactable);
+        Assert.False(left.transform.Find("ButtonLottery").GetComponent<Button>().interactable);
+
+        test.AddDay();
+        test.AddCoins();
+        test.AddPaperMoney();
+        test.EndDay();
+        Assert.Equal((2, 10000, 10050, 1020f), (Game.Data.gameDay, Game.Data.playerCoins, Paper, Game.Manager.gameTime));
+        GameManager.TestMode = false;
+        try
+        {
+            Engine.Build(() => test = Build.Add<ButtonTest>(UI, "ButtonTest2"));
+            Assert.False(test.gameObject.activeSelf);
+        }
+        finally { GameManager.TestMode = true; }
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J36_AnimationEventAndScreenWave()
+    {
+        Start();
+        AnimationEvent anim = null;
+        Engine.Build(() => anim = Build.Add<AnimationEvent>(GameObject.Find("CanvasGamePlay"), "ImageEffect"));
+        var rt = anim.GetComponent<RectTransform>();
+        rt.anchoredPosition = new Vector2(40, 30);
+        anim.ResetPos();
+        Assert.Equal(Vector2.zero, rt.anchoredPosition);
+
+        var canvas = GameObject.Find("CanvasGamePlay").GetComponent<Canvas>();
+        var cameraAt = Camera.main.transform.position;
+        anim.ShakeCamera();
+        Assert.Equal(RenderMode.WorldSpace, canvas.renderMode);
+        Engine.RunSeconds(0.4f);
+        Assert.Equal(RenderMode.ScreenSpaceCamera, canvas.renderMode);
+        Assert.Equal(cameraAt, Camera.main.transform.position);
+        anim.Deactive();
+        Assert.False(anim.gameObject.activeSelf);
+        anim.Destroy();
+        Engine.Step();
+        Assert.True(anim == null);
+
+        var mask = UI.transform.Find("Mask").gameObject;
+        var wave = Camera.main.gameObject.AddComponent<ScreenWave>();
+        wave.speed = 2;
+        wave.waveWidth = 0.3f;
+        Engine.Step();
+        Assert.True(mask.activeSelf);
+        Assert.Null(Graphics.lastMaterial);
+        wave.shader = new Shader();
+        Engine.RunSeconds(2.1f);
+        Assert.Equal(0.3f, Graphics.lastMaterial.values["_waveWidth"]);
+        Assert.InRange((float)Graphics.lastMaterial.values["_waveDis"], 4f, 4.4f);
+        Assert.False(mask.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 }
