@@ -105,6 +105,7 @@ namespace UnityEngine
             loads.Clear();
             pendingScene = null;
             loading = 0;
+            focusSent = false;
             Time.timeScale = 1;
             Input.Release();
             Exceptions.Clear();
