@@ -79,9 +79,15 @@ namespace UnityEngine.UI
         public Image image => GetComponent<Image>();
     }
 
-    public class Button : Selectable
+    public class Button : Selectable, EventSystems.IPointerClickHandler
     {
         public UnityEvent onClick { get; private set; } = new UnityEvent();
+
+        // A click reaching the button (EventPermeate passes one on) calls onClick while it is usable.
+        public void OnPointerClick(EventSystems.PointerEventData eventData)
+        {
+            if (gameObject.activeInHierarchy && enabled && interactable) onClick.Invoke();
+        }
     }
 
     public class Slider : Selectable
