@@ -227,7 +227,7 @@ public class StoreItem : MonoBehaviour
         if (type == this.type)
         {
             buttonUse.interactable = (id != this.id);
-            buttonUse.GetComponentInChildren<Text>().text = (id == this.id ? "已使用" : "使用");
+            buttonUse.GetComponentInChildren<Text>(true).text = (id == this.id ? "已使用" : "使用");
         }
     }
 

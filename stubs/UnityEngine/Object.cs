@@ -131,6 +131,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T GetComponentInChildren<T>() => transform.ChildComponents<T>().FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive) => includeInactive
+            ? transform.Walk().SelectMany(t => t.gameObject.components.OfType<T>()).FirstOrDefault(c => !(c as Object).destroyed)
+            : GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => transform.ChildComponents<T>();
 
         // Engine components copy all their state into a clone; game scripts copy what Unity serializes.
