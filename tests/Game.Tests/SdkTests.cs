@@ -1,0 +1,136 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading.Tasks;
+using AnyThinkAds.Api;
+using FenvaDex.Union;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The SDK layer: ads, analytics and anti-addiction, network time, the FenvaDex demo functions.
+public class SdkTests
+{
+    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+    /// <summary>Boots on a channel (a Singeton, kept across tests: J56 sets TapTap back at its end).</summary>
+    static void Boot(Channel channel, Action prefabs = null)
+    {
+        Umeng.Analytics.Events.Clear();
+        Singeton<UmengManager>.Instance.currentChannel = channel;
+        Game.Boot(prefabs);
+    }
+
+    static void Set(object target, string field, object value) => target.GetType().GetField(field, Any).SetValue(target, value);
+
+    /// <summary>What the game wrote to the log (toasts, SDK results) while act ran.</summary>
+    static string Logged(Action act)
+    {
+        var old = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { act(); }
+        finally { Console.SetOut(old); }
+        return log.ToString();
+    }
+
+    static int SavedCoins() => (int)JObject.Parse(File.ReadAllLines(Path.Combine(Application.persistentDataPath, "Save", "AutoSave.json"))[0])["intSaveDict"]["playerCoins"];
+
+    [Fact]
+    public void J56_RewardedAds()
+    {
+        Boot(Channel.TapTap);
+        Game.Enter();
+        var ads = Game.Manager.adManager;
+        var coins = Game.Data.playerCoins;
+        var rewards = 0;
+        CallBack reward = () => { rewards++; Game.Data.AddCoins(20); };
+        ads.ShowReward(reward);
+        Assert.Equal(1, rewards);
+        Assert.Equal(coins + 20, SavedCoins());
+        Assert.Contains(("reward_ad", "reward_ad_show"), Umeng.Analytics.Events);
+        // Closed before the reward, as the SDK reports it: nothing is granted.
+        var listener = (ATRewardedVideoListener)typeof(ADManager).GetField("callbackListener", Any).GetValue(ads);
+        listener.onRewardedVideoAdPlayClosed(ADManager.rewardID, false, new ATCallbackInfo());
+        Assert.Equal(1, rewards);
+        // Outside the Menu the reward is granted but not saved.
+        Game.Manager.gameStatus = GameStatus.Open;
+        ads.ShowReward(reward);
+        Assert.Equal((2, coins + 40, coins + 20), (rewards, Game.Data.playerCoins, SavedCoins()));
+
+        try { OtherChannels(); }
+        finally { Singeton<UmengManager>.Instance.currentChannel = Channel.TapTap; }
+    }
+
+    static void OtherChannels()
+    {
+        // ErSanSan: Meta.Ad plays and rewards through AD233; AnyThink is never asked.
+        Boot(Channel.ErSanSan);
+        Assert.Equal("ErSanSan", Umeng.Analytics.ChannelId);
+        var rewards = 0;
+        Game.Manager.adManager.ShowReward(() => rewards++);
+        Assert.Equal(1, rewards);
+        Assert.DoesNotContain(Umeng.Analytics.Events, e => e.id == "reward_ad");
+
+        // MoMoYu: the start goes through ADMoMoYu and VGameCore.Init; its ShowReward does nothing.
+        Boot(Channel.MoMoYu);
+        Game.Manager.adManager.ShowReward(() => rewards++);
+        Engine.RunFrames(2);
+        Assert.Equal(1, rewards);
+        Assert.DoesNotContain(Umeng.Analytics.Events, e => e.id == "reward_ad");
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J57_AnalyticsAndAntiAddiction()
+    {
+        var log = Logged(() => Boot(Channel.TapTap));
+        Assert.Equal("TapTap", Umeng.Analytics.ChannelId);
+        Assert.Equal(("open_app", null), Umeng.Analytics.Events[0]);
+        Assert.Contains("防沉迷code500", log);
+        Assert.Contains("玩家登录后判断当前玩家可以进行游戏", log);
+
+        // The life-cycle listener outlives the scene load and forwards pause, resume and quit.
+        var life = Build.Add<UmengAndroidLifeCycleCallBack>(null, "UmengLifeCycle");
+        Game.Enter();
+        Assert.True(life != null && Engine.ActiveScene == "Game");
+        typeof(UmengAndroidLifeCycleCallBack).GetMethod("OnApplicationPause", Any).Invoke(life, new object[] { true });
+        typeof(UmengAndroidLifeCycleCallBack).GetMethod("OnApplicationPause", Any).Invoke(life, new object[] { false });
+        typeof(UmengAndroidLifeCycleCallBack).GetMethod("OnApplicationQuit", Any).Invoke(life, null);
+        Engine.SetFocus(false);
+        Engine.SetFocus(true);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J58_NetworkTime()
+    {
+        var old = Environment.GetEnvironmentVariable("NETWORK_TIME_URL");
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
+        probe.Stop();
+        using var server = new HttpListener();
+        server.Prefixes.Add(url);
+        server.Start();
+        Task.Run(async () =>
+        {
+            var ctx = await server.GetContextAsync();
+            ctx.Response.Headers["Date"] = "Tue, 15 Nov 1994 08:12:31 GMT";
+            ctx.Response.Close();
+        });
+        try
+        {
+            Environment.SetEnvironmentVariable("NETWORK_TIME_URL", url);
+            Assert.Equal(new DateTime(1994, 11, 15, 8, 12, 31, DateTimeKind.Utc), Singeton<NetWorkTime>.Instance.GetNetDateTime().ToUniversalTime());
+            // Nothing listening there: the local time.
+            Environment.SetEnvironmentVariable("NETWORK_TIME_URL", "http://127.0.0.1:9/");
+            Assert.True(Math.Abs((Singeton<NetWorkTime>.Instance.GetNetDateTime() - DateTime.Now).TotalSeconds) < 10);
+        }
+        finally { Environment.SetEnvironmentVariable("NETWORK_TIME_URL", old); }
+    }
+}
