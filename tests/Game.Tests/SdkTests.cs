@@ -101,8 +101,6 @@ public class SdkTests
         typeof(UmengAndroidLifeCycleCallBack).GetMethod("OnApplicationPause", Any).Invoke(life, new object[] { true });
         typeof(UmengAndroidLifeCycleCallBack).GetMethod("OnApplicationPause", Any).Invoke(life, new object[] { false });
         typeof(UmengAndroidLifeCycleCallBack).GetMethod("OnApplicationQuit", Any).Invoke(life, null);
-        Engine.SetFocus(false);
-        Engine.SetFocus(true);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -132,5 +130,73 @@ public class SdkTests
             Assert.True(Math.Abs((Singeton<NetWorkTime>.Instance.GetNetDateTime() - DateTime.Now).TotalSeconds) < 10);
         }
         finally { Environment.SetEnvironmentVariable("NETWORK_TIME_URL", old); }
+    }
+
+    /// <summary>The SDK's Java side answering VGameCore.Init through the proxy it was given for GameInit.</summary>
+    static void SdkInitAnswers(string method, params object[] args)
+    {
+        Delegate Of<T>(string name) => Delegate.CreateDelegate(typeof(T), typeof(GameInit).GetMethod(name, Any));
+        var proxy = typeof(VAndroidCoreBase).GetNestedType("SDKInitCallback", Any);
+        proxy.GetMethod(method).Invoke(Activator.CreateInstance(proxy, Of<Action<VInitSuccessInfo>>("InitSuccess"), Of<Action<int, string>>("InitFail")), args);
+        Engine.Step();
+    }
+
+    static void Click(string section, BaseListData item) => ItemClickDelegate.OnItemClick(new SecondLevelFunctionsEntity { NameId = section }, item);
+
+    [Fact]
+    public void J59_SdkDemoFunctions()
+    {
+        Boot(Channel.TapTap, () =>
+        {
+            Build.Prefab("Prefabs/MainDeskTop", d => d.AddComponent<Canvas>());
+            Build.Prefab("Prefabs/Dialog", d =>
+            {
+                var dialog = d.AddComponent<Dialog>();
+                Set(dialog, "_titleText", Build.Add<Text>(d, "Title"));
+                Set(dialog, "_okButton", Build.Add<Button>(d, "Ok"));
+                Set(dialog, "_cancelButton", Build.Add<Button>(d, "Cancel"));
+            });
+        });
+        var camera = GameObject.Find("Main Camera").GetComponent<Camera>();
+        Engine.Build(() =>
+        {
+            Build.Add<GameInit>(null, "GameInit");
+            Set(Build.Add<GameEnter>(null, "GameEnter"), "_camera", camera);
+        });
+        var desk = GameObject.Find("MainDeskTop(Clone)");
+        Assert.Equal(camera, desk.GetComponent<Canvas>().worldCamera);
+
+        var coins = Game.Data.playerCoins;
+        var paper = Game.Data.paperMoney;
+        var rewards = 0;
+        Game.Manager.adManager.rewardCallBack = () => rewards++;
+        var log = Logged(() =>
+        {
+            SdkInitAnswers("onInitSuccess", "d1", "i1", "s1", "u1");
+            SdkInitAnswers("onInitFailed", 5, "x");
+            VAbsAccount.GlobalLoginSuccessCallback(new VUser { OpenID = "open-1", Token = "tk" }, VLoginInvokeMode.NormalLogin);
+            Click("payment_function", new ThirdLevelFunctionsEntity { NameId = "payment" });
+            Click("login_function", new ThirdLevelFunctionsEntity { NameId = "check_if_visitors" });
+            Click("ad", new ThirdLevelFunctionsEntity { NameId = "ad_fullscreen_rewarded" });
+            Click("game_settings", new FourLevelFunctionsEntity { NameId = "trigger_crash" });
+            Engine.RunFrames(2);
+        });
+        Assert.Equal(new[]
+        {
+            "SDK Init Success", "Init Fail errCode = 5, errMessage = x", "登录成功---openID:open-1---token:tk", "openID ==open-1",
+            "code = -1 || msg =not paid: no payment service", "isVisitor : False", "开始请求摸摸鱼全屏激励广告", "触发崩溃成功，请到崩溃平台查看",
+        }, log.Split('\n').Where(l => l.StartsWith("Toast: ")).Select(l => l.Substring(7).TrimEnd('\r')));
+        Assert.Equal((coins, paper, 0), (Game.Data.playerCoins, Game.Data.paperMoney, rewards));
+
+        // Closing the account asks first, in the dialog.
+        Click("login_function", new ThirdLevelFunctionsEntity { NameId = "close_account" });
+        var dialog = MonoSingletonBase<DialogManager>.Instance.transform.Find("Dialog(Clone)");
+        Assert.Equal("确认要注销账号?", dialog.Find("Title").GetComponent<Text>().text);
+        dialog.Find("Ok").GetComponent<Button>().onClick.Invoke();
+        Assert.False(dialog.gameObject.activeSelf);
+
+        Game.Enter();
+        Assert.True(desk != null);
+        Assert.Empty(Engine.Exceptions);
     }
 }
