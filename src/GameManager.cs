@@ -474,6 +474,7 @@ public class GameManager : MonoBehaviour
 
     public void RestartToday()
     {
+        EventCenter.ClearTable();
         ClearDailyData();
         SceneManager.sceneLoaded += OnGameLoaded;
         SceneManager.LoadScene("Start");
@@ -521,7 +522,6 @@ public class GameManager : MonoBehaviour
         if (s.name == "Start")
         {
             garbageList.Clear();
-            EventCenter.ClearTable();
             dataManager.LoadSave();
             audioManager.PlayBGM(audioManager.audioDict["BGMStartScene"]);
             npcManager.ReloadRelation();
