@@ -54,16 +54,13 @@ namespace UnityEngine
         public Transform transform => tr;
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
-
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             tr = new RectTransform();
             tr.Attach(this);
             this.components.Add(tr);
             Engine.AddRoot(this);
-            foreach (var t in components) AddComponent(t);
         }
 
         public bool activeSelf => active;
