@@ -243,6 +243,13 @@ namespace DG.Tweening
         // A nested tween leaves the manager; its own delay shifts it along the timeline.
         internal void Insert(float at, Tween t)
         {
+            // A started (or killed) sequence is locked: DOTween refuses the add, so a tween plays on its own
+            // and a callback is dropped.
+            if (started || killed)
+            {
+                if (t is CallbackTween) t.DoKill();
+                return;
+            }
             TweenManager.Remove(t);
             t.nested = true;
             var s = at + t.delay;
