@@ -189,6 +189,7 @@ public class DataManager {
         SetInt("playerCoins",0);
         SetInt("paperMoney",50);
         SetInt("gameDate",1);
+        juicerDurability = 100;
         // Writes the first save immediately, so the next launch loads from file.
         AutoSave();
     }
