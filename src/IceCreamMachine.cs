@@ -42,7 +42,7 @@ public class IceCreamMachine : MonoBehaviour
         {
             EventCenter.AddListener<int>(EventType.Unlock, Unlock);
         }
-        // Read once here, and Unlock does not recompute it.
+        // Unlock sets it again when a flavour arrives later.
         hasIceCream = buttonTea.activeInHierarchy
             || buttonStrawberry.activeInHierarchy
             || buttonOriginal.activeInHierarchy;
@@ -104,6 +104,7 @@ public class IceCreamMachine : MonoBehaviour
         {
             buttonTea.SetActive(true);
         }
+        if (id >= 15 && id <= 17) hasIceCream = true;
         // Stops listening only once all three ids are present.
         if(GameManager.Instance.dataManager.itemStatusTable.ContainsKey(15)
             && GameManager.Instance.dataManager.itemStatusTable.ContainsKey(16)
