@@ -216,9 +216,10 @@ public static class Kitchen
     /// <summary>Drags item (a fruit, knife, bowl, liquid, juicer, cup, topping or the desk's cup slot) onto target as
     /// the EventSystem does: OnBeginDrag, OnDrag with Input.mousePosition on the target (or where it is when target
     /// is null), OnEndDrag with target under the pointer (pointerCurrentRaycast) and hovered as given (the target
-    /// alone by default; Knife reads the one before last).</summary>
+    /// alone by default; Knife reads the one before last). An item whose Image takes no raycast now cannot be grabbed.</summary>
     public static PointerEventData Drag(Component item, GameObject target, params GameObject[] hovered)
     {
+        if (!item.GetComponent<Image>().raycastTarget) throw new InvalidOperationException(item.name + " is not hit by the pointer now");
         Input.mousePosition = target != null ? target.transform.position : Input.mousePosition;
         var data = new PointerEventData(EventSystem.current)
         {
