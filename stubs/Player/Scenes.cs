@@ -70,6 +70,6 @@ public static class Scenes
         Build.Go(guide, "Image").SetActive(false);
 
         var play = Build.Add<Canvas>(null, "CanvasGamePlay").gameObject;
-        Build.Go(play, "NPCSlot");
+        Build.Go(play, "PanelMain/NPCSlot");
     }
 }
