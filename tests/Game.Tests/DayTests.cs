@@ -65,7 +65,7 @@ public class DayTests
 
     // Presses ButtonOpen (the random event's 40 % roll decided by draws, none by default) and waits
     // until the News is shown or, on a day without News, has closed by itself.
-    static void Open(Func<bool> draws = null)
+    internal static void Open(Func<bool> draws = null)
     {
         Seed(draws ?? (() => Random.Range(1, 101) > 40));
         GameObject.Find("ButtonOpen").GetComponent<ButtonOpen>().ButtonOpenOnClick();
@@ -74,7 +74,7 @@ public class DayTests
 
     // Waits until the visitor has said everything (a press turns each page), returns the last
     // words and clicks answer i, as its button does.
-    static string Answer(int i)
+    internal static string Answer(int i)
     {
         var button = Dialog.Find("ButtonAnswer_" + i).gameObject;
         Assert.True(Engine.RunUntil(() => { Input.Press(); return button.activeInHierarchy; }), "no answer " + i);

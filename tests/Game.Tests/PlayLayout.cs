@@ -14,7 +14,8 @@ public static class PlayLayout
     public static readonly string[] WithRelation = { "Nico", "RedLady", "Jackson", "Beggar", "Kris" };
 
     /// <summary>Registers Prefabs/StoryNPC/&lt;Character&gt;: an Image tagged Customer with the StoryNPC class of that
-    /// name (or StoryNPC), an Animator and a ParticleSystem; the related ones carry ImageReBg/ImageMask/Image.</summary>
+    /// name (or StoryNPC), an Animator and a ParticleSystem, the battle parts Body/Head and the Particle and
+    /// CoinParticle effects; the related ones carry ImageReBg/ImageMask/Image.</summary>
     public static void StoryNpcs()
     {
         foreach (var name in Characters)
@@ -24,6 +25,9 @@ public static class PlayLayout
                 npc.AddComponent<Image>();
                 npc.AddComponent<Animator>();
                 npc.AddComponent<ParticleSystem>();
+                Build.Go(npc, "Body/Head");
+                Build.Add<ParticleSystem>(npc, "Particle");
+                Build.Add<ParticleSystem>(npc, "CoinParticle");
                 var type = typeof(StoryNPC).Assembly.GetType(name);
                 var story = (StoryNPC)npc.AddComponent(type != null && type.IsSubclassOf(typeof(StoryNPC)) ? type : typeof(StoryNPC));
                 if (System.Array.IndexOf(WithRelation, name) < 0) return;
@@ -45,8 +49,45 @@ public static class PlayLayout
             });
     }
 
-    /// <summary>Registers the UI prefabs both kinds of customer instantiate (the paper money flying from the cashier).</summary>
-    public static void UiPrefabs() => Build.Prefab("Prefabs/UIPrefabs/ImagePaperMoney", p => p.AddComponent<Image>());
+    /// <summary>Registers the UI prefabs customers instantiate: the paper money flying from the cashier and the
+    /// BattleMask a battling story NPC lays over the play area (an EventPermeate passing taps to it).</summary>
+    public static void UiPrefabs()
+    {
+        Build.Prefab("Prefabs/UIPrefabs/ImagePaperMoney", p => p.AddComponent<Image>());
+        Build.Prefab("Prefabs/UIPrefabs/BattleMask", p => p.AddComponent<Image>().gameObject.AddComponent<EventPermeate>());
+    }
+
+    /// <summary>An assistant prefab (AssistantBase or AssistantFree) with its id: an Image with an Animator,
+    /// HealthUI/Fill, HealthUI/TextHealth, ButtonWork and ButtonPause, and the cleaning effect it drops on litter.</summary>
+    public static GameObject Assistant<T>(int id) where T : AssistantBase => Build.Prefab("Assistants/" + id, a =>
+    {
+        a.AddComponent<Image>();
+        a.AddComponent<Animator>();
+        Build.Add<Image>(a, "HealthUI/Fill");
+        Build.Add<Text>(a, "HealthUI/TextHealth");
+        Build.Add<Image>(a, "ButtonWork").gameObject.AddComponent<Button>();
+        Build.Add<Image>(a, "ButtonPause").gameObject.AddComponent<Button>();
+        var assistant = a.AddComponent<T>();
+        assistant.id = id;
+        assistant.cleanPrefab = Build.Prefab("Assistants/Clean", c => c.AddComponent<Image>());
+    });
+
+    /// <summary>Adds to CanvasGamePlay the masks an assistant at work lays over PanelGamePlay1 and PanelGamePlay2,
+    /// and in PanelMain the AssistantSlot holding the assistant prefabs, beside ImageNoAssistant.</summary>
+    public static AssistanSlot AssistantArea(params GameObject[] assistants)
+    {
+        AssistanSlot slot = null;
+        Engine.Build(() =>
+        {
+            var play = GameObject.Find("CanvasGamePlay");
+            Build.Hidden(play, "PanelGamePlay1/Mask");
+            Build.Hidden(play, "PanelGamePlay2/Mask");
+            Build.Add<Image>(play, "PanelMain/ImageNoAssistant").gameObject.AddComponent<ImageNoAssistant>();
+            slot = Build.Add<AssistanSlot>(play, "PanelMain/AssistantSlot");
+            slot.assistantPrefabs = assistants;
+        });
+        return slot;
+    }
 
     /// <summary>CanvasGamePlay/PanelMain/PanelDialog (hidden until an NPC talks): ImageDialogBg with TextDialog,
     /// ImageTriangle and ImageName/TextName, and three answer buttons ButtonAnswer_i/Text.</summary>
