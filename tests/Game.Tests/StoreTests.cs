@@ -210,7 +210,7 @@ public class StoreTests
         Assert.Equal((20, 38), (Game.Data.playerCoins, Game.Data.paperMoney));
 
         recharge.BuyFreeAssistant(1002); // ad
-        var slot = GameObject.Find("AssistanSlot").transform;
+        var slot = GameObject.Find("AssistantSlot").transform;
         var free = slot.GetComponentInChildren<AssistantFree>();
         Engine.Step();
         Assert.Equal("04:59", free.transform.Find("HealthUI/TextHealth").GetComponent<Text>().text);
@@ -295,15 +295,6 @@ public class StoreTests
         var ui = UI();
         var play = GameObject.Find("CanvasGamePlay");
         PanelLeftUI left = null;
-        var free = Build.Prefab("Assistants/AssistantFree", f =>
-        {
-            Build.Add<Image>(f, "HealthUI/Fill");
-            Build.Add<Text>(f, "HealthUI/TextHealth");
-            Build.Add<Button>(f, "ButtonWork");
-            Build.Add<Button>(f, "ButtonPause");
-            f.AddComponent<Animator>();
-            f.AddComponent<AssistantFree>().id = 1002;
-        });
         Engine.Build(() =>
         {
             Build.Add<Image>(ui, "ButtonOpen");
@@ -313,12 +304,10 @@ public class StoreTests
                 Build.Add<Button>(ui, "PanelLeftUI/" + b);
             left = Build.Add<PanelLeftUI>(ui, "PanelLeftUI");
             Build.Go(play, "PanelMain/FrontDesk/ButtonTask/ImageHint");
-            Build.Go(play, "PanelGamePlay1/Mask");
-            Build.Go(play, "PanelGamePlay2/Mask");
             Build.Go(play, "CuttingBoard/Smoke").transform.parent.gameObject.tag = "CuttingBoard";
             Build.Add<Button>(play, "Straw").gameObject.tag = "Straw";
-            Build.Add<AssistanSlot>(play, "AssistanSlot").assistantPrefabs = new[] { free };
         });
+        PlayLayout.AssistantArea(PlayLayout.Assistant<AssistantFree>(1002));
         return left;
     }
 
