@@ -21,7 +21,8 @@ public class AssistantTests
     // The warnings on screen, oldest first.
     static List<string> Warnings() => UI.transform.GetComponentsInChildren<ImageWarning>().Select(w => w.GetComponentInChildren<Text>().text).ToList();
 
-    // Boots into the Menu with the play area, a cutting board and straw, and the slot holding assistants 1000, 1001 and 1004.
+    // Boots into the Menu with the play area, the kitchen, the battle's HP bar and the slot holding assistants
+    // 1000, 1001, 1004 and the free one, 1002.
     static void Setup()
     {
         Game.Boot(() =>
@@ -29,14 +30,14 @@ public class AssistantTests
             PlayLayout.StoryNpcs();
             PlayLayout.NormalNpcs();
             PlayLayout.UiPrefabs();
+            Kitchen.Prefabs();
             Prefabs();
         });
         Game.Enter();
         PlayLayout.PlayArea();
+        Kitchen.Build();
         Engine.Build(() =>
         {
-            Build.Go(Play.gameObject, "CuttingBoard/Smoke").transform.parent.gameObject.tag = "CuttingBoard";
-            Build.Add<Button>(Play.gameObject, "Straw").gameObject.tag = "Straw";
             var hp = Build.Add<Slider>(Play.gameObject, "ImageNPCHP");   // the battle's HP bar, popped in by its first update
             hp.transform.localScale = Vector3.zero;
             Build.Add<Image>(hp.gameObject, "ImageHPBG/ImageHP/ImageFill");
@@ -44,7 +45,8 @@ public class AssistantTests
             Build.Add<Text>(hp.gameObject, "ImageTime/TextTime");
             hp.gameObject.AddComponent<ImageNPCHP>().hpColorSprites = new[] { new Sprite(), new Sprite(), new Sprite() };
         });
-        PlayLayout.AssistantArea(PlayLayout.Assistant<AssistantBase>(1000), PlayLayout.Assistant<AssistantBase>(1001), PlayLayout.Assistant<AssistantBase>(1004));
+        PlayLayout.AssistantArea(PlayLayout.Assistant<AssistantBase>(1000), PlayLayout.Assistant<AssistantBase>(1001),
+            PlayLayout.Assistant<AssistantBase>(1004), PlayLayout.Assistant<AssistantFree>(1002));
         Engine.Step();
     }
 
@@ -279,6 +281,65 @@ public class AssistantTests
     }
 
     [Fact]
+    public void J48_AssistantAtWork()
+    {
+        Setup();
+        D.Unlock(1);                                        // RedLady's recipe 1,8 on day 2
+        var data = D.AssistantDict["1000"];
+        data.skillLv[1] = 1;                                // cleaning
+        data.skillLv[3] = 5;                                // the juicer
+        data.health = 11;                                   // enough for one juice
+        var assistant = Hired(1000);
+        Click(assistant, "ButtonWork");
+        D.AddDay(1);
+        DayTests.Open();
+        DayTests.Answer(0);
+        DayTests.Answer(0);                                 // _end: MakeJuice, and the day's first litter
+        var cup = Kitchen.Get<Cup>("PanelGamePlay2/Table/Cup");
+        var mask = Play.Find("PanelGamePlay2/Mask").gameObject;
+        Assert.True(Engine.RunUntil(() => mask.activeSelf, 5));
+        Assert.True(Engine.RunUntil(() => cup.isFull, 30));   // sliced, juiced and poured
+        Assert.False(mask.activeSelf);
+        Assert.Equal(new[] { 1, 8 }, cup.recipeList.OrderBy(i => i));
+        Assert.Empty(Game.Manager.garbageList);             // the litter cleaned
+        Assert.Equal((46, 4), (D.paperMoney, Game.Manager.curCost));   // fruit 3, water 1
+        Assert.Equal(11, data.ex);                          // 5 + 5 + 1
+        Assert.Equal("0/30", Text(assistant, "HealthUI/TextHealth"));  // 11 - 5 - 5 - 1: asleep
+        Assert.False(Shown(assistant, "ButtonWork") || Shown(assistant, "ButtonPause"));
+        Assert.Equal("Sleep", assistant.GetComponent<Animator>().triggers.Last());
+        cup.Complete();                                     // the straw, and the juice handed over
+        Engine.RunSeconds(1.1f);
+        Kitchen.Drag(Kitchen.Get<DeskCupSlot>("PanelMain/FrontDesk/DeskCupSlot"), GameObject.Find("RedLady(Clone)"));
+        Assert.True(Engine.RunUntil(() => Game.Manager.gameStatus == GameStatus.Open));
+        Assert.Equal(61, D.paperMoney);
+        Assert.Empty(Engine.Exceptions);
+
+        Setup();                                            // the free assistant: slices for 2, leaves when its time is up
+        D.Unlock(1);
+        EventCenter.Broadcast(EventType.ChangeSkin, "Assistant", 1002);   // as PanelRecharge.BuyFreeAssistant does after its ad
+        Engine.Step();
+        var free = Slot.GetComponentInChildren<AssistantFree>();
+        Click(free, "ButtonWork");
+        // the machine's cream stream would pile up for five minutes: its creams end by an animation event the stand-in's Animator never plays
+        Object.Destroy(Kitchen.Get<CreamCreator>("PanelGamePlay2/Table/IceCreamMachine/CreamCreator"));
+        Engine.RunSeconds(300);
+        Assert.Equal("00:00", Text(free, "HealthUI/TextHealth"));
+        D.AddDay(1);
+        DayTests.Open();
+        DayTests.Answer(0);
+        DayTests.Answer(0);
+        var bowl = Kitchen.Get<Bowl>("PanelGamePlay1/Table/BowlSlot1/Bowl");
+        Assert.True(Engine.RunUntil(() => bowl.transform.parent.parent.parent.name == "PanelGamePlay2", 10));
+        Assert.Equal(new[] { 1 }, bowl.fruitsList);
+        Assert.Equal(48, D.paperMoney);
+        DayTests.Deliver(new[] { 1, 8 });
+        Engine.Step();
+        Assert.False(free);
+        Assert.Equal(0, Slot.childCount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void J49_Battle()
     {
         foreach (var end in new[] { "win", "ad", "close" })
@@ -336,12 +397,6 @@ public class AssistantTests
     // The UI prefabs these jobs instantiate, with the children and fields their scripts read.
     static void Prefabs()
     {
-        Build.Prefab("Prefabs/UIPrefabs/ImageWarning", w =>
-        {
-            Build.Add<Text>(w, "Text");
-            w.AddComponent<Image>();
-            w.AddComponent<ImageWarning>();
-        });
         Build.Prefab("Prefabs/UIPrefabs/PanelNotEnough", p => p.AddComponent<PanelNotEnough>());
         Build.Prefab("Prefabs/UIPrefabs/PanelHire", p =>
         {

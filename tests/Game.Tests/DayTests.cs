@@ -86,7 +86,7 @@ public class DayTests
 
     // The counter hands the juices over as the game does: the last cup sets Complete, the cup slot
     // dropped on the customer broadcasts their ingredient lists.
-    static void Deliver(params int[][] juices)
+    internal static void Deliver(params int[][] juices)
     {
         Assert.True(Engine.RunUntil(() => M.gameStatus == GameStatus.MakeJuice));
         M.SetGameStatus(GameStatus.Complete);
