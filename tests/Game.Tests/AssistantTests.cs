@@ -391,9 +391,6 @@ public class AssistantTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    static void Set(object o, string field, object value)
-        => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
-
     // The UI prefabs these jobs instantiate, with the children and fields their scripts read.
     static void Prefabs()
     {
@@ -407,10 +404,10 @@ public class AssistantTests
         Build.Prefab("Prefabs/UIPrefabs/HireItem", i =>
         {
             var item = i.AddComponent<HireItem>();
-            foreach (var (field, name) in new[] { ("textPrice", "TextPrice"), ("textName", "TextName") }) Set(item, field, Build.Add<Text>(i, name));
-            foreach (var (field, name) in new[] { ("buttonHire", "ButtonHire"), ("buttonUse", "ButtonUse") }) Set(item, field, Build.Add<Button>(i, name));
-            Set(item, "imagePhoto", Build.Add<Image>(i, "ImagePhoto"));
-            Set(item, "imageSelected", Build.Add<Image>(i, "ImageSelected"));
+            foreach (var (field, name) in new[] { ("textPrice", "TextPrice"), ("textName", "TextName") }) Game.Set(item, field, Build.Add<Text>(i, name));
+            foreach (var (field, name) in new[] { ("buttonHire", "ButtonHire"), ("buttonUse", "ButtonUse") }) Game.Set(item, field, Build.Add<Button>(i, name));
+            Game.Set(item, "imagePhoto", Build.Add<Image>(i, "ImagePhoto"));
+            Game.Set(item, "imageSelected", Build.Add<Image>(i, "ImageSelected"));
             foreach (var hidden in new[] { "ButtonHire", "ButtonUse", "ImageSelected" }) Build.Hidden(i, hidden);
         });
         // a skill in the attribute panel and the skill book panel: press and hold shows ImageDescription
@@ -484,6 +481,6 @@ public class AssistantTests
             Build.Add<Button>(prop, "ImageUseNum/ButtonPlusNum");
             return prop.transform;
         }).ToList();
-        Set(p.AddComponent<T>(), "propButtonList", list);
+        Game.Set(p.AddComponent<T>(), "propButtonList", list);
     });
 }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -45,4 +47,12 @@ public static class Game
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == "Game" && Manager.uiManager != null), "the Game scene did not load");
         Engine.RunSeconds(0.5f);
     }
+
+    /// <summary>Sets a field the editor would have filled (private ones too).</summary>
+    public static void Set(object target, string field, object value)
+        => target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+
+    /// <summary>The autosave file's line.</summary>
+    public static JObject AutoSave()
+        => JObject.Parse(File.ReadAllLines(Path.Combine(Application.persistentDataPath, "Save", "AutoSave.json"))[0]);
 }

@@ -105,7 +105,7 @@ public static class Kitchen
             B.Add<Image>(machine, "ImageIceCream").fillAmount = 0;
             foreach (var b in new[] { "ButtonOriginal", "ButtonStrawberry", "ButtonTea" }) B.Add<Button>(machine, b).gameObject.AddComponent<Image>();
             B.Add<CreamCreator>(machine, "CreamCreator").creamPrefab = cream;
-            Set(machine.AddComponent<IceCreamMachine>(), "iceCreamSprites", Sprites(3));
+            Game.Set(machine.AddComponent<IceCreamMachine>(), "iceCreamSprites", Sprites(3));
             MakeCup(B.Go(two, "Table"));
             for (var i = 0; i < 4; i++)
             {
@@ -251,6 +251,4 @@ public static class Kitchen
     }
 
     // A [SerializeField] private field, as the editor fills it.
-    static void Set(Component c, string field, object value)
-        => c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, value);
 }

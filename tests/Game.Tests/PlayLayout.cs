@@ -167,8 +167,8 @@ public static class PlayLayout
         Build.Add<Image>(bg, "Mask").color = new Color(0, 0, 0, 0);
         Build.Go(bg, "Mask").SetActive(false);
         var panelBg = bg.AddComponent<PanelBg>();
-        Set(panelBg, "particle", new[] { Build.Add<ParticleSystem>(bg, "Particle_0"), Build.Add<ParticleSystem>(bg, "Particle_1") });
-        Set(panelBg, "adCarPrefabs", new[] { AdCar<ADCar>("ADCar"), AdCar<AdCar_3>("AdCar_3") });
+        Game.Set(panelBg, "particle", new[] { Build.Add<ParticleSystem>(bg, "Particle_0"), Build.Add<ParticleSystem>(bg, "Particle_1") });
+        Game.Set(panelBg, "adCarPrefabs", new[] { AdCar<ADCar>("ADCar"), AdCar<AdCar_3>("AdCar_3") });
     });
 
     // A car parked off screen to the left: ImageCar, Wheel_0, Wheel_1 (and DoorMask/ImageDoor for AdCar_3).
@@ -182,6 +182,4 @@ public static class PlayLayout
     });
 
     // A [SerializeField] private field, as the editor fills it.
-    static void Set(Component c, string field, object value)
-        => c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, value);
 }

@@ -25,8 +25,6 @@ public class SdkTests
         Game.Boot(prefabs);
     }
 
-    static void Set(object target, string field, object value) => target.GetType().GetField(field, Any).SetValue(target, value);
-
     /// <summary>What the game wrote to the log (toasts, SDK results) while act ran.</summary>
     static string Logged(Action act)
     {
@@ -37,8 +35,6 @@ public class SdkTests
         finally { Console.SetOut(old); }
         return log.ToString();
     }
-
-    static int SavedCoins() => (int)JObject.Parse(File.ReadAllLines(Path.Combine(Application.persistentDataPath, "Save", "AutoSave.json"))[0])["intSaveDict"]["playerCoins"];
 
     [Fact]
     public void J56_RewardedAds()
@@ -51,7 +47,7 @@ public class SdkTests
         CallBack reward = () => { rewards++; Game.Data.AddCoins(20); };
         ads.ShowReward(reward);
         Assert.Equal(1, rewards);
-        Assert.Equal(coins + 20, SavedCoins());
+        Assert.Equal(coins + 20, (int)Game.AutoSave()["intSaveDict"]["playerCoins"]);
         Assert.Contains(("reward_ad", "reward_ad_show"), Umeng.Analytics.Events);
         // Closed before the reward, as the SDK reports it: nothing is granted.
         var listener = (ATRewardedVideoListener)typeof(ADManager).GetField("callbackListener", Any).GetValue(ads);
@@ -60,7 +56,7 @@ public class SdkTests
         // Outside the Menu the reward is granted but not saved.
         Game.Manager.gameStatus = GameStatus.Open;
         ads.ShowReward(reward);
-        Assert.Equal((2, coins + 40, coins + 20), (rewards, Game.Data.playerCoins, SavedCoins()));
+        Assert.Equal((2, coins + 40, coins + 20), (rewards, Game.Data.playerCoins, (int)Game.AutoSave()["intSaveDict"]["playerCoins"]));
 
         try { OtherChannels(); }
         finally { Singeton<UmengManager>.Instance.currentChannel = Channel.TapTap; }
@@ -152,16 +148,16 @@ public class SdkTests
             Build.Prefab("Prefabs/Dialog", d =>
             {
                 var dialog = d.AddComponent<Dialog>();
-                Set(dialog, "_titleText", Build.Add<Text>(d, "Title"));
-                Set(dialog, "_okButton", Build.Add<Button>(d, "Ok"));
-                Set(dialog, "_cancelButton", Build.Add<Button>(d, "Cancel"));
+                Game.Set(dialog, "_titleText", Build.Add<Text>(d, "Title"));
+                Game.Set(dialog, "_okButton", Build.Add<Button>(d, "Ok"));
+                Game.Set(dialog, "_cancelButton", Build.Add<Button>(d, "Cancel"));
             });
         });
         var camera = GameObject.Find("Main Camera").GetComponent<Camera>();
         Engine.Build(() =>
         {
             Build.Add<GameInit>(null, "GameInit");
-            Set(Build.Add<GameEnter>(null, "GameEnter"), "_camera", camera);
+            Game.Set(Build.Add<GameEnter>(null, "GameEnter"), "_camera", camera);
         });
         var desk = GameObject.Find("MainDeskTop(Clone)");
         Assert.Equal(camera, desk.GetComponent<Canvas>().worldCamera);

@@ -65,12 +65,6 @@ public class SideTests
     }
 
     // A serialized private field, as the editor would fill it.
-    static void Set(object target, string field, object value)
-        => target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-
-    static JObject SaveFile()
-        => JObject.Parse(File.ReadAllLines(Path.Combine(Application.persistentDataPath, "Save", "AutoSave.json"))[0]);
-
     [Fact]
     public void J29_MonkeyShow()
     {
@@ -117,7 +111,7 @@ public class SideTests
         panel = Object.Instantiate(Game.Manager.uiManager.uiPrefabs["PanelPiggyBank"], UI.transform).GetComponent<PanelPiggyBank>();
         panel.DoubleTips();
         Assert.Equal(80, Paper);
-        Assert.Equal(80, (int)SaveFile()["intSaveDict"]["paperMoney"]);
+        Assert.Equal(80, (int)Game.AutoSave()["intSaveDict"]["paperMoney"]);
         Assert.Contains(("piggy", "piggy_double"), Umeng.Analytics.Events);
         Assert.Empty(Engine.Exceptions);
     }
@@ -136,7 +130,7 @@ public class SideTests
             Build.Add<Image>(pot.gameObject, "ImageWateringCan");
             Build.Add<Image>(pot.gameObject, "ImagePot");
             pot.gameObject.AddComponent<ParticleSystem>();
-            Set(pot, "statusGameObjects", Enumerable.Range(1, 3).Select(i => Build.Add<Image>(pot.gameObject, "Status" + i).gameObject).ToArray());
+            Game.Set(pot, "statusGameObjects", Enumerable.Range(1, 3).Select(i => Build.Add<Image>(pot.gameObject, "Status" + i).gameObject).ToArray());
         });
         PanelMintPot Open()
         {
@@ -220,7 +214,7 @@ public class SideTests
         }
         Assert.False(car.GetComponent<Image>().raycastTarget);
         Assert.True(Engine.RunUntil(() => car == null, 11));
-        Assert.Equal(110, (int)SaveFile()["intSaveDict"]["paperMoney"]);
+        Assert.Equal(110, (int)Game.AutoSave()["intSaveDict"]["paperMoney"]);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -42,7 +42,7 @@ public class StoreTests
         Assert.True(Game.Data.itemStatusTable.ContainsKey(107));
         Assert.Equal("107", panel.transform.Find("ImageRewardBg/ImageReward").GetComponent<Image>().sprite.name);
         Assert.Equal("11", total.Find("TextSignCount").GetComponent<Text>().text);
-        Assert.Equal(7, (int)Saved()["intSaveDict"]["signInfo"]);
+        Assert.Equal(7, (int)Game.AutoSave()["intSaveDict"]["signInfo"]);
 
         panel.GetTotalCountReward(); // 10 sign-ins
         panel.ClosePanelReward();
@@ -87,7 +87,7 @@ public class StoreTests
         Assert.False(Game.Data.itemStatusTable.ContainsKey(6));
         Item(store, 6).Buy();
         Assert.False(Item(store, 6).transform.Find("ButtonBuy").gameObject.activeSelf);
-        var saved = (JObject)Saved()["itemStatusTable"];
+        var saved = (JObject)Game.AutoSave()["itemStatusTable"];
         Assert.True(saved.ContainsKey("2") && saved.ContainsKey("5") && saved.ContainsKey("6"));
 
         Item(store, 4).Buy(); // 60 paper money, 30 held
@@ -204,7 +204,7 @@ public class StoreTests
 
         recharge.RefreshOnSale(); // ad
         Assert.Equal(Game.Data.todayOnSaleId.ToString(), sale.Find("ImageIcon").GetComponent<Image>().sprite.name);
-        Assert.Equal(Game.Data.todayOnSaleId, (int)Saved()["intSaveDict"]["todayOnSaleId"]);
+        Assert.Equal(Game.Data.todayOnSaleId, (int)Game.AutoSave()["intSaveDict"]["todayOnSaleId"]);
         recharge.BuyAdCoin();
         recharge.BuyAdPaperMoney();
         Assert.Equal((20, 38), (Game.Data.playerCoins, Game.Data.paperMoney));
@@ -271,7 +271,7 @@ public class StoreTests
             if (reward != null && !owned.Add(int.Parse(reward.name))) duplicates++;
         }
         Assert.Equal((tickets - num, coins + 40 * duplicates), (Game.Data.lotteryNum, Game.Data.playerCoins));
-        var save = Saved();
+        var save = Game.AutoSave();
         Assert.Equal(owned.Select(i => i.ToString()).OrderBy(k => k), ((JObject)save["itemStatusTable"]).Properties().Select(p => p.Name).OrderBy(k => k));
         Assert.Equal(Game.Data.playerCoins, (int)save["intSaveDict"]["playerCoins"]);
     }
@@ -280,13 +280,8 @@ public class StoreTests
 
     static GameObject Target() => GameObject.Find("CanvasGuide").transform.Find("GuideMask").GetComponent<EventPermeate>().target;
 
-    static JObject Saved() => JObject.Parse(File.ReadAllLines(Path.Combine(Application.persistentDataPath, "Save", "AutoSave.json"))[0]);
-
     static StoreItem Item(PanelStore store, int id)
         => store.GetComponentsInChildren<StoreItem>().Single(i => i.transform.Find("Icon").GetComponent<Image>().sprite.name == id.ToString());
-
-    static void Set(object o, string field, object value)
-        => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
 
     // The Game scene's parts these jobs use: the left menu, the shop door, the supply station button,
     // the assistant slot (with the free assistant 1002) and what an assistant looks up.
@@ -346,9 +341,9 @@ public class StoreTests
             Build.Add<Image>(p, "ButtonClose");
             var props = Build.Add<PanelBuyProps>(p, "PanelBuyProps");
             foreach (var f in new[] { "textBuyNumWithCoins", "textBuyNumWithPaperMoney", "textCoinsCost", "textPaperMoneyCost", "textDescription" })
-                Set(props, f, Build.Add<Text>(props.gameObject, "T" + f.Substring(1)));
+                Game.Set(props, f, Build.Add<Text>(props.gameObject, "T" + f.Substring(1)));
             props.gameObject.SetActive(false);
-            Set(p.AddComponent<PanelStore>(), "panelBuyProps", props);
+            Game.Set(p.AddComponent<PanelStore>(), "panelBuyProps", props);
         });
         Build.Prefab("Prefabs/UIPrefabs/StoreItem", i =>
         {
@@ -363,7 +358,7 @@ public class StoreTests
         {
             Build.Add<Image>(p, "Image/ImageOnSaleItem/ImageIcon");
             Build.Add<Text>(p, "Image/ImageOnSaleItem/ButtonBuy/ImagePriceType/Text").transform.parent.gameObject.AddComponent<Image>();
-            Set(p.AddComponent<PanelRecharge>(), "priceSprites", new[] { new Sprite(), new Sprite() });
+            Game.Set(p.AddComponent<PanelRecharge>(), "priceSprites", new[] { new Sprite(), new Sprite() });
         });
         Build.Prefab("Prefabs/UIPrefabs/PanelLottery", p =>
         {

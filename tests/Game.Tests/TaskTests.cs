@@ -40,7 +40,7 @@ public class TaskTests
         var coins = 15 + 2 * tm.challengeReward[next];
         Assert.Equal(coins, Game.Data.playerCoins);
         Assert.Equal(Description(tm.curChallengeID), Find<Text>(page, "Image/ImageDescription/TextDescription").text);
-        var save = Save();
+        var save = Game.AutoSave()["intSaveDict"];
         Assert.Equal(coins, (int)save["playerCoins"]);
         Assert.Equal(tm.curChallengeID, (int)save["curChallengeID"]);
         Assert.Equal(0, (int)save["curChallengeProcess"]);
@@ -84,7 +84,7 @@ public class TaskTests
         Assert.True(item.transform.Find("ImageFinish").gameObject.activeSelf);
         Assert.False(item.transform.Find("ButtonReward").gameObject.activeSelf);
         Assert.Equal(29, item.transform.GetSiblingIndex());
-        Assert.Equal(2, (int)Save()["achievementStatus_5"]);
+        Assert.Equal(2, (int)Game.AutoSave()["intSaveDict"]["achievementStatus_5"]);
         Assert.Contains(("book_page", "book_page_achievement_double"), Umeng.Analytics.Events);
 
         // A tier below its target pays nothing.
@@ -242,9 +242,6 @@ public class TaskTests
     static string Description(int id) =>
         JObject.Parse(Game.Manager.resManager.GetTextAsset("TaskDescription").text)["Challenge"][id.ToString()].ToString();
 
-    static JToken Save() =>
-        JObject.Parse(File.ReadAllLines(Path.Combine(Application.persistentDataPath, "Save", "AutoSave.json"))[0])["intSaveDict"];
-
     static void Repair()
     {
         Object.Instantiate(Game.Manager.uiManager.uiPrefabs["PanelRepairJuicer"], Game.Manager.uiManager.canvasUI.transform)
@@ -271,9 +268,6 @@ public class TaskTests
         Object.FindObjectOfType<PanelLeftUI>().ShowGuide();
         return Object.FindObjectOfType<PanelGuide>();
     }
-
-    static void Set(object o, string field, object value) =>
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
 
     static RectTransform Rt(GameObject go) => (RectTransform)go.transform;
 
@@ -373,13 +367,13 @@ public class TaskTests
                     pages[i] = Build.Hidden(r, "Page" + i);
                     pages[i].AddComponent<Image>();
                     var page = pages[i].AddComponent<GuidePage>();
-                    Set(page, "id", i);
-                    Set(page, "guideSprites", Enumerable.Range(0, 3 - 2 * i).Select(_ => new Sprite()).ToArray());
+                    Game.Set(page, "id", i);
+                    Game.Set(page, "guideSprites", Enumerable.Range(0, 3 - 2 * i).Select(_ => new Sprite()).ToArray());
                 }
                 var guide = r.AddComponent<PanelGuide>();
-                Set(guide, "buttonGuidePrefab", buttonGuide);
-                Set(guide, "pages", pages);
-                Set(guide, "_content", Build.Go(r, "Content").transform);
+                Game.Set(guide, "buttonGuidePrefab", buttonGuide);
+                Game.Set(guide, "pages", pages);
+                Game.Set(guide, "_content", Build.Go(r, "Content").transform);
             });
             Build.Prefab("Prefabs/UIPrefabs/PanelStore", r =>
             {
