@@ -569,9 +569,10 @@ public class DataManager {
     }
 
     public void ClearData() {
-        // This also removes curSavePath and the audio switches, and AutoSave.json is deleted, so
-        // the next load builds a fresh day-1 AutoSave.json with sound on.
+        // This also removes curSavePath (in PlayerPrefs and here) and the audio switches, and
+        // AutoSave.json is deleted, so the next load builds a fresh day-1 AutoSave.json with sound on.
         PlayerPrefs.DeleteAll();
+        curSavePath = null;
         File.Delete(Application.persistentDataPath + "/Save/AutoSave.json");
         Umeng.Analytics.Event("clear_data");
         GameManager.Instance.RestartToday();

@@ -265,17 +265,24 @@ public class SavesTests
     [Fact]
     public void J08_ClearDataAfterIslandFall()
     {
+        // The current save is a slot when the island falls.
         Setup();
         Game.Data.AddDay(3);
+        Game.Data.AddCoins(140);
         Game.Data.storyBrunchTable.Add("IslandFall");
-        Game.Data.AutoSave();
+        var panel = Show<PanelSave>("PanelSave");
+        panel.CreateSave();
+        Yes(panel.panelCreateSave);
+        Assert.Equal(SaveFile("Save_1.json"), Game.Data.curSavePath);
         Build.Add<ButtonOpen>(UI.canvasUI, "ButtonOpen").ButtonOpenOnClick();
         Assert.Equal(GameStatus.Menu, Game.Manager.gameStatus);
         Shown("PanelIslandFall").GetComponent<PanelClearData>().ClearData();
         Reloaded();
-        Assert.Equal(1, Game.Data.gameDay);
+        Assert.Equal(new[] { 1, 0, 50 }, new[] { Game.Data.gameDay, Game.Data.playerCoins, Game.Data.paperMoney });
         Assert.DoesNotContain("IslandFall", Game.Data.storyBrunchTable);
-        Assert.Equal(1, (int)JObject.Parse(File.ReadAllText(SaveFile("AutoSave.json")))["intSaveDict"]["gameDate"]);
+        Assert.Equal(SaveFile("AutoSave.json"), Game.Data.curSavePath);
+        var save = JObject.Parse(File.ReadAllText(SaveFile("AutoSave.json")))["intSaveDict"];
+        Assert.Equal(new[] { 1, 0, 50 }, new[] { (int)save["gameDate"], (int)save["playerCoins"], (int)save["paperMoney"] });
         Assert.Contains(("clear_data", (string)null), Umeng.Analytics.Events);
         Game.Enter();
         Assert.Equal(GameStatus.Menu, Game.Manager.gameStatus);
