@@ -13,6 +13,23 @@ public static class Scenes
         Engine.RegisterScene("Start", BuildStart);
         Engine.RegisterScene("Game", BuildGame);
         Build.Prefab("Prefabs/UIPrefabs/GuideFinger", f => f.AddComponent<Image>());
+        Build.Prefab("Prefabs/UIPrefabs/PanelDailyBonus", DailyBonus);
+    }
+
+    /// <summary>The sign-in panel the Menu opens on a later day: what its Awake and InitButtons read.</summary>
+    public static void DailyBonus(GameObject p)
+    {
+        var bonus = p.AddComponent<PanelDailyBonus>();
+        bonus.canSignSprite = new[] { new Sprite(), new Sprite() };
+        bonus.signButtons = new Button[7];
+        for (var i = 0; i < 7; i++)
+        {
+            bonus.signButtons[i] = Build.Add<Button>(p, "Image/Day" + i);
+            bonus.signButtons[i].gameObject.AddComponent<Image>();
+            Build.Hidden(bonus.signButtons[i].gameObject, "ImageReissue");
+        }
+        Build.Add<Text>(p, "Image/ButtonTotalCount/TextSignCount").transform.parent.gameObject.AddComponent<Button>();
+        for (var i = 0; i < 3; i++) Build.Go(p, "Image/ButtonTotalCount/ImageBonus" + i);
     }
 
     static void Common()

@@ -356,7 +356,7 @@ namespace UnityEngine
             foreach (var co in coroutines) if (co.owner.destroyed) co.done = true;
             Build(build);
             ActiveScene = name;
-            SceneManager.RaiseLoaded(new Scene(name));
+            Guard(() => SceneManager.RaiseLoaded(new Scene(name)));
         }
 
         internal static AsyncOperation LoadAsync(string name)

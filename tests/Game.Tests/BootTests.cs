@@ -33,4 +33,19 @@ public class BootTests
         Assert.Equal(store.position, Game.Manager.guideManager.finger.Single().transform.position);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void J02_EnterGameOnAReturningSave()
+    {
+        // A day-4 save signed two days ago, launched again: the Menu opens the Player's sign-in panel.
+        Game.Boot();
+        Game.Data.AddDay(3);
+        Game.Data.SetString("lastSignDate", System.DateTime.Now.AddDays(-2).ToString());
+        Game.Data.AutoSave();
+        Game.Boot(null, Application.persistentDataPath);
+        Game.Enter();
+        Assert.Equal((GameStatus.Menu, 4), (Game.Manager.gameStatus, Game.Data.gameDay));
+        Assert.NotNull(GameObject.Find("CanvasUI").GetComponentInChildren<PanelDailyBonus>());
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -26,7 +26,6 @@ public class DayTests
             PlayLayout.StoryNpcs();
             PlayLayout.NormalNpcs();
             PlayLayout.UiPrefabs();
-            Build.Prefab("Prefabs/UIPrefabs/PanelDailyBonus"); // the Menu of a later day opens it (its job is J37)
             Build.Prefab("Prefabs/UIPrefabs/PanelBankruptcy", p => p.AddComponent<PanelBankruptcy>());
             Build.Prefab("Prefabs/UIPrefabs/PanelRandomEvent", p =>
             {

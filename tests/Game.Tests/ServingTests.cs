@@ -31,7 +31,6 @@ public class ServingTests
             PlayLayout.NormalNpcs();
             PlayLayout.UiPrefabs();
             Kitchen.Prefabs();
-            Build.Prefab("Prefabs/UIPrefabs/PanelDailyBonus"); // the next day's Menu opens it (J37)
         });
         Game.Enter();
         foreach (var id in unlocked) D.Unlock(id);

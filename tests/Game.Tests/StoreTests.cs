@@ -318,21 +318,11 @@ public class StoreTests
         Build.Prefab("Prefabs/UIPrefabs/PanelNotEnough", p => p.AddComponent<PanelNotEnough>());
         Build.Prefab("Prefabs/UIPrefabs/PanelDailyBonus", p =>
         {
-            var bonus = p.AddComponent<PanelDailyBonus>();
-            bonus.canSignSprite = new[] { new Sprite(), new Sprite() };
-            bonus.signButtons = Enumerable.Range(0, 7).Select(i =>
-            {
-                var day = Build.Add<Button>(p, "Image/Day" + i);
-                day.gameObject.AddComponent<Image>();
-                day.gameObject.AddComponent<ParticleSystem>();
-                Build.Hidden(day.gameObject, "ImageReissue");
-                return day;
-            }).ToArray();
+            Scenes.DailyBonus(p);
+            foreach (var day in p.GetComponent<PanelDailyBonus>().signButtons) day.gameObject.AddComponent<ParticleSystem>();
             foreach (var i in new[] { "", "/Image", "/ImageReward", "/ButtonShare", "/ButtonClose" })
                 Build.Add<Image>(p, "ImageRewardBg" + i);
             Build.Hidden(p, "ImageRewardBg");
-            Build.Add<Text>(p, "Image/ButtonTotalCount/TextSignCount").transform.parent.gameObject.AddComponent<Button>();
-            for (var i = 0; i < 3; i++) Build.Go(p, "Image/ButtonTotalCount/ImageBonus" + i);
         });
         Build.Prefab("Prefabs/UIPrefabs/PanelStore", p =>
         {
