@@ -1,4 +1,5 @@
-// Stand-in for the Umeng analytics SDK: Analytics keeps every event it is given in Events, in order.
+// Stand-in for the Umeng analytics SDK: Analytics keeps every event it is given in Events, and the
+// app's pause, resume and kill notices in LifeCycle, in order.
 using System.Collections.Generic;
 
 namespace Umeng
@@ -10,11 +11,14 @@ namespace Umeng
         /// <summary>The channel id given to StartWithAppKeyAndChannelId.</summary>
         public static string ChannelId;
 
+        /// <summary>The life-cycle calls ("onPause", "onResume", "onKillProcess"), in order.</summary>
+        public static readonly List<string> LifeCycle = new List<string>();
+
         public static void StartWithAppKeyAndChannelId(string appKey, string channelId) { ChannelId = channelId; }
         public static void Event(string eventId) { Events.Add((eventId, null)); }
         public static void Event(string eventId, string label) { Events.Add((eventId, label)); }
-        public static void onPause() { }
-        public static void onResume() { }
-        public static void onKillProcess() { }
+        public static void onPause() { LifeCycle.Add("onPause"); }
+        public static void onResume() { LifeCycle.Add("onResume"); }
+        public static void onKillProcess() { LifeCycle.Add("onKillProcess"); }
     }
 }

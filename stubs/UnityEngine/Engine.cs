@@ -118,7 +118,7 @@ namespace UnityEngine
             if (!focusSent)
             {
                 focusSent = true;
-                SetFocus(true);
+                SendLive("OnApplicationFocus", true);
             }
             RunStarts();
             fixedAccumulator += Time.deltaTime;
@@ -149,11 +149,22 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        /// <summary>Sends OnApplicationFocus to every live behaviour, as the device does when the app leaves or comes back.</summary>
+        /// <summary>The app leaves (false) or comes back (true), as on a phone: every live behaviour gets
+        /// OnApplicationFocus(false) then OnApplicationPause(true), or OnApplicationPause(false) then OnApplicationFocus(true).</summary>
         public static void SetFocus(bool focus)
         {
+            if (focus) SendLive("OnApplicationPause", false);
+            SendLive("OnApplicationFocus", focus);
+            if (!focus) SendLive("OnApplicationPause", true);
+        }
+
+        /// <summary>Application.Quit: OnApplicationQuit to every live behaviour.</summary>
+        internal static void Quit() => SendLive("OnApplicationQuit");
+
+        static void SendLive(string message, params object[] args)
+        {
             foreach (var b in behaviours.ToList())
-                if (Alive(b)) Message(b, "OnApplicationFocus", focus);
+                if (Alive(b)) Message(b, message, args);
         }
 
         // ---- life cycle ------------------------------------------------------------------------

@@ -1,5 +1,5 @@
 // Stand-in for Unity's run-time services: Time (simulated frames), Input (state the host sets),
-// Screen, Application (a settable persistentDataPath), SystemInfo, PlayerPrefs (kept in a file
+// Screen, Application (a settable persistentDataPath; Quit sends OnApplicationQuit), SystemInfo, PlayerPrefs (kept in a file
 // under persistentDataPath) and Debug (console output while logging is enabled).
 using System;
 using System.Collections.Generic;
@@ -89,7 +89,11 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; }
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool quitRequested { get; private set; }
-        public static void Quit() => quitRequested = true;
+        public static void Quit()
+        {
+            quitRequested = true;
+            Engine.Quit();
+        }
     }
 
     public static class SystemInfo

@@ -21,6 +21,7 @@ public class SdkTests
     static void Boot(Channel channel, Action prefabs = null)
     {
         Umeng.Analytics.Events.Clear();
+        Umeng.Analytics.LifeCycle.Clear();
         Singeton<UmengManager>.Instance.currentChannel = channel;
         Game.Boot(prefabs);
     }
@@ -94,9 +95,10 @@ public class SdkTests
         var life = Build.Add<UmengAndroidLifeCycleCallBack>(null, "UmengLifeCycle");
         Game.Enter();
         Assert.True(life != null && Engine.ActiveScene == "Game");
-        typeof(UmengAndroidLifeCycleCallBack).GetMethod("OnApplicationPause", Any).Invoke(life, new object[] { true });
-        typeof(UmengAndroidLifeCycleCallBack).GetMethod("OnApplicationPause", Any).Invoke(life, new object[] { false });
-        typeof(UmengAndroidLifeCycleCallBack).GetMethod("OnApplicationQuit", Any).Invoke(life, null);
+        Engine.SetFocus(false);
+        Engine.SetFocus(true);
+        Application.Quit();
+        Assert.Equal(new[] { "onPause", "onResume", "onKillProcess" }, Umeng.Analytics.LifeCycle);
         Assert.Empty(Engine.Exceptions);
     }
 

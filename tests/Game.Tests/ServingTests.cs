@@ -336,4 +336,25 @@ public class ServingTests
         Assert.Equal((0f, 1920f), (one.localPosition.x, two.localPosition.x));
         Assert.Empty(Engine.Exceptions);
     }
+
+    // The app leaves while a fruit is dragged from its shelf: the dragged fruit settles back and fades out,
+    // and the shelf's fruit can be grabbed again.
+    [Fact]
+    public void J60_AppLeavesWhileDragging()
+    {
+        Setup(2);
+        var shelf = Play.Find("PanelGamePlay1/Fruits/Slot_2");
+        var fruit = shelf.Find("Strawberry").GetComponent<FruitBase>();
+        var drag = new PointerEventData(EventSystem.current);
+        fruit.OnBeginDrag(drag);
+        fruit.OnDrag(drag);
+        Assert.Same(Play, fruit.transform.parent);
+        Engine.SetFocus(false);
+        Engine.SetFocus(true);
+        Engine.RunSeconds(0.6f);
+        Assert.True(fruit == null);
+        Kitchen.Drag(shelf.GetComponentInChildren<FruitBase>(), Board);
+        Assert.Equal(47, D.paperMoney);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
