@@ -2,7 +2,7 @@
  * Routes ad requests to the SDK of the channel that UmengManager reports, and the constructor
  * initializes that SDK. ErSanSan calls go to AD233. Channels other than MoMoYu and ErSanSan use
  * AnyThink and keep a rewarded video preloaded. For MoMoYu, the constructor initializes ADMoMoYu,
- * and ShowReward and ShowInter do nothing.
+ * ShowReward goes to ADMoMoYu, and ShowInter does nothing.
  */
 using FenvaDex.Union;
 using AnyThinkAds.Api;
@@ -59,11 +59,12 @@ public class ADManager
 
     public void ShowReward(CallBack callBack)
     {
-        // Stored before the channel check, so it is kept on every channel; the AD233 path also
-        // receives it directly.
+        // Stored before the channel check, so it is kept on every channel; the AD233 and ADMoMoYu
+        // paths also receive it directly.
         rewardCallBack = callBack;
         if (Singeton<UmengManager>.Instance.currentChannel == Channel.MoMoYu)
         {
+            Singeton<ADMoMoYu>.Instance.ShowVideoAd(callBack);
         }
         else if (Singeton<UmengManager>.Instance.currentChannel == Channel.ErSanSan)
         {

@@ -2,8 +2,11 @@
 // or a new plain object where an object is asked for (so UnityPlayer.currentActivity is there).
 // The activity runs what is posted with runOnUiThread, and the game's own activity answers
 // TestShare(path) as a share that succeeded: the app leaves, UnitySendMessage("GameManager",
-// "ShareSuccess") arrives, and the app comes back. Proxies are never called back.
+// "ShareSuccess") arrives, and the app comes back. The SDK's calls are answered by AndroidSdk
+// through the proxies they hand over (AndroidJavaProxy.Invoke calls the proxy's method).
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -12,6 +15,8 @@ namespace UnityEngine
     public class AndroidJavaObject : IDisposable
     {
         internal readonly string className;
+        /// <summary>The Java fields Get reads (an SDK user's).</summary>
+        internal readonly Dictionary<string, object> fields = new Dictionary<string, object>();
 
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 
@@ -26,12 +31,13 @@ namespace UnityEngine
                 GameObject.Find("GameManager")?.SendMessage("ShareSuccess");
                 Engine.SetFocus(true);
             }
+            else AndroidSdk.Call(methodName, args);
         }
 
         public T Call<T>(string methodName, params object[] args) => Default<T>();
-        public void CallStatic(string methodName, params object[] args) { }
+        public void CallStatic(string methodName, params object[] args) => AndroidSdk.Call(methodName, args);
         public T CallStatic<T>(string methodName, params object[] args) => Default<T>();
-        public T Get<T>(string fieldName) => Default<T>();
+        public T Get<T>(string fieldName) => fields.TryGetValue(fieldName, out var value) ? (T)value : Default<T>();
 
         public T GetStatic<T>(string fieldName)
             => className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity" && typeof(T) == typeof(AndroidJavaObject)
@@ -50,5 +56,12 @@ namespace UnityEngine
     {
         public readonly string javaInterface;
         public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+
+        /// <summary>Java calling the interface: the proxy's own method of that name and arity.</summary>
+        public virtual AndroidJavaObject Invoke(string methodName, object[] args)
+        {
+            GetType().GetMethods().Single(m => m.Name == methodName && m.GetParameters().Length == args.Length).Invoke(this, args);
+            return null;
+        }
     }
 }

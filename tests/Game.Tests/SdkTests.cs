@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using AnyThinkAds.Api;
 using FenvaDex.Union;
@@ -37,49 +38,48 @@ public class SdkTests
         return log.ToString();
     }
 
+    /// <summary>Boots on a channel into the Menu with the piggy bank open, holding tips.</summary>
+    static PanelPiggyBank PiggyBank(Channel channel, int tips)
+    {
+        Umeng.Analytics.Events.Clear();
+        Singeton<UmengManager>.Instance.currentChannel = channel;
+        SideTests.Start();
+        Game.Data.AddTips(tips);
+        return UnityEngine.Object.Instantiate(Game.Manager.uiManager.uiPrefabs["PanelPiggyBank"], Game.Manager.uiManager.canvasUI.transform).GetComponent<PanelPiggyBank>();
+    }
+
     [Fact]
     public void J56_RewardedAds()
     {
-        Boot(Channel.TapTap);
-        Game.Enter();
-        var ads = Game.Manager.adManager;
-        var coins = Game.Data.playerCoins;
-        var rewards = 0;
-        CallBack reward = () => { rewards++; Game.Data.AddCoins(20); };
-        ads.ShowReward(reward);
-        Assert.Equal(1, rewards);
-        Assert.Equal(coins + 20, (int)Game.AutoSave()["intSaveDict"]["playerCoins"]);
-        Assert.Contains(("reward_ad", "reward_ad_show"), Umeng.Analytics.Events);
-        // Closed before the reward, as the SDK reports it: nothing is granted.
-        var listener = (ATRewardedVideoListener)typeof(ADManager).GetField("callbackListener", Any).GetValue(ads);
-        listener.onRewardedVideoAdPlayClosed(ADManager.rewardID, false, new ATCallbackInfo());
-        Assert.Equal(1, rewards);
-        // Outside the Menu the reward is granted but not saved.
-        Game.Manager.gameStatus = GameStatus.Open;
-        ads.ShowReward(reward);
-        Assert.Equal((2, coins + 40, coins + 20), (rewards, Game.Data.playerCoins, (int)Game.AutoSave()["intSaveDict"]["playerCoins"]));
+        try
+        {
+            // TapTap: AnyThink plays, ATCallbackListener rewards and autosaves in the Menu.
+            var piggy = PiggyBank(Channel.TapTap, 10);
+            piggy.DoubleTips();
+            Assert.Equal(70, (int)Game.AutoSave()["intSaveDict"]["paperMoney"]);
+            Assert.Contains(("reward_ad", "reward_ad_show"), Umeng.Analytics.Events);
+            // Closed before the reward, as the SDK reports it: nothing is granted.
+            Game.Data.AddTips(5);
+            var listener = (ATRewardedVideoListener)typeof(ADManager).GetField("callbackListener", Any).GetValue(Game.Manager.adManager);
+            listener.onRewardedVideoAdPlayClosed(ADManager.rewardID, false, new ATCallbackInfo());
+            Assert.Equal(70, Game.Data.paperMoney);
+            // Outside the Menu the reward is granted but not saved.
+            Game.Manager.gameStatus = GameStatus.Open;
+            piggy.DoubleTips();
+            Assert.Equal((80, 70), (Game.Data.paperMoney, (int)Game.AutoSave()["intSaveDict"]["paperMoney"]));
 
-        try { OtherChannels(); }
+            // ErSanSan: Meta.Ad plays and rewards through AD233; MoMoYu: the SDK's ad through ADMoMoYu,
+            // rewarded on the next frame. AnyThink is never asked.
+            foreach (var channel in new[] { Channel.ErSanSan, Channel.MoMoYu })
+            {
+                PiggyBank(channel, 10).DoubleTips();
+                Engine.RunFrames(2);
+                Assert.Equal(70, Game.Data.paperMoney);
+                Assert.DoesNotContain(Umeng.Analytics.Events, e => e.id == "reward_ad");
+                Assert.Empty(Engine.Exceptions);
+            }
+        }
         finally { Singeton<UmengManager>.Instance.currentChannel = Channel.TapTap; }
-    }
-
-    static void OtherChannels()
-    {
-        // ErSanSan: Meta.Ad plays and rewards through AD233; AnyThink is never asked.
-        Boot(Channel.ErSanSan);
-        Assert.Equal("ErSanSan", Umeng.Analytics.ChannelId);
-        var rewards = 0;
-        Game.Manager.adManager.ShowReward(() => rewards++);
-        Assert.Equal(1, rewards);
-        Assert.DoesNotContain(Umeng.Analytics.Events, e => e.id == "reward_ad");
-
-        // MoMoYu: the start goes through ADMoMoYu and VGameCore.Init; its ShowReward does nothing.
-        Boot(Channel.MoMoYu);
-        Game.Manager.adManager.ShowReward(() => rewards++);
-        Engine.RunFrames(2);
-        Assert.Equal(1, rewards);
-        Assert.DoesNotContain(Umeng.Analytics.Events, e => e.id == "reward_ad");
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -130,15 +130,6 @@ public class SdkTests
         finally { Environment.SetEnvironmentVariable("NETWORK_TIME_URL", old); }
     }
 
-    /// <summary>The SDK's Java side answering VGameCore.Init through the proxy it was given for GameInit.</summary>
-    static void SdkInitAnswers(string method, params object[] args)
-    {
-        Delegate Of<T>(string name) => Delegate.CreateDelegate(typeof(T), typeof(GameInit).GetMethod(name, Any));
-        var proxy = typeof(VAndroidCoreBase).GetNestedType("SDKInitCallback", Any);
-        proxy.GetMethod(method).Invoke(Activator.CreateInstance(proxy, Of<Action<VInitSuccessInfo>>("InitSuccess"), Of<Action<int, string>>("InitFail")), args);
-        Engine.Step();
-    }
-
     static void Click(string section, BaseListData item) => ItemClickDelegate.OnItemClick(new SecondLevelFunctionsEntity { NameId = section }, item);
 
     [Fact]
@@ -156,42 +147,55 @@ public class SdkTests
             });
         });
         var camera = GameObject.Find("Main Camera").GetComponent<Camera>();
-        Engine.Build(() =>
-        {
-            Build.Add<GameInit>(null, "GameInit");
-            Game.Set(Build.Add<GameEnter>(null, "GameEnter"), "_camera", camera);
-        });
-        var desk = GameObject.Find("MainDeskTop(Clone)");
-        Assert.Equal(camera, desk.GetComponent<Canvas>().worldCamera);
-
-        var coins = Game.Data.playerCoins;
-        var paper = Game.Data.paperMoney;
         var rewards = 0;
         Game.Manager.adManager.rewardCallBack = () => rewards++;
+        // The scene starts GameInit; the SDK answers its init, then a login, a query, a payment, an ad.
         var log = Logged(() =>
         {
-            SdkInitAnswers("onInitSuccess", "d1", "i1", "s1", "u1");
-            SdkInitAnswers("onInitFailed", 5, "x");
-            VAbsAccount.GlobalLoginSuccessCallback(new VUser { OpenID = "open-1", Token = "tk" }, VLoginInvokeMode.NormalLogin);
+            Engine.Build(() =>
+            {
+                Build.Add<GameInit>(null, "GameInit");
+                Game.Set(Build.Add<GameEnter>(null, "GameEnter"), "_camera", camera);
+            });
+            Engine.Step();
+            Click("login_function", new ThirdLevelFunctionsEntity { NameId = "login" });
+            Engine.Step();
+            Click("login_function", new ThirdLevelFunctionsEntity { NameId = "query_account_info" });
+            Engine.Step();
             Click("payment_function", new ThirdLevelFunctionsEntity { NameId = "payment" });
             Click("login_function", new ThirdLevelFunctionsEntity { NameId = "check_if_visitors" });
             Click("ad", new ThirdLevelFunctionsEntity { NameId = "ad_fullscreen_rewarded" });
             Click("game_settings", new FourLevelFunctionsEntity { NameId = "trigger_crash" });
-            Engine.RunFrames(2);
+            Engine.Step();
         });
+        var desk = GameObject.Find("MainDeskTop(Clone)");
+        Assert.Equal(camera, desk.GetComponent<Canvas>().worldCamera);
+        var ids = Regex.Match(log, "deviceID = (.+)--installID =  (.+)--ssID = (.+)--userUniqueID=(.+)").Groups;
+        Assert.Equal(4, ids.Values.Skip(1).Select(g => g.Value).Distinct().Count(v => v != ""));
+        var openId = LiteDataUtil.GetOpenId();
+        var toasts = log.Split('\n').Where(l => l.StartsWith("Toast: ")).Select(l => l.Substring(7).TrimEnd('\r')).ToArray();
+        Assert.Equal("SDK Init Success", toasts[0]);
+        Assert.StartsWith("登录成功---openID:" + openId + "---token:", toasts[1]);
+        Assert.Contains("\"open_id\":\"" + openId + "\"", toasts[2]);
         Assert.Equal(new[]
         {
-            "SDK Init Success", "Init Fail errCode = 5, errMessage = x", "登录成功---openID:open-1---token:tk", "openID ==open-1",
-            "code = -1 || msg =not paid: no payment service", "isVisitor : False", "开始请求摸摸鱼全屏激励广告", "触发崩溃成功，请到崩溃平台查看",
-        }, log.Split('\n').Where(l => l.StartsWith("Toast: ")).Select(l => l.Substring(7).TrimEnd('\r')));
-        Assert.Equal((coins, paper, 0), (Game.Data.playerCoins, Game.Data.paperMoney, rewards));
+            "openID ==" + openId, "code = -1 || msg =not paid: no payment service", "isVisitor : False", "开始请求摸摸鱼全屏激励广告", "触发崩溃成功，请到崩溃平台查看",
+        }, toasts.Skip(3).Take(5));
+        Assert.StartsWith("播放广告成功", toasts[8]);
+        Assert.Equal(1, rewards);
+        Assert.NotEmpty(openId);
 
         // Closing the account asks first, in the dialog.
         Click("login_function", new ThirdLevelFunctionsEntity { NameId = "close_account" });
         var dialog = MonoSingletonBase<DialogManager>.Instance.transform.Find("Dialog(Clone)");
         Assert.Equal("确认要注销账号?", dialog.Find("Title").GetComponent<Text>().text);
-        dialog.Find("Ok").GetComponent<Button>().onClick.Invoke();
+        log = Logged(() =>
+        {
+            dialog.Find("Ok").GetComponent<Button>().onClick.Invoke();
+            Engine.Step();
+        });
         Assert.False(dialog.gameObject.activeSelf);
+        Assert.Contains("Toast: 注销账号成功 message = " + openId, log);
 
         Game.Enter();
         Assert.True(desk != null);

@@ -17,7 +17,7 @@ public class SideTests
 
     // Boots into the Menu with the side panels' prefabs registered and the paper money icon the
     // flying notes aim at.
-    static void Start()
+    internal static void Start()
     {
         Game.Boot(() =>
         {

@@ -39,7 +39,7 @@ namespace FenvaDex.Union
             MonoSingletonBase<ToastManager>.Instance.ShowToast("SDK Init Success");
             Log.D("deviceID = " + InitSuccessInfo.DeviceID
               + "--installID =  " + InitSuccessInfo.InstallID
-              + "--ssID = " + InitSuccessInfo.InstallID
+              + "--ssID = " + InitSuccessInfo.SsID
               + "--userUniqueID=" + InitSuccessInfo.UserUniqueID);
         
             Debug.Log("AbConfig:" + Singeton<LGAppLogService>.Instance.GetAbConfig("test_target", "defaultValue"));

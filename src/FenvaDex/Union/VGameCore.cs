@@ -1,6 +1,7 @@
 /*
  * Static entry point for the core SDK, like VGameAd and VGameAccount: Init and the agreement pages
- * go to the shared Android core backend, the crash tags and the crash trigger to LGApmService.
+ * go to the shared Android core backend (Init also registers the account service's global login
+ * callback), the crash tags and the crash trigger to LGApmService.
  */
 using System;
 
@@ -19,6 +20,7 @@ namespace FenvaDex.Union
         public static void Init(Action<VInitSuccessInfo> successCallback, Action<int, string> failCallback)
         {
             Singeton<VAndroidCoreBase>.Instance.Init(successCallback, failCallback);
+            VGameAccount.AccountService.Init();
         }
 
         public static void OpenUserProtocol()
