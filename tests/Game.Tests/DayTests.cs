@@ -54,19 +54,11 @@ public class DayTests
 
     static void Day(int day) => D.AddDay(day - D.gameDay);
 
-    // Seeds Random so that its next draws, made as the code makes them, pass the check.
-    static void Seed(Func<bool> draws)
-    {
-        var seed = 0;
-        for (Random.InitState(seed); !draws(); Random.InitState(++seed)) { }
-        Random.InitState(seed);
-    }
-
     // Presses ButtonOpen (the random event's 40 % roll decided by draws, none by default) and waits
     // until the News is shown or, on a day without News, has closed by itself.
     internal static void Open(Func<bool> draws = null)
     {
-        Seed(draws ?? (() => Random.Range(1, 101) > 40));
+        Game.Seed(draws ?? (() => Random.Range(1, 101) > 40));
         GameObject.Find("ButtonOpen").GetComponent<ButtonOpen>().ButtonOpenOnClick();
         Assert.True(Engine.RunUntil(() => M.gameStatus != GameStatus.News || Play.Find("PanelNews/Image/TextTitle").GetComponent<Text>().text != ""));
     }
@@ -288,7 +280,7 @@ public class DayTests
         var onSale = JArray.Parse(M.resManager.GetTextAsset("StoreInfo").text)
             .Where(n => (int)n["priceType"] <= 1).Select(n => (int)n["id"]).ToList();
         var before = D.todayOnSaleId;
-        Seed(() => onSale[Random.Range(0, onSale.Count)] != before);
+        Game.Seed(() => onSale[Random.Range(0, onSale.Count)] != before);
         dayEnd.GetComponent<PanelDayEnd>().GetPaperMoney();
         Assert.False(dayEnd.gameObject.activeSelf);
         var save = (JObject)JObject.Parse(File.ReadAllLines(Path.Combine(Application.persistentDataPath, "Save", "AutoSave.json"))[0])["intSaveDict"];

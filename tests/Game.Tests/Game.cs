@@ -52,6 +52,14 @@ public static class Game
     public static void Set(object target, string field, object value)
         => target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 
+    /// <summary>Seeds Random so that its next draws, made as the code makes them, pass the check.</summary>
+    public static void Seed(Func<bool> draws)
+    {
+        var seed = 0;
+        for (UnityEngine.Random.InitState(seed); !draws(); UnityEngine.Random.InitState(++seed)) { }
+        UnityEngine.Random.InitState(seed);
+    }
+
     /// <summary>The autosave file's line.</summary>
     public static JObject AutoSave()
         => JObject.Parse(File.ReadAllLines(Path.Combine(Application.persistentDataPath, "Save", "AutoSave.json"))[0]);

@@ -40,20 +40,12 @@ public class ServingTests
         Engine.Step();
     }
 
-    // Seeds Random so that its next draws, made as the code makes them, pass the check.
-    static void Seed(Func<bool> draws)
-    {
-        var seed = 0;
-        for (Random.InitState(seed); !draws(); Random.InitState(++seed)) { }
-        Random.InitState(seed);
-    }
-
     // Opens day 11 (no story, rent, ad person or random event) for customers who order recipe
     // (a CustomNormal entry), waits until one has said it, answers and waits until the kitchen opens.
     static string Order(string recipe)
     {
         D.AddDay(11 - D.gameDay);
-        Seed(() => Random.Range(1, 101) > 40);
+        Game.Seed(() => Random.Range(1, 101) > 40);
         GameObject.Find("ButtonOpen").GetComponent<ButtonOpen>().ButtonOpenOnClick();
         Assert.True(Engine.RunUntil(() => M.gameStatus != GameStatus.News));
         var order = M.todayNormalJd.First(j => j["recipe"].ToString() == recipe);
@@ -94,7 +86,7 @@ public class ServingTests
     static void MakeStrawberrySoda()
     {
         FillJuicer(FruitType.Strawberry, "Soda");
-        Seed(() => Random.Range(0, 145) < 100);             // this juice wears the juicer
+        Game.Seed(() => Random.Range(0, 145) < 100);        // this juice wears the juicer
         Juicer.MakeJuice();
         Assert.True(Engine.RunUntil(() => Juicer.status == Juicer.Status.Done));
         Kitchen.Drag(Juicer, Cup.gameObject);
