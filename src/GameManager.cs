@@ -468,8 +468,8 @@ public class GameManager : MonoBehaviour
         SetGameStatus(GameStatus.Menu);
         EventCenter.Broadcast(EventType.NextDay);
         ClearDailyData();
-        dataManager.AutoSave();
         dataManager.RandomTodaySaleItem();
+        dataManager.AutoSave();
     }
 
     public void RestartToday()
