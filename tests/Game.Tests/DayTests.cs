@@ -263,30 +263,37 @@ public class DayTests
         Setup();
         Day(11);
         Open();
-        Assert.True(Engine.RunUntil(CustomerCame));
-        Assert.True(Engine.RunUntil(() => M.isClose, 170));   // 9:00 to 17:00, 3 game minutes a second
-        Answer(0);
-        Deliver(M.curRecipeList.Select(r => r.ToArray()).ToArray());
         var dayEnd = Play.Find("PanelDayEnd");
-        Assert.True(Engine.RunUntil(() => dayEnd.gameObject.activeSelf));
+        var served = 0;
+        // each customer served as soon as the kitchen opens, until closing (9:00 to 17:00, 3 game minutes a second)
+        while (Engine.RunUntil(() => dayEnd.gameObject.activeSelf || CustomerCame()) && !dayEnd.gameObject.activeSelf)
+        {
+            var customer = Slot.GetComponentInChildren<NormalNPC>();
+            Answer(0);
+            Deliver(M.curRecipeList.Select(r => r.ToArray()).ToArray());
+            Assert.True(Engine.RunUntil(() => customer == null));
+            served++;
+        }
+        Assert.True(M.isClose && dayEnd.gameObject.activeSelf);
         Assert.Equal(Vector2.zero, Play.Find("ImageDoor").GetComponent<RectTransform>().anchoredPosition);
         var sales = M.curSales;
         Assert.True(sales > 0);
         Text Line(string t) => dayEnd.Find("ImageBook/" + t).GetComponent<Text>();
         Assert.Equal(sales.ToString(), Line("PanelText_1/TextSales").text);
         Assert.Equal("11", Line("PanelText_1/TextDate").text);
-        Assert.Equal("1", Line("PanelText_2/TextCustomer").text);
+        Assert.Equal(served.ToString(), Line("PanelText_2/TextCustomer").text);
 
         var onSale = JArray.Parse(M.resManager.GetTextAsset("StoreInfo").text)
             .Where(n => (int)n["priceType"] <= 1).Select(n => (int)n["id"]).ToList();
         var before = D.todayOnSaleId;
         Game.Seed(() => onSale[Random.Range(0, onSale.Count)] != before);
-        dayEnd.GetComponent<PanelDayEnd>().GetPaperMoney();
+        dayEnd.GetComponent<PanelDayEnd>().NextDay();
         Assert.False(dayEnd.gameObject.activeSelf);
-        var save = (JObject)JObject.Parse(File.ReadAllLines(Path.Combine(Application.persistentDataPath, "Save", "AutoSave.json"))[0])["intSaveDict"];
+        var save = Game.AutoSave()["intSaveDict"];
         Assert.Equal(12, (int)save["gameDate"]);
-        Assert.Equal(50 + sales + 20, (int)save["paperMoney"]);
-        Assert.NotEqual(before, (int)save["todayOnSaleId"]);
+        Assert.Equal(50 + sales, (int)save["paperMoney"]);
+        Assert.NotEqual(before, D.todayOnSaleId);
+        Assert.Equal(D.todayOnSaleId, (int)save["todayOnSaleId"]);
         Assert.Equal(GameStatus.Menu, M.gameStatus);
         Assert.Empty(Engine.Exceptions);
     }

@@ -36,8 +36,9 @@ public static class PlayLayout
             });
     }
 
-    /// <summary>Registers count Prefabs/NormalNPC/NormalNPC_i: an Image tagged Customer with NormalNPC and an Animator.</summary>
-    public static void NormalNpcs(int count = 6)
+    /// <summary>Registers count Prefabs/NormalNPC/NormalNPC_i (by default as many as a day brings, data.md 4.3): an Image
+    /// tagged Customer with NormalNPC and an Animator.</summary>
+    public static void NormalNpcs(int count = 34)
     {
         for (var i = 0; i < count; i++)
             Build.Prefab("Prefabs/NormalNPC/NormalNPC_" + i, npc =>
