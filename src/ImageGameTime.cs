@@ -27,7 +27,7 @@ public class ImageGameTime : MonoBehaviour
 
     void Update()
     {
-        pointer.rotation = Quaternion.Euler(0, 0, -(GameManager.Instance.gameTime - 540) / 480 * GameManager.Instance.dataManager.mulDict[MulType.OpenTimeMul] * 180 + 45);
+        pointer.rotation = Quaternion.Euler(0, 0, -(GameManager.Instance.gameTime - 540) / (480 * GameManager.Instance.dataManager.mulDict[MulType.OpenTimeMul]) * 180 + 45);
 
 
        

@@ -333,6 +333,8 @@ public class DayTests
     public void J20_Hud()
     {
         Setup();
+        Engine.Build(() => Build.Add<Image>(Play.gameObject, "ImagePendant").gameObject.AddComponent<ImagePendant>());
+        D.ChangeSkin("Pendant", 208);                       // the day lasts 480 × 1.2 game minutes
         Assert.StartsWith("小贴士：", Hud("TextTips").text);
         Day(11);
         Assert.Equal("第 11 天", Hud("TextGameDate").text);
@@ -343,8 +345,6 @@ public class DayTests
         Engine.RunSeconds(5);                               // the customer's patience runs down
         var fill = GameObject.Find("ImagePatience").transform.Find("ImageFill").GetComponent<Image>().fillAmount;
         Assert.InRange(fill, 0.85f, 0.95f);
-        var pointer = GameObject.Find("ImageGameTime").transform.Find("ImagePointer");
-        Assert.Equal((45 - (M.gameTime - 540) / 480 * 180 + 360) % 360, (double)pointer.rotation.eulerAngles.z, 0.5);
 
         new NPCEventHandler().EventHandler("_coins,25");
         D.AddPaperMoney(15);
@@ -355,10 +355,12 @@ public class DayTests
         Engine.RunSeconds(1.5f);
         Assert.False(Hud("ImagePlayerCoins/TextChange").gameObject.activeSelf);
 
-        M.gameTime = 1019;                                  // closing: the sun sets
+        M.gameTime = 1110;                                  // closing at 540 + 576: the sun sets
         Assert.True(Engine.RunUntil(() => M.isClose));
         Engine.RunSeconds(1.1f);
-        Assert.Equal(Vector3.zero, GameObject.Find("ImageGameTime").transform.Find("ImageSun").localScale);
+        var clock = GameObject.Find("ImageGameTime").transform;
+        Assert.Equal(225, clock.Find("ImagePointer").rotation.eulerAngles.z, 0.5); // 180° on from 45°
+        Assert.Equal(Vector3.zero, clock.Find("ImageSun").localScale);
         Assert.Empty(Engine.Exceptions);
     }
 
