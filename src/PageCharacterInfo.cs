@@ -99,7 +99,7 @@ public class PageCharacterInfo : MonoBehaviour
 
         for (int i = 0; i < storyButtons.Length; i++)
         {
-            storyButtons[i].interactable = !(i == index);
+            storyButtons[i].interactable = !(i == index) && (i == 0 || !storyButtons[i].transform.Find("ImageLock").gameObject.activeSelf);
         }
     }
     

@@ -144,6 +144,7 @@ public class TaskTests
         Assert.True(info.storyButtons[2].transform.Find("ImageLock").gameObject.activeSelf);
         info.ShowStory(1);
         Assert.Equal("他每天都要跑遍全岛。", Find<Text>(info, "ScrollBg/View/TextStory").text);
+        Assert.False(info.storyButtons[2].interactable); // story 3 stays locked below 100
 
         info.ChangePage(true);
         Assert.Equal("红夫人", Find<Text>(info, "ImageName/TextName").text);
