@@ -148,8 +148,8 @@ public class ServingTests
         var wave = Juicer.transform.Find("LiquidWave").GetComponent<RawImage>().color;
         Assert.Equal(new[] { 1, 93 / 255f, 93 / 255f }, new[] { wave.r, wave.g, wave.b });
         Assert.Null(Board.GetComponentInChildren<FruitBase>());
-        Assert.NotNull(Kitchen.Get<AnimationEvent>("PanelGamePlay2/Table/IceCreamMachine/Cream(Clone)"));
         var served = Play.Find("PanelMain/FrontDesk/DeskCupSlot/Cup(Clone)");
+        Assert.Same(Cup.icecreamSprites[1], served.Find("IceCream").GetComponent<Image>().sprite); // the machine's strawberry ice cream
         Assert.True(served.Find("StrawSlot/Straw").gameObject.activeSelf);
         Assert.Equal(1, served.Find("IceCream").GetComponent<Image>().fillAmount);
         Assert.Empty(Cup.recipeList);                       // the cup is ready for the next juice
