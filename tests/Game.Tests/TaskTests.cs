@@ -27,6 +27,7 @@ public class TaskTests
 
         Repair();
         Assert.True(Hint().activeSelf);
+        Game.Seed(() => Random.Range(0, 12) == 2);    // the next challenge is the same: two paid repairs this time
         page.GetReward(false);
         Assert.Equal(15, Game.Data.playerCoins);
         Assert.Equal(0, tm.curChallengeProcess);
@@ -34,9 +35,9 @@ public class TaskTests
         Assert.Equal(Description(next), Find<Text>(page, "Image/ImageDescription/TextDescription").text);
         Assert.Equal(0f, Find<Image>(page, "Image/ImageBarBg/ImageBar").fillAmount);
 
-        // The next challenge's events come in through EventCenter; the doubled reward plays an ad.
-        for (var i = 0; i < tm.challengeTarget[next]; i++) EventCenter.Broadcast(EventType.ChallengeEvent, next);
-        page.GetReward(true);
+        Repair(0);
+        Repair(0);
+        page.GetReward(true);                         // the doubled reward plays an ad
         var coins = 15 + 2 * tm.challengeReward[next];
         Assert.Equal(coins, Game.Data.playerCoins);
         Assert.Equal(Description(tm.curChallengeID), Find<Text>(page, "Image/ImageDescription/TextDescription").text);
@@ -243,10 +244,11 @@ public class TaskTests
     static string Description(int id) =>
         JObject.Parse(Game.Manager.resManager.GetTextAsset("TaskDescription").text)["Challenge"][id.ToString()].ToString();
 
-    static void Repair()
+    // Repairs the juicer: type 0 pays 20 paper money, type 1 watches an ad.
+    static void Repair(int type = 1)
     {
         Object.Instantiate(Game.Manager.uiManager.uiPrefabs["PanelRepairJuicer"], Game.Manager.uiManager.canvasUI.transform)
-            .GetComponent<PanelRepairJuicer>().Repair(1);
+            .GetComponent<PanelRepairJuicer>().Repair(type);
         Engine.RunSeconds(0.5f);
     }
 
