@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -23,6 +24,12 @@ public class BootTests
     public void J02_EnterGame()
     {
         Game.Boot();
+        UnityEngine.Events.UnityAction<Scene, LoadSceneMode> moved = null;
+        SceneManager.sceneLoaded += moved = (s, _) =>     // the store button away from the origin
+        {
+            SceneManager.sceneLoaded -= moved;
+            GameObject.Find("CanvasUI").transform.Find("PanelLeftUI/ButtonStore").position = new Vector3(-800, 300, 0);
+        };
         Game.Enter();
         Assert.Equal(GameStatus.Menu, Game.Manager.gameStatus);
         Assert.Equal("BGMMenu", Game.Manager.transform.Find("BGMPlayer").GetComponent<AudioSource>().clip.name);
