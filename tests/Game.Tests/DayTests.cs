@@ -54,19 +54,11 @@ public class DayTests
 
     static void Day(int day) => D.AddDay(day - D.gameDay);
 
-    // Seeds Random so that its next draws, made as the code makes them, pass the check.
-    static void Seed(Func<bool> draws)
-    {
-        var seed = 0;
-        for (Random.InitState(seed); !draws(); Random.InitState(++seed)) { }
-        Random.InitState(seed);
-    }
-
     // Presses ButtonOpen (the random event's 40 % roll decided by draws, none by default) and waits
     // until the News is shown or, on a day without News, has closed by itself.
     internal static void Open(Func<bool> draws = null)
     {
-        Seed(draws ?? (() => Random.Range(1, 101) > 40));
+        Game.Seed(draws ?? (() => Random.Range(1, 101) > 40));
         GameObject.Find("ButtonOpen").GetComponent<ButtonOpen>().ButtonOpenOnClick();
         Assert.True(Engine.RunUntil(() => M.gameStatus != GameStatus.News || Play.Find("PanelNews/Image/TextTitle").GetComponent<Text>().text != ""));
     }
@@ -271,30 +263,37 @@ public class DayTests
         Setup();
         Day(11);
         Open();
-        Assert.True(Engine.RunUntil(CustomerCame));
-        Assert.True(Engine.RunUntil(() => M.isClose, 170));   // 9:00 to 17:00, 3 game minutes a second
-        Answer(0);
-        Deliver(M.curRecipeList.Select(r => r.ToArray()).ToArray());
         var dayEnd = Play.Find("PanelDayEnd");
-        Assert.True(Engine.RunUntil(() => dayEnd.gameObject.activeSelf));
+        var served = 0;
+        // each customer served as soon as the kitchen opens, until closing (9:00 to 17:00, 3 game minutes a second)
+        while (Engine.RunUntil(() => dayEnd.gameObject.activeSelf || CustomerCame()) && !dayEnd.gameObject.activeSelf)
+        {
+            var customer = Slot.GetComponentInChildren<NormalNPC>();
+            Answer(0);
+            Deliver(M.curRecipeList.Select(r => r.ToArray()).ToArray());
+            Assert.True(Engine.RunUntil(() => customer == null));
+            served++;
+        }
+        Assert.True(M.isClose && dayEnd.gameObject.activeSelf);
         Assert.Equal(Vector2.zero, Play.Find("ImageDoor").GetComponent<RectTransform>().anchoredPosition);
         var sales = M.curSales;
         Assert.True(sales > 0);
         Text Line(string t) => dayEnd.Find("ImageBook/" + t).GetComponent<Text>();
         Assert.Equal(sales.ToString(), Line("PanelText_1/TextSales").text);
         Assert.Equal("11", Line("PanelText_1/TextDate").text);
-        Assert.Equal("1", Line("PanelText_2/TextCustomer").text);
+        Assert.Equal(served.ToString(), Line("PanelText_2/TextCustomer").text);
 
         var onSale = JArray.Parse(M.resManager.GetTextAsset("StoreInfo").text)
             .Where(n => (int)n["priceType"] <= 1).Select(n => (int)n["id"]).ToList();
         var before = D.todayOnSaleId;
-        Seed(() => onSale[Random.Range(0, onSale.Count)] != before);
-        dayEnd.GetComponent<PanelDayEnd>().GetPaperMoney();
+        Game.Seed(() => onSale[Random.Range(0, onSale.Count)] != before);
+        dayEnd.GetComponent<PanelDayEnd>().NextDay();
         Assert.False(dayEnd.gameObject.activeSelf);
-        var save = (JObject)JObject.Parse(File.ReadAllLines(Path.Combine(Application.persistentDataPath, "Save", "AutoSave.json"))[0])["intSaveDict"];
+        var save = Game.AutoSave()["intSaveDict"];
         Assert.Equal(12, (int)save["gameDate"]);
-        Assert.Equal(50 + sales + 20, (int)save["paperMoney"]);
-        Assert.NotEqual(before, (int)save["todayOnSaleId"]);
+        Assert.Equal(50 + sales, (int)save["paperMoney"]);
+        Assert.NotEqual(before, D.todayOnSaleId);
+        Assert.Equal(D.todayOnSaleId, (int)save["todayOnSaleId"]);
         Assert.Equal(GameStatus.Menu, M.gameStatus);
         Assert.Empty(Engine.Exceptions);
     }
@@ -334,6 +333,8 @@ public class DayTests
     public void J20_Hud()
     {
         Setup();
+        Engine.Build(() => Build.Add<Image>(Play.gameObject, "ImagePendant").gameObject.AddComponent<ImagePendant>());
+        D.ChangeSkin("Pendant", 208);                       // the day lasts 480 × 1.2 game minutes
         Assert.StartsWith("小贴士：", Hud("TextTips").text);
         Day(11);
         Assert.Equal("第 11 天", Hud("TextGameDate").text);
@@ -344,8 +345,6 @@ public class DayTests
         Engine.RunSeconds(5);                               // the customer's patience runs down
         var fill = GameObject.Find("ImagePatience").transform.Find("ImageFill").GetComponent<Image>().fillAmount;
         Assert.InRange(fill, 0.85f, 0.95f);
-        var pointer = GameObject.Find("ImageGameTime").transform.Find("ImagePointer");
-        Assert.Equal((45 - (M.gameTime - 540) / 480 * 180 + 360) % 360, (double)pointer.rotation.eulerAngles.z, 0.5);
 
         new NPCEventHandler().EventHandler("_coins,25");
         D.AddPaperMoney(15);
@@ -356,10 +355,12 @@ public class DayTests
         Engine.RunSeconds(1.5f);
         Assert.False(Hud("ImagePlayerCoins/TextChange").gameObject.activeSelf);
 
-        M.gameTime = 1019;                                  // closing: the sun sets
+        M.gameTime = 1110;                                  // closing at 540 + 576: the sun sets
         Assert.True(Engine.RunUntil(() => M.isClose));
         Engine.RunSeconds(1.1f);
-        Assert.Equal(Vector3.zero, GameObject.Find("ImageGameTime").transform.Find("ImageSun").localScale);
+        var clock = GameObject.Find("ImageGameTime").transform;
+        Assert.Equal(225, clock.Find("ImagePointer").rotation.eulerAngles.z, 0.5); // 180° on from 45°
+        Assert.Equal(Vector3.zero, clock.Find("ImageSun").localScale);
         Assert.Empty(Engine.Exceptions);
     }
 
