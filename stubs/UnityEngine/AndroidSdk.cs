@@ -1,4 +1,4 @@
-// Plain stand-in for the sign-in, ad and real-name SDK's Java side on the device (not rebuilt):
+// Plain stand-in for the sign-in and ad SDK's Java side on the device (not rebuilt):
 // each call that hands it a callback proxy is answered once, at once, through that proxy with a
 // success made from the call's own values. Init gives device, install, ss and user ids made up once
 // and kept; login, switch and bind answer through the proxy setGlobalLoginCallback registered, with
@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly string[] ids = { Made(), Made(), Made(), Made() };
         static readonly string openId = Made(), token = Made();
         static string nickname = "玩家" + openId.Substring(0, 4);
-        static AndroidJavaProxy globalLogin, globalRealName;
+        static AndroidJavaProxy globalLogin;
 
         static string Made() => Guid.NewGuid().ToString("N").Substring(0, 16);
 
@@ -48,9 +48,6 @@ namespace UnityEngine
                 case "closeAccount": proxy.Invoke("onSuccess", new object[] { openId }); break;
                 case "unBind": proxy.Invoke("onUnbindSuccess", new object[] { User() }); break;
                 case "showAd": proxy.Invoke("onSuccess", args.Take(5).ToArray()); break;
-                case "checkDeviceRealName": proxy.Invoke("onSuccess", new object[] { true, true }); break;
-                case "setGlobalRealNameAuthCallback": globalRealName = proxy; break;
-                case "realNameAuth": globalRealName?.Invoke("onSuccess", new object[] { true, true }); break;
             }
         }
     }
