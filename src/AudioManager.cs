@@ -22,7 +22,7 @@ public class AudioManager {
             isMusicOn = value;
             PlayerPrefs.SetInt("isMusicOn", value ? 1 : 0);
             if (value) {
-                // This resumes whatever clip audioBGM already holds; it does not load a new one.
+                // This plays the clip audioBGM holds: the last one PlayBGM was given.
                 audioBGM.Play();
                 Umeng.Analytics.Event("set_bgmusic","set_bgmusic_open");
             } else {
@@ -55,15 +55,14 @@ public class AudioManager {
         isMusicOn = PlayerPrefs.GetInt("isMusicOn", 1) == 1;
         isEffectOn = PlayerPrefs.GetInt("isEffectOn", 1) == 1;
         // Throws KeyNotFoundException if the dictionary lacks "BGMStartScene". With music off, the
-        // clip is not even assigned.
+        // clip is assigned but not played.
         PlayBGM(audioDict["BGMStartScene"]);
     }
 
     public void PlayBGM(AudioClip clip) {
-        // With music off, the clip is not assigned either. Turning music on later replays the
-        // previously assigned clip, not this one.
-        if (!isMusicOn) return;
+        // With music off, the clip is assigned but not played, so turning music on later plays it.
         audioBGM.clip = clip;
+        if (!isMusicOn) return;
         audioBGM.Play();
     }
 

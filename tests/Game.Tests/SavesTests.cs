@@ -140,9 +140,11 @@ public class SavesTests
         var audio = Game.Manager.audioManager;
         audio.PlayEffect(audio.audioDict["EffectDayEnd"]);
         Assert.False(Game.Manager.transform.Find("EffectPlayer").GetComponent<AudioSource>().isPlaying);
+        audio.PlayBGM(audio.audioDict["BGMDayEnd"]);     // the music changes while it is off
         s.BGMOnClick();
         Assert.Equal(1, PlayerPrefs.GetInt("isMusicOn", 0));
         Assert.True(Game.Manager.transform.Find("BGMPlayer").GetComponent<AudioSource>().isPlaying);
+        Assert.Equal("BGMDayEnd", Game.Manager.transform.Find("BGMPlayer").GetComponent<AudioSource>().clip.name);
         s.ButtonCloseOnClick();
         Assert.Equal(1, Time.timeScale);
         Engine.RunSeconds(0.6f);
