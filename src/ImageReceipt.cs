@@ -90,7 +90,7 @@ public class ImageReceipt : MonoBehaviour, IPointerClickHandler
                 
                 yield break;
             }
-            yield return new WaitForFixedUpdate();
+            yield return null;
         }
     }
     //判断是否点击到按钮

@@ -122,15 +122,18 @@ public class ServingTests
         receipt.ChangePage(true);
         Assert.Equal("2 / 2", Page());
         Assert.True(Shown(0, 1) && Shown(1, 9) && !Shown(0, 0));
-        receipt.OnPointerClick(new PointerEventData(EventSystem.current)); // zoom in
-        Engine.RunSeconds(0.6f);
-        Assert.Equal(Vector3.one, receipt.transform.localScale);
-        Input.Press();                                      // a tap anywhere shrinks it again
-        Engine.Step();
-        Input.Release();
-        Engine.RunSeconds(0.6f);
-        Assert.Equal(0.13f, receipt.transform.localScale.x, 3);
-        Assert.True(receipt.transform.Find("ImageShrink").gameObject.activeSelf);
+        for (var i = 0; i < 6; i++)                         // each tap a frame later than the last (60 frames, 50 physics steps a second)
+        {
+            receipt.OnPointerClick(new PointerEventData(EventSystem.current)); // zoom in
+            Engine.RunSeconds(0.6f);
+            Assert.Equal(Vector3.one, receipt.transform.localScale);
+            Input.Press();                                  // a tap anywhere shrinks it again
+            Engine.Step();
+            Input.Release();
+            Engine.RunSeconds(0.6f);
+            Assert.Equal(0.13f, receipt.transform.localScale.x, 3);
+            Assert.True(receipt.transform.Find("ImageShrink").gameObject.activeSelf);
+        }
         Assert.Empty(Engine.Exceptions);
     }
 
