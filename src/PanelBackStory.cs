@@ -7,6 +7,7 @@ using UnityEngine.UI;
 public class PanelBackStory : MonoBehaviour
 {
     private bool onLoad;
+    private bool isEnter;
 
     public Text DescText;
 
@@ -18,7 +19,13 @@ public class PanelBackStory : MonoBehaviour
         transform.Find("TextContinue").GetComponent<Text>().DOFade(1, 1).SetLoops(-1, LoopType.Yoyo);
         GameManager.Instance.audioManager.PauseBGM();
         onLoad = false;
+        isEnter = false;
         EventCenter.AddListener(EventType.LoadSceneIsDone, IsDone);
+    }
+
+    private void OnDisable()
+    {
+        EventCenter.RemoveListener(EventType.LoadSceneIsDone, IsDone);
     }
 
     private void IsDone()
@@ -30,11 +37,12 @@ public class PanelBackStory : MonoBehaviour
     private void Update()
     {
         Debug.Log("Click!");
-        if (Input.anyKeyDown && onLoad == false)
+        if (Input.anyKeyDown && !isEnter)
         {
             Debug.Log("Enter");
             SceneManager.sceneLoaded += GameManager.Instance.OnGameLoaded;
             EventCenter.Broadcast(EventType.EnterGameScene);
+            isEnter = true;
         }
     }
 }

@@ -42,6 +42,20 @@ public class BootTests
     }
 
     [Fact]
+    public void J02_SkipTheBackStoryOnceLoaded()
+    {
+        // Start pressed at once: the back story shows before the Game scene has preloaded.
+        Game.Boot();
+        GameObject.Find("ButtonStart").GetComponent<ButtonStart>().ButtonStartOnClick();
+        Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PanelBackStory>()?.DescText.text == "点击屏幕跳过"));
+        Input.Press();                                      // a tap skips it
+        Engine.Step();
+        Input.Release();
+        Assert.True(Engine.RunUntil(() => Engine.ActiveScene == "Game" && Game.Manager.uiManager != null), "the Game scene did not load");
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void J02_EnterGameOnAReturningSave()
     {
         // A day-4 save signed two days ago, launched again: the Menu opens the Player's sign-in panel.
