@@ -9,11 +9,15 @@ public class ScreenWave : MonoBehaviour
     float waveStartTime;
     public float distanceFactor, waveWidth, speed;
     Vector4 startPos;
+    Material mat;
 
 
     private void OnRenderImage(RenderTexture source, RenderTexture destination)//渲染结果会存储在目标渲染纹理中
     {
-        Material mat = GenerateMaterial(shader);
+        if (!mat || mat.shader != shader)
+        {
+            mat = GenerateMaterial(shader);
+        }
         if (!mat)
         {
             Debug.Log("MaterialIsNull");

@@ -340,6 +340,9 @@ public class SideTests
         Engine.RunSeconds(2.1f);
         Assert.Equal(0.3f, Graphics.lastMaterial.values["_waveWidth"]);
         Assert.InRange((float)Graphics.lastMaterial.values["_waveDis"], 4f, 4.4f);
+        var material = Graphics.lastMaterial;
+        Engine.Step();
+        Assert.Same(material, Graphics.lastMaterial);       // one material, not a new one each frame
         Assert.False(mask.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
