@@ -115,8 +115,15 @@ public class PanelMonkey : MonoBehaviour {
     }
 
     private void Close() {
-        StopCoroutine(tmp);
+        if (tmp != null)
+            StopCoroutine(tmp);
         EventCenter.RemoveListener(EventType.Complete, Close);
         Destroy(gameObject);
+    }
+
+    private void OnDestroy() {
+        foreach (var t in tweeners) {
+            t.Kill();
+        }
     }
 }
