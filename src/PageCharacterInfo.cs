@@ -95,7 +95,7 @@ public class PageCharacterInfo : MonoBehaviour
     public void ShowStory(int index)
     {
         // Button index is zero-based, so index 1 shows Story_2.
-        textStory.text = jd[curNPCIndex]["Story_" + (index + 1)].ToString();
+        textStory.text = jd[curNPCIndex]["Story_" + (index + 1)].ToString().Replace(' ', '\u00a0');
 
         for (int i = 0; i < storyButtons.Length; i++)
         {
