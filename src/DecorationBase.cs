@@ -92,4 +92,9 @@ public class DecorationBase : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             Destroy(gameObject);
         }
     }
+
+    protected void OnDestroy()
+    {
+        EventCenter.RemoveListener<int>(EventType.Unlock, Unlock);
+    }
 }

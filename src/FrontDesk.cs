@@ -24,4 +24,9 @@ public class FrontDesk : MonoBehaviour
             selfImage.sprite = GameManager.Instance.resManager.GetSprite("Skin", id.ToString());
         }
     }
+
+    private void OnDestroy()
+    {
+        EventCenter.RemoveListener<string, int>(EventType.ChangeSkin, ChangeSkin);
+    }
 }

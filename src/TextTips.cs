@@ -40,6 +40,11 @@ public class TextTips : MonoBehaviour
         int n = Random.Range(0, tips.Length);
         GetComponent<Text>().text = "小贴士：" + tips[n];
     }
+
+    void OnDestroy()
+    {
+        EventCenter.RemoveListener<float>(EventType.Load, Refresh);
+    }
     /* --------------------------- 函数 -------------------------*/
 
 }

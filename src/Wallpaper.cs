@@ -31,6 +31,11 @@ public class Wallpaper : MonoBehaviour
             selfImage.sprite = GameManager.Instance.resManager.GetSprite("Skin", id.ToString());
         }
     }
+
+    void OnDestroy()
+    {
+        EventCenter.RemoveListener<string, int>(EventType.ChangeSkin, ChangeSkin);
+    }
     /* --------------------------- 函数 -------------------------*/
 
 }

@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -361,6 +363,11 @@ public class DayTests
         var clock = GameObject.Find("ImageGameTime").transform;
         Assert.Equal(225, clock.Find("ImagePointer").rotation.eulerAngles.z, 0.5); // 180° on from 45°
         Assert.Equal(Vector3.zero, clock.Find("ImageSun").localScale);
+
+        UnityEngine.Object.Destroy(Hud("TextTips").gameObject); // the destroyed tip stops listening to Load
+        Engine.Step();
+        var table = (IDictionary)typeof(EventCenter).GetField("m_EventTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        Assert.DoesNotContain(((Delegate)table[EventType.Load]).GetInvocationList(), d => d.Target is TextTips);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -265,6 +265,18 @@ public class ServingTests
     }
 
     [Fact]
+    public void J23_DestroyedLockedToppingStaysGone()
+    {
+        Setup();
+        var rose = Play.Find("PanelGamePlay2/Toppings/Rose").gameObject; // not bought: hidden, waiting for Unlock
+        UnityEngine.Object.Destroy(rose);
+        Engine.Step();
+        D.Unlock(14);
+        Assert.False(rose.activeSelf);                      // its Unlock no longer runs
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void R6_IceCreamBoughtLater()
     {
         Game.Boot(() => Kitchen.Prefabs());

@@ -110,7 +110,7 @@ public class StoreTests
         var play = GameObject.Find("CanvasGamePlay");
         Engine.Build(() =>
         {
-            foreach (var t in new[] { typeof(Tablecloth), typeof(Wallpaper), typeof(Table1), typeof(Table2), typeof(ImageCeiling), typeof(ImagePendant), typeof(Knife) })
+            foreach (var t in new[] { typeof(Tablecloth), typeof(Wallpaper), typeof(FrontDesk), typeof(Table1), typeof(Table2), typeof(ImageCeiling), typeof(ImagePendant), typeof(Knife) })
                 Build.Add<Image>(play, t.Name).gameObject.AddComponent(t);
             foreach (var t in new[] { typeof(ImageFlag), typeof(Cashier), typeof(PiggyBank) })
                 Build.Add<Image>(play, t.Name + "/Image").transform.parent.gameObject.AddComponent(t);
@@ -151,6 +151,13 @@ public class StoreTests
         Assert.False(used.interactable);
         Assert.Equal("已使用", used.GetComponentInChildren<Text>().text);
         Assert.True(Item(store, 401).transform.Find("ButtonUse").GetComponent<Button>().interactable);
+
+        var gone = new[] { "Wallpaper", "FrontDesk" }.Select(n => play.transform.Find(n).GetComponent<Image>()).ToArray();
+        foreach (var image in gone) UnityEngine.Object.Destroy(image.gameObject);
+        Engine.Step();
+        Game.Data.ChangeSkin("Wallpaper", 74);
+        Game.Data.ChangeSkin("Table", 67);
+        Assert.Equal(new[] { "75", "68" }, gone.Select(i => i.sprite.name)); // destroyed, they no longer re-skin
         Assert.Empty(Engine.Exceptions);
     }
 
