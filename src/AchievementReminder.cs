@@ -80,4 +80,10 @@ public class AchievementReminder : MonoBehaviour
         imageIcon.sprite = sprite;
         showSequence.Restart();
     }
+
+    private void OnDestroy()
+    {
+        EventCenter.RemoveListener<Sprite, string>(EventType.Achieve, AddAchieve);
+        showSequence.Kill();
+    }
 }

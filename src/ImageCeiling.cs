@@ -17,4 +17,9 @@ public class ImageCeiling : MonoBehaviour
             selfImage.sprite = GameManager.Instance.resManager.GetSprite("Skin", id.ToString());
         }
     }
+
+    private void OnDestroy()
+    {
+        EventCenter.RemoveListener<string, int>(EventType.ChangeSkin, ChangeSkin);
+    }
 }

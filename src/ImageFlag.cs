@@ -107,4 +107,9 @@ public class ImageFlag : MonoBehaviour
 	    }
         GameManager.Instance.dataManager.mulDict[mulTypeDict[id]] -= mulValueDict[id];
     }
+
+    private void OnDestroy()
+    {
+        EventCenter.RemoveListener<string, int>(EventType.ChangeSkin, ChangeSkin);
+    }
 }

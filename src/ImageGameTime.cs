@@ -48,4 +48,10 @@ public class ImageGameTime : MonoBehaviour
         sequence.PlayBackwards();
         isClose = false;
     }
+
+    private void OnDestroy()
+    {
+        EventCenter.RemoveListener(EventType.NextDay, TimeReset);
+        sequence.Kill();
+    }
 }

@@ -118,4 +118,10 @@ public class PiggyBank : MonoBehaviour, IPointerClickHandler
         GameManager.Instance.dataManager.mulDict[mulTypeDict[id]] -= mulValueDict[id];
 
     }
+
+    private void OnDestroy()
+    {
+        EventCenter.RemoveListener(EventType.TipsChanged, UpdateText);
+        EventCenter.RemoveListener<string, int>(EventType.ChangeSkin, ChangeSkin);
+    }
 }

@@ -30,4 +30,8 @@ public class StartSceneLoadEvent : MonoBehaviour{
             EventCenter.Broadcast(EventType.LoadSceneIsDone);
         }
     }
+
+    void OnDestroy(){
+        EventCenter.RemoveListener(EventType.EnterGameScene, EnterGameScene);
+    }
 }

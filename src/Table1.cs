@@ -18,4 +18,9 @@ public class Table1 : MonoBehaviour
             selfImage.sprite = GameManager.Instance.resManager.GetSprite("Skin", id + "_1");
         }
     }
+
+    private void OnDestroy()
+    {
+        EventCenter.RemoveListener<string, int>(EventType.ChangeSkin, ChangeSkin);
+    }
 }

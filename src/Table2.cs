@@ -17,4 +17,9 @@ public class Table2 : MonoBehaviour
             selfImage.sprite = GameManager.Instance.resManager.GetSprite("Skin", id + "_2");
         }
     }
+
+    private void OnDestroy()
+    {
+        EventCenter.RemoveListener<string, int>(EventType.ChangeSkin, ChangeSkin);
+    }
 }

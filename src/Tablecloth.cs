@@ -17,4 +17,9 @@ public class Tablecloth : MonoBehaviour
             selfImage.sprite = GameManager.Instance.resManager.GetSprite("Skin", id.ToString());
         }
     }
+
+    private void OnDestroy()
+    {
+        EventCenter.RemoveListener<string, int>(EventType.ChangeSkin, ChangeSkin);
+    }
 }

@@ -13,4 +13,9 @@ public class TextGameDate : MonoBehaviour
     {
         GetComponent<Text>().text = "第 " + GameManager.Instance.dataManager.gameDay + " 天";
     }
+
+    void OnDestroy()
+    {
+        EventCenter.RemoveListener(EventType.DateChanged, UpdateText);
+    }
 }
