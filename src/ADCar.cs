@@ -112,4 +112,11 @@ public class ADCar : MonoBehaviour,IPointerClickHandler
             yield return new WaitForSeconds(1);
         }
     }
+
+    protected void OnDestroy()
+    {
+        tweener_0.Kill();
+        tweener_1.Kill();
+        tweener_2.Kill();
+    }
 }

@@ -90,6 +90,7 @@ public class AchievementItem : MonoBehaviour
                     {
                         GameManager.Instance.taskManager.GetAchievementReward(id, isDouble);
                         SetInfo(id, pageAchievement);
+                        pageAchievement.SortAchievement();
                     });
                 }
             }
@@ -100,8 +101,8 @@ public class AchievementItem : MonoBehaviour
             SetInfo(id, pageAchievement);
         }
         
-        // Runs immediately, so on the doubled path the page sorts before the ad callback has
-        // refreshed the row.
+        // Runs immediately; on the doubled path the ad callback sorts again once it has refreshed
+        // the row.
         pageAchievement.SortAchievement();
     }
 }

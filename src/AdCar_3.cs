@@ -8,6 +8,7 @@ using UnityEngine;
 public class AdCar_3 : ADCar
 {
     private RectTransform rtDoor;
+    private Tweener tweenDoor;
     private void Awake()
     {
         rtDoor = transform.Find("DoorMask/ImageDoor").GetComponent<RectTransform>();
@@ -17,12 +18,13 @@ public class AdCar_3 : ADCar
     {
         base.Show();
         float height = rtDoor.rect.height;
-        rtDoor.DOAnchorPosY(height, 5).SetEase(Ease.Linear).SetDelay(10);
+        tweenDoor = rtDoor.DOAnchorPosY(height, 5).SetEase(Ease.Linear).SetDelay(10);
     }
 
     protected override void Hide()
     {
         base.Hide();
+        tweenDoor.Kill();
         rtDoor.DOAnchorPosY(0, 5).SetEase(Ease.Linear);
     }
 }

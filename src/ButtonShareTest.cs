@@ -72,6 +72,7 @@ public class ButtonShareTest : MonoBehaviour {
         texstep.Apply();
 
         byte[] bytes = texstep.EncodeToPNG();
+        Destroy(texstep);
         File.WriteAllBytes(Application.persistentDataPath + "/screencapture.png", bytes);
         string destination = Path.Combine(Application.persistentDataPath, "screencapture.png");
         yield return new WaitForSecondsRealtime(1f);

@@ -130,7 +130,7 @@ public class PanelBuyProps : MonoBehaviour
 		GameManager.Instance.dataManager.AddPaperMoney(-paperMoneyTotalCost);
 		GameManager.Instance.dataManager.AddCoins(-coinsTotalCost);
 		GameManager.Instance.dataManager.AddItem(id, buyNumWithCoins + buyNumWithPaperMoney);
-		Umeng.Analytics.Event("store_buy", "store_buy_" + id + "_" + buyNumWithCoins + buyNumWithPaperMoney);
+		Umeng.Analytics.Event("store_buy", "store_buy_" + id + "_" + (buyNumWithCoins + buyNumWithPaperMoney));
 		EventCenter.Broadcast(EventType.AssistantPropNumChanged);
 		Close();
 	}

@@ -164,4 +164,12 @@ public class PanelUseExProp : MonoBehaviour
             }
             );
     }
+
+    private void OnDestroy()
+    {
+        foreach (Tweener t in tweenTextShake)
+        {
+            t.Kill();
+        }
+    }
 }

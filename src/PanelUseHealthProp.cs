@@ -169,4 +169,12 @@ public class PanelUseHealthProp : MonoBehaviour
             }).PlayBackwards();
         });
     }
+
+    private void OnDestroy()
+    {
+        foreach (Tweener t in tweenTextShake)
+        {
+            t.Kill();
+        }
+    }
 }

@@ -202,7 +202,7 @@ public class PanelUseSkillBook : MonoBehaviour
 
     public void FreeSkillBook()
     {
-        if (skillFreeCount >= 3 || selectedButtonID < 0)
+        if (skillFreeCount >= 3 || selectedButtonID < 0 || assistantData.skillLv[selectedButtonID] >= 10)
         {
             return;
         }

@@ -449,6 +449,7 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
         Destroy(battleEventPermeate.gameObject);
         GetComponent<Image>().raycastTarget = false;
         isPlayerLose = false;
+        StopAllCoroutines();
         EventCenter.Broadcast(EventType.BattleEnd);
         if (GameManager.Instance.dataManager.GetInt("battleGuide") == 1)
         {
@@ -462,6 +463,7 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
     {
         Destroy(battleEventPermeate.gameObject);
         GetComponent<Image>().raycastTarget = false;
+        StopAllCoroutines();
         EventCenter.Broadcast(EventType.BattleEnd);
         if (GameManager.Instance.dataManager.GetInt("battleGuide") == 1)
         {
