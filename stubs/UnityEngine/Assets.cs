@@ -187,12 +187,12 @@ namespace UnityEngine
         }
     }
 
-    public struct TextGenerationSettings { }
+    public struct TextGenerationSettings { public Vector2 generationExtents; }
 
     public sealed class TextGenerator
     {
         public int characterCountVisible { get; private set; }
-        public void Populate(string str, TextGenerationSettings settings) => characterCountVisible = str.Length;
+        public void Populate(string str, TextGenerationSettings settings) => characterCountVisible = Math.Min(str.Length, (int)(settings.generationExtents.x / 14));
     }
 }
 

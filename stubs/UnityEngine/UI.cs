@@ -63,7 +63,7 @@ namespace UnityEngine.UI
     {
         public string text { get; set; } = "";
         public float preferredWidth => (text ?? "").Length * 14f;
-        public TextGenerationSettings GetGenerationSettings(Vector2 extents) => new TextGenerationSettings();
+        public TextGenerationSettings GetGenerationSettings(Vector2 extents) => new TextGenerationSettings { generationExtents = extents };
     }
 
     public struct SpriteState

@@ -130,6 +130,21 @@ public class SdkTests
         finally { Environment.SetEnvironmentVariable("NETWORK_TIME_URL", old); }
     }
 
+    [Fact]
+    public void J59_SdkHelpers()
+    {
+        // An analytics event reaches the app-log manager's instance.
+        Singeton<LGAppLogService>.Instance.OnEventV3("level_up", "{}");
+        // A millisecond timestamp of now turns back into its date.
+        var now = TimeUtil.GetTimeStampLong();
+        Assert.Equal(TimeUtil.GetDateTime(0).AddMilliseconds(now), TimeUtil.GetDateTime(now));
+        // A box two characters wide keeps only the ellipsis.
+        var text = Build.Add<Text>(null, "Name");
+        text.GetComponent<RectTransform>().sizeDelta = new Vector2(28, 20);
+        text.SetTextWithEllipsis("翻滚的菠萝");
+        Assert.Equal("…", text.text);
+    }
+
     static void Click(string section, BaseListData item) => ItemClickDelegate.OnItemClick(new SecondLevelFunctionsEntity { NameId = section }, item);
 
     [Fact]

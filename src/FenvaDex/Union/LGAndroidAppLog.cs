@@ -96,6 +96,7 @@ namespace FenvaDex.Union
                 catch (Exception)
                 {
                 }
+                map.Dispose();
             });
             LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread", task);
         }
@@ -125,7 +126,9 @@ namespace FenvaDex.Union
             // UI-thread hop or exception handling used by the methods above.
             AndroidJavaClass appLog = new AndroidJavaClass("com.ss.union.game.sdk.core.applog.AppLogManager");
             AndroidJavaObject instance = appLog.CallStatic<AndroidJavaObject>("getInstance");
-            instance.CallStatic("onEventV3", label, paramJson);
+            instance.Call("onEventV3", label, paramJson);
+            instance.Dispose();
+            appLog.Dispose();
         }
 
         public override string GetDid()

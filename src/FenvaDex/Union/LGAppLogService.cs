@@ -10,6 +10,7 @@ namespace FenvaDex.Union
         public LGAppLogService()
         {
 #if UNITY_EDITOR
+        _lgAbsApplog = new LGEditorAppLog();
 #elif UNITY_ANDROID
         _lgAbsApplog = new LGAndroidAppLog();
 #elif UNITY_IPHONE

@@ -46,9 +46,9 @@ namespace FenvaDex.Union
         {
             // The epoch is shifted to local time first, so the returned DateTime is local.
             DateTime dateTimeStart = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-            // The input is read as seconds, at 10,000,000 ticks per second, so a timestamp of 60
-            // becomes 600,000,000 ticks, one minute after the epoch.
-            long lTime = timeStamp * 10000000;
+            // The input is read as milliseconds, as GetTimeStampLong makes them, at 10,000 ticks per
+            // millisecond, so a timestamp of 60000 becomes 600,000,000 ticks, one minute after the epoch.
+            long lTime = timeStamp * 10000;
             TimeSpan toNow = new TimeSpan(lTime);
 
             return dateTimeStart.Add(toNow);

@@ -64,8 +64,8 @@ namespace FenvaDex.Union
             {
                 // When not everything fits, three more characters are dropped to make room for the
                 // ellipsis. A 20-character string with 12 visible keeps the first 9, plus a single
-                // ellipsis character.
-                resultValue = value.Substring(0, trueCharsCount - 3);
+                // ellipsis character; with fewer than three visible only the ellipsis is left.
+                resultValue = value.Substring(0, trueCharsCount > 3 ? trueCharsCount - 3 : 0);
                 resultValue += "…";
             }
 
