@@ -56,9 +56,15 @@ namespace FenvaDex.Union
                     // GlobalLoginCallback, not returned here.
                     AccountService.Call("loginNormal", LGAndroidCoreObjectFactory.GetActivity());
                 }
-                catch
+                catch (Exception e)
                 {
-                    // ignored
+                    if (GlobalLoginFailCallback != null)
+                    {
+                        UnityDispatcher.PostTask(delegate
+                        {
+                            GlobalLoginFailCallback(-1, e.Message, VLoginInvokeMode.NormalLogin);
+                        });
+                    }
                 }
             });
             LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread", runnable);
@@ -76,9 +82,15 @@ namespace FenvaDex.Union
                 {
                     AccountService.Call("switchAccount", LGAndroidCoreObjectFactory.GetActivity());
                 }
-                catch
+                catch (Exception e)
                 {
-                    // ignored
+                    if (GlobalLoginFailCallback != null)
+                    {
+                        UnityDispatcher.PostTask(delegate
+                        {
+                            GlobalLoginFailCallback(-1, e.Message, VLoginInvokeMode.SwitchAccount);
+                        });
+                    }
                 }
             });
             LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread", runnable);
@@ -96,9 +108,15 @@ namespace FenvaDex.Union
                 {
                     AccountService.Call("visitorBindAccount", LGAndroidCoreObjectFactory.GetActivity());
                 }
-                catch
+                catch (Exception e)
                 {
-                    // ignored
+                    if (GlobalLoginFailCallback != null)
+                    {
+                        UnityDispatcher.PostTask(delegate
+                        {
+                            GlobalLoginFailCallback(-1, e.Message, VLoginInvokeMode.AccountBind);
+                        });
+                    }
                 }
             });
             LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread", runnable);
@@ -122,9 +140,15 @@ namespace FenvaDex.Union
                 {
                     AccountService.Call("queryAccountInfo", new QueryAccountInfoCallBack(onSuccess, onFail));
                 }
-                catch
+                catch (Exception e)
                 {
-                    // ignored
+                    if (onFail != null)
+                    {
+                        UnityDispatcher.PostTask(delegate
+                        {
+                            onFail(-1, e.Message);
+                        });
+                    }
                 }
             });
             LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread", runnable);
@@ -142,9 +166,15 @@ namespace FenvaDex.Union
                 {
                     AccountService.Call("updateNickName", new UpdateNicknameCallBack(onSuccess, onFail));
                 }
-                catch
+                catch (Exception e)
                 {
-                    // ignored
+                    if (onFail != null)
+                    {
+                        UnityDispatcher.PostTask(delegate
+                        {
+                            onFail(-1, e.Message);
+                        });
+                    }
                 }
             });
             LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread", runnable);
@@ -158,9 +188,15 @@ namespace FenvaDex.Union
                 {
                     AccountService.Call("closeAccount", new CloseAccountCallBack(onSuccess, onFail));
                 }
-                catch
+                catch (Exception e)
                 {
-                    // ignored
+                    if (onFail != null)
+                    {
+                        UnityDispatcher.PostTask(delegate
+                        {
+                            onFail(-1, e.Message);
+                        });
+                    }
                 }
             });
             LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread", runnable);
@@ -178,9 +214,15 @@ namespace FenvaDex.Union
                 {
                     AccountService.Call("unBind", new UnbindCallBack(onSuccess, onFail));
                 }
-                catch
+                catch (Exception e)
                 {
-                    // ignored
+                    if (onFail != null)
+                    {
+                        UnityDispatcher.PostTask(delegate
+                        {
+                            onFail(-1, e.Message);
+                        });
+                    }
                 }
             });
             LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread", runnable);

@@ -24,9 +24,16 @@ namespace FenvaDex.Union
                 }
                 catch (Exception e)
                 {
-                    // Failures while building the proxy or calling the service are only logged,
-                    // and neither callback fires, so the caller never receives a result.
+                    // Failures while building the proxy or calling the service are logged and
+                    // reported to error with code -1, so the caller still receives a result.
                     Log.E("Show Ad exception " + e);
+                    if (error != null)
+                    {
+                        UnityDispatcher.PostTask(() =>
+                        {
+                            error.Invoke(-1, e.Message);
+                        });
+                    }
                 }
             });
             LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread", task);

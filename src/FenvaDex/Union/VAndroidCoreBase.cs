@@ -19,8 +19,8 @@ namespace FenvaDex.Union
         {
             // The SDK's static init receives the activity and the callback proxy, and it runs
             // inside this runnable so the Java side starts on the UI thread. Any exception thrown
-            // there is caught and dropped inside the runnable, so failCallBack fires only when the
-            // SDK itself calls onInitFailed.
+            // there is caught inside the runnable and reported to failCallBack with code -1, as
+            // the SDK's own onInitFailed would be.
             AndroidJavaRunnable init  = delegate () {
                 try
                 {
@@ -28,7 +28,16 @@ namespace FenvaDex.Union
                     var callback = new SDKInitCallback(successCallback, failCallBack);
                     LGAndroidCoreObjectFactory.LGSDKCore.CallStatic("init", LGAndroidCoreObjectFactory.GetActivity(), callback);
                 }
-                catch (Exception e) {}
+                catch (Exception e)
+                {
+                    if (failCallBack != null)
+                    {
+                        UnityDispatcher.PostTask(() =>
+                        {
+                            failCallBack(-1, e.Message);
+                        });
+                    }
+                }
             };
 
             LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread",init);
