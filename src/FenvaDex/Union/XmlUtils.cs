@@ -68,8 +68,17 @@ namespace FenvaDex.Union
 
             // Load replaces whatever the passed document held, so any in-memory changes that were
             // never saved are discarded in favour of the file's contents.
+            // The reader is closed once the file is loaded, even when loading throws, so the file
+            // is no longer held open when it is overwritten below.
             XmlReader reader = XmlReader.Create(filePath, settings);
-            xmlDocument.Load(reader);
+            try
+            {
+                xmlDocument.Load(reader);
+            }
+            finally
+            {
+                reader.Close();
+            }
             // rootNode is an XPath expression, so "resources" selects a top-level resources
             // element; if nothing matches, the loaded file is written back unchanged.
             XmlNode node = xmlDocument.SelectSingleNode(rootNode);
@@ -126,10 +135,6 @@ namespace FenvaDex.Union
                     node.AppendChild(xmlElement);
                 }
             }
-
-            // The reader is closed before the write so the file is no longer held open while it is
-            // overwritten.
-            reader.Close();
 
             XmlWriteToFile(xmlDocument, filePath);
         }
