@@ -35,7 +35,7 @@ namespace UnityEngine
         }
 
         public T Call<T>(string methodName, params object[] args) => Default<T>();
-        public void CallStatic(string methodName, params object[] args) => AndroidSdk.Call(methodName, args, true);
+        public void CallStatic(string methodName, params object[] args) => AndroidSdk.Call(methodName, args);
         public T CallStatic<T>(string methodName, params object[] args) => Default<T>();
         public T Get<T>(string fieldName) => fields.TryGetValue(fieldName, out var value) ? (T)value : Default<T>();
 

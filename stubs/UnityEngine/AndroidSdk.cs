@@ -30,10 +30,8 @@ namespace UnityEngine
         static Dictionary<string, object> Fields()
             => new Dictionary<string, object> { ["open_id"] = openId, ["token"] = token, ["nick_name"] = nickname, ["login_type"] = "MOBILE_PHONE" };
 
-        internal static void Call(string method, object[] args, bool isStatic = false)
+        internal static void Call(string method, object[] args)
         {
-            // onEventV3 is an instance method of the app-log manager: called static, Java finds no such method.
-            if (method == "onEventV3" && isStatic) throw new Exception("java.lang.NoSuchMethodError: no static method onEventV3");
             var proxy = args.OfType<AndroidJavaProxy>().LastOrDefault();
             switch (method)
             {

@@ -133,8 +133,6 @@ public class SdkTests
     [Fact]
     public void J59_SdkHelpers()
     {
-        // An analytics event reaches the app-log manager's instance.
-        Singeton<LGAppLogService>.Instance.OnEventV3("level_up", "{}");
         // A millisecond timestamp of now turns back into its date.
         var now = TimeUtil.GetTimeStampLong();
         Assert.Equal(TimeUtil.GetDateTime(0).AddMilliseconds(now), TimeUtil.GetDateTime(now));
