@@ -123,6 +123,8 @@ public class AssistantBase : MonoBehaviour, IPointerClickHandler
         {
             return;
         }
+        // 先停掉正在进行的自动干活，避免重复开启
+        StopAllCoroutines();
 
         if (data.skillLv[0] > 0)
         {
@@ -184,6 +186,10 @@ public class AssistantBase : MonoBehaviour, IPointerClickHandler
 
             var cup = GameObject.FindGameObjectWithTag("Cup").GetComponent<Cup>();
             i = i < cup.cupNum ? cup.cupNum : i;
+            if (i >= GameManager.Instance.curRecipeList.Count)
+            {
+                break;
+            }
 
             var curBowl = GetEmptyBowl();
 
@@ -399,6 +405,7 @@ public class AssistantBase : MonoBehaviour, IPointerClickHandler
                 DOTween.To(() => timer, x => timer = x, 1, 1f).OnComplete(() => { RecycleCleanObject(go); });
             }
             garbage.Clean(5 + data.skillLv[1] * 5);
+            yield return waitForOneSecond;
         }
     }
 

@@ -126,6 +126,19 @@ public class AssistantTests
     }
 
     [Fact]
+    public void J43_HiredOnTheGuideDay()
+    {
+        Setup();
+        EventCenter.Broadcast(EventType.AssistantGuide);   // day 1: the story lends the guide helper
+        Hired(1004);
+        Game.Manager.NextDay();                             // the guide helper leaves, the hired one stays
+        Engine.Step();
+        Assert.Equal(1004, Slot.GetComponentInChildren<AssistantBase>().id);
+        Assert.False(Play.Find("PanelMain/ImageNoAssistant").gameObject.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void J44_AssistantAttributes()
     {
         Setup();
@@ -336,6 +349,33 @@ public class AssistantTests
         Engine.Step();
         Assert.False(free);
         Assert.Equal(0, Slot.childCount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J48_CleansOneLitterAtATime()
+    {
+        Setup();
+        D.AssistantDict["1000"].skillLv[1] = 1;
+        var assistant = Hired(1000);
+        Click(assistant, "ButtonWork");
+        Game.Manager.curRecipeList.Add(new List<int> { 1, 8 });
+        EventCenter.Broadcast(EventType.MakeJuice);         // an order while already at work
+        for (var i = 0; i < 3; i++) Object.Instantiate(Resources.Load<GameObject>("Kitchen/ImageGarbage"), Play);
+        Engine.RunSeconds(1.5f);                            // listed after their fade-in, one cleaned
+        Assert.True(Game.Manager.garbageList.Count >= 2);
+        Assert.Equal("29/30", Text(assistant, "HealthUI/TextHealth"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J48_CupsAlreadyServed()
+    {
+        Setup();
+        Game.Manager.curRecipeList.Add(new List<int> { 1, 8 });
+        Kitchen.Get<Cup>("PanelGamePlay2/Table/Cup").cupNum = 1;   // the player served the order's one cup
+        Click(Hired(1000), "ButtonWork");
+        Engine.RunSeconds(1.5f);
         Assert.Empty(Engine.Exceptions);
     }
 
