@@ -17,6 +17,8 @@ public class AssistanSlot : MonoBehaviour
 
     private int curID;
 
+    private GameObject guideAssistant;
+
     private void Awake()
     {
         assistantDict = new Dictionary<int, GameObject>();
@@ -70,14 +72,14 @@ public class AssistanSlot : MonoBehaviour
 
     private void CreateGuideAssistant()
     {
-        GameObject g = Instantiate(assistantDict[1000], transform);
+        guideAssistant = Instantiate(assistantDict[1000], transform);
         transform.parent.Find("ImageNoAssistant").gameObject.SetActive(false);
     }
 
     private void ClearGuideAssistant()
     {
-        Unequip(1000);
-        transform.parent.Find("ImageNoAssistant").gameObject.SetActive(true);
+        Destroy(guideAssistant);
+        transform.parent.Find("ImageNoAssistant").gameObject.SetActive(curID == -1);
         GameManager.Instance.dataManager.AddAssistantHealth(1000,30);
         EventCenter.RemoveListener(EventType.AssistantGuide, CreateGuideAssistant);
         EventCenter.RemoveListener(EventType.NextDay, ClearGuideAssistant);
