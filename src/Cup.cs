@@ -278,6 +278,8 @@ public class Cup : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandl
                 // It is shrunk, made non-interactive and placed in the desk slot.
                 GameObject tmp = Instantiate(gameObject, deskCupSlot.transform);
                 tmp.GetComponent<Cup>().enabled = false;
+                // The clone's Awake added the skin bonus again; it is taken back out here.
+                tmp.GetComponent<Cup>().Unequip(curID);
                 tmp.GetComponent<RectTransform>().sizeDelta *= 0.4f;
                 tmp.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
                 tmp.GetComponent<Image>().raycastTarget = false;
