@@ -54,9 +54,9 @@ public class LiquidBase : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         Instantiate(selfPrefab, transform.position, Quaternion.identity, transform.parent).name = gameObject.name;
         GetComponent<Image>().raycastTarget = false;
         transform.SetParent(GameObject.Find("CanvasGamePlay").transform);
-        // If the LiquidBase found in the scene sits under IceCreamMachine, its second child's
-        // image is hidden during the drag; every ending path restores it to full alpha.
-        Transform t = GameObject.FindObjectOfType<LiquidBase>().transform;
+        // If the copy left in the slot sits under IceCreamMachine, its second child's image is
+        // hidden during the drag; every ending path restores it to full alpha.
+        Transform t = parent.Find(gameObject.name);
         if (t.parent.name == "IceCreamMachine")
         {
             (t.GetChild(1).GetComponent<Image>()).DOFade(0, 0);
@@ -94,7 +94,7 @@ public class LiquidBase : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             }
         }
         Destroy(gameObject);
-        Transform t = GameObject.FindObjectOfType<LiquidBase>().transform;
+        Transform t = parent.Find(gameObject.name);
         if (t.parent.name == "IceCreamMachine")
         {
             (t.GetChild(1).GetComponent<Image>()).DOFade(1, 0);
@@ -152,7 +152,7 @@ public class LiquidBase : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         juicer.GetComponent<Image>().raycastTarget = true;
         imageWaterFlow.fillAmount = 0;
         Destroy(gameObject);
-        Transform t = GameObject.FindObjectOfType<LiquidBase>().transform;
+        Transform t = parent.Find(gameObject.name);
         if (t.parent.name == "IceCreamMachine")
         {
             (t.GetChild(1).GetComponent<Image>()).DOFade(1, 0);
@@ -166,7 +166,7 @@ public class LiquidBase : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             onDrag = false;
             // The slot copy already exists, so only the dragged original needs removing.
             Destroy(gameObject);
-            Transform t = GameObject.FindObjectOfType<LiquidBase>().transform;
+            Transform t = parent.Find(gameObject.name);
             if (t.parent.name == "IceCreamMachine")
             {
                 (t.GetChild(1).GetComponent<Image>()).DOFade(1, 0);
