@@ -112,11 +112,13 @@ public class Mint : FruitBase{
     }
 
     void CheckNum(){
-        // Shows entry 7 of itemStatusTable. At zero, raycasts are turned off, so the mint can't be
-        // dragged while stock is empty.
+        // Shows entry 7 of itemStatusTable. At zero, raycasts are turned off, so the mint on the
+        // shelf can't be dragged while stock is empty; a mint already on the board keeps them.
         textMintNum.text = GameManager.Instance.dataManager.itemStatusTable[7].ToString();
 
-        imageSelf.raycastTarget = GameManager.Instance.dataManager.itemStatusTable[7] > 0;
+        if(status == "Normal"){
+            imageSelf.raycastTarget = GameManager.Instance.dataManager.itemStatusTable[7] > 0;
+        }
     }
 
     protected override void OnDestroy(){

@@ -138,6 +138,7 @@ public class ServingTests
     public void J23_MakeJuice()
     {
         Setup(2, 9, 16);                                    // strawberries, soda and strawberry ice cream bought
+        D.ChangeSkin("Cup", 95);                            // a cup skin: comments +10 %
         Order("2,9,16#20");
         Juicer.MakeJuice();                                 // started empty: a warning
         Assert.Equal("榨汁材料不足", M.uiManager.canvasUI.transform.Find("ImageWarning(Clone)").GetComponentInChildren<Text>().text);
@@ -154,6 +155,39 @@ public class ServingTests
         Assert.Equal(1, served.Find("IceCream").GetComponent<Image>().fillAmount);
         Assert.Empty(Cup.recipeList);                       // the cup is ready for the next juice
         Assert.Equal(1, M.taskManager.achievementProcess[1]);
+        Assert.Equal(1.1f, D.mulDict[MulType.CommentMul], 3);   // the served cup's copy adds no bonus
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J23_LiquidDragHidesItsOwnSlot()
+    {
+        Setup(9, 10);
+        var machine = Play.Find("PanelGamePlay2/Table/IceCreamMachine");
+        float Alpha(string liquid) => machine.Find(liquid + "/Image").GetComponent<Image>().color.a;
+        var drag = new PointerEventData(EventSystem.current);
+        var soda = machine.Find("Soda").GetComponent<LiquidBase>();
+        soda.OnBeginDrag(drag);
+        Engine.Step();
+        Assert.Equal((1f, 0f, 1f), (Alpha("Water"), Alpha("Soda"), Alpha("Honey")));
+        soda.OnEndDrag(drag);                               // dropped nowhere
+        Engine.Step();
+        Assert.Equal(1, Alpha("Soda"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J23_LastMintOnBoard()
+    {
+        Setup(7);
+        D.AddMint(1);
+        Kitchen.Drag(Kitchen.Get<FruitBase>("PanelGamePlay1/Fruits/Slot_7/Mint"), Board);
+        Assert.Equal(0, D.itemStatusTable[7]);
+        var mint = Board.GetComponentInChildren<Mint>();
+        Engine.RunSeconds(0.6f);
+        Kitchen.Drag(mint, Trash(1));                       // the mint on the board can still be taken
+        Engine.RunSeconds(0.6f);
+        Assert.True(mint == null);
         Assert.Empty(Engine.Exceptions);
     }
 
