@@ -84,4 +84,11 @@ public class AssistanSlot : MonoBehaviour
         EventCenter.RemoveListener(EventType.AssistantGuide, CreateGuideAssistant);
         EventCenter.RemoveListener(EventType.NextDay, ClearGuideAssistant);
     }
+
+    private void OnDestroy()
+    {
+        EventCenter.RemoveListener<string,int>(EventType.ChangeSkin, ChangeAssistant);
+        EventCenter.RemoveListener(EventType.AssistantGuide, CreateGuideAssistant);
+        EventCenter.RemoveListener(EventType.NextDay, ClearGuideAssistant);
+    }
 }

@@ -254,6 +254,7 @@ public class FruitBase : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     protected virtual void OnDestroy()
     {
         EventCenter.RemoveListener(EventType.CutFruit, Cut);
+        EventCenter.RemoveListener<int>(EventType.Unlock, Unlock);
     }
     //切割
     public void Cut()

@@ -113,4 +113,9 @@ public class IceCreamMachine : MonoBehaviour
             EventCenter.RemoveListener<int>(EventType.Unlock, Unlock);
         }
     }
+
+    private void OnDestroy()
+    {
+        EventCenter.RemoveListener<int>(EventType.Unlock, Unlock);
+    }
 }

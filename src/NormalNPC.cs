@@ -515,4 +515,12 @@ public class NormalNPC : MonoBehaviour
         StopAllCoroutines();
         Destroy(gameObject);
     }
+
+    private void OnDestroy()
+    {
+        EventCenter.RemoveListener<List<List<int>>>(EventType.GiveJuiceToNPC, Comment);
+        EventCenter.RemoveListener(EventType.TalkEnd, EndTalkAnimation);
+        EventCenter.RemoveListener<int>(EventType.DialogButtonClick, ButtonDialogOnClick);
+        EventCenter.RemoveListener(EventType.TalkStart, StartTalkAnimation);
+    }
 }

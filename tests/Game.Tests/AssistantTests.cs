@@ -135,6 +135,9 @@ public class AssistantTests
         Engine.Step();
         Assert.Equal(1004, Slot.GetComponentInChildren<AssistantBase>().id);
         Assert.False(Play.Find("PanelMain/ImageNoAssistant").gameObject.activeSelf);
+        UnityEngine.Object.Destroy(Slot.gameObject);        // a destroyed slot stops listening to skin changes
+        Engine.Step();
+        Assert.DoesNotContain(Game.Listeners(EventType.ChangeSkin), l => l is AssistanSlot);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -1,8 +1,6 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -366,8 +364,7 @@ public class DayTests
 
         UnityEngine.Object.Destroy(Hud("TextTips").gameObject); // the destroyed tip stops listening to Load
         Engine.Step();
-        var table = (IDictionary)typeof(EventCenter).GetField("m_EventTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        Assert.DoesNotContain(((Delegate)table[EventType.Load]).GetInvocationList(), d => d.Target is TextTips);
+        Assert.DoesNotContain(Game.Listeners(EventType.Load), l => l is TextTips);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Linq;
 using System.IO;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
@@ -58,6 +60,13 @@ public static class Game
         var seed = 0;
         for (UnityEngine.Random.InitState(seed); !draws(); UnityEngine.Random.InitState(++seed)) { }
         UnityEngine.Random.InitState(seed);
+    }
+
+    /// <summary>The objects listening to an event.</summary>
+    public static object[] Listeners(EventType e)
+    {
+        var table = (IDictionary)typeof(EventCenter).GetField("m_EventTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        return table[e] is Delegate d ? d.GetInvocationList().Select(l => l.Target).ToArray() : new object[0];
     }
 
     /// <summary>The autosave file's line.</summary>

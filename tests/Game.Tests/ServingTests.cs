@@ -134,6 +134,9 @@ public class ServingTests
             Assert.Equal(0.13f, receipt.transform.localScale.x, 3);
             Assert.True(receipt.transform.Find("ImageShrink").gameObject.activeSelf);
         }
+        UnityEngine.Object.Destroy(Customer.gameObject);    // a customer destroyed otherwise than by leaving stops listening
+        Engine.Step();
+        Assert.DoesNotContain(Game.Listeners(EventType.TalkStart), l => l is NormalNPC);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -302,14 +305,18 @@ public class ServingTests
     }
 
     [Fact]
-    public void J23_DestroyedLockedToppingStaysGone()
+    public void J23_DestroyedLockedItemsStayGone()
     {
         Setup();
         var rose = Play.Find("PanelGamePlay2/Toppings/Rose").gameObject; // not bought: hidden, waiting for Unlock
+        var apple = Play.Find("PanelGamePlay1/Fruits/Slot_0").gameObject; // so is the apple's slot
         UnityEngine.Object.Destroy(rose);
+        UnityEngine.Object.Destroy(apple);
         Engine.Step();
         D.Unlock(14);
-        Assert.False(rose.activeSelf);                      // its Unlock no longer runs
+        D.Unlock(0);
+        Assert.False(rose.activeSelf);                      // their Unlock no longer runs
+        Assert.False(apple.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 
