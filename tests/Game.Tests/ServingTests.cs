@@ -189,6 +189,7 @@ public class ServingTests
         D.AddMint(1);
         Kitchen.Drag(Kitchen.Get<FruitBase>("PanelGamePlay1/Fruits/Slot_7/Mint"), Board);
         Assert.Equal(0, D.itemStatusTable[7]);
+        Assert.False(Kitchen.Get<Mint>("PanelGamePlay1/Fruits/Slot_7/Mint").GetComponent<Image>().raycastTarget); // none left on the shelf
         var mint = Board.GetComponentInChildren<Mint>();
         Engine.RunSeconds(0.6f);
         Kitchen.Drag(mint, Trash(1));                       // the mint on the board can still be taken
