@@ -13,7 +13,7 @@ namespace FenvaDex.Union
         private Camera _camera;
 
         /// <summary>
-        /// Returns the first argument if the second's Type is null.
+        /// Creates the main desktop UI, gives its Canvas this camera and keeps it across scene loads.
         /// </summary>
         private void Awake()
         {
