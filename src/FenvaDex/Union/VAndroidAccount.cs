@@ -252,8 +252,7 @@ namespace FenvaDex.Union
                     {
                         // Parsing happens inside the posted task, so the Java user object is read
                         // when the task runs, not on the thread that delivered it.
-                        VUser user2 = VAndroidAccountUtil.ParseAndroidObj(user);
-                        GlobalLoginSuccessCallback(user2, VAndroidAccountUtil.ParseLoginMode(apiLoginType));
+                        GlobalLoginSuccessCallback(VAndroidAccountUtil.ParseAndroidObj(user), VAndroidAccountUtil.ParseLoginMode(apiLoginType));
                     });
                 }
             }
@@ -298,8 +297,7 @@ namespace FenvaDex.Union
                     {
                         // The cast uses as, so a JSON value that is not an object reaches the
                         // handler as null instead of throwing.
-                        Dictionary<string, object> obj = Json.Deserialize(json) as Dictionary<string, object>;
-                        _onSuccess(obj);
+                        _onSuccess(Json.Deserialize(json) as Dictionary<string, object>);
                     });
                 }
             }
@@ -412,8 +410,7 @@ namespace FenvaDex.Union
                 {
                     UnityDispatcher.PostTask(delegate
                     {
-                        VUser obj = VAndroidAccountUtil.ParseAndroidObj(user);
-                        _onSuccess(obj);
+                        _onSuccess(VAndroidAccountUtil.ParseAndroidObj(user));
                     });
                 }
             }
