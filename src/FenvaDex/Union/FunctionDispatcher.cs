@@ -24,23 +24,19 @@ namespace FenvaDex.Union
             // The comparisons are exact, case-sensitive string matches.
             if (secondListNameId == "login_function")
             {
-                LoginFunctionScript loginFunctionScript = Singeton<LoginFunctionScript>.Instance;
-                loginFunctionScript.FunctionDispatch(itemNameId);
+                Singeton<LoginFunctionScript>.Instance.FunctionDispatch(itemNameId);
             }
             else if (secondListNameId == "payment_function")
             {
-                PaymentFunctionScript paymentFunctionScript = Singeton<PaymentFunctionScript>.Instance;
-                paymentFunctionScript.FunctionDispatch(itemNameId);
+                Singeton<PaymentFunctionScript>.Instance.FunctionDispatch(itemNameId);
             }
             else if (secondListNameId == "ad")
             {
-                AdFunctionScript adFunctionScript = Singeton<AdFunctionScript>.Instance;
-                adFunctionScript.FunctionDispatch(itemNameId);
+                Singeton<AdFunctionScript>.Instance.FunctionDispatch(itemNameId);
             }
             else if (secondListNameId == "game_settings")
             {
-                GameSettingsFunctionScript gameSettingsFunctionScript = Singeton<GameSettingsFunctionScript>.Instance;
-                gameSettingsFunctionScript.FunctionDispatch(itemNameId);
+                Singeton<GameSettingsFunctionScript>.Instance.FunctionDispatch(itemNameId);
             }
         }
     }
