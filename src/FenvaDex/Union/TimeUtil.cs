@@ -48,7 +48,7 @@ namespace FenvaDex.Union
             DateTime dateTimeStart = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
             // The input is read as milliseconds, as GetTimeStampLong makes them, at 10,000 ticks per
             // millisecond, so a timestamp of 60000 becomes 600,000,000 ticks, one minute after the epoch.
-            long lTime = timeStamp * 10000;
+            long lTime = timeStamp * TimeSpan.TicksPerMillisecond;
             TimeSpan toNow = new TimeSpan(lTime);
 
             return dateTimeStart.Add(toNow);
