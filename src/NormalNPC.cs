@@ -86,20 +86,20 @@ public class NormalNPC : MonoBehaviour
             {
                 if (eventInfo[i] == "_paperMoney")
                 {
-                    var num = int.Parse(eventInfo[i + 1]);
-                    GameManager.Instance.dataManager.AddPaperMoney(num);
-                    if (num > 0)
+                    var amount = int.Parse(eventInfo[i + 1]);
+                    GameManager.Instance.dataManager.AddPaperMoney(amount);
+                    if (amount > 0)
                     {
-                        GameManager.Instance.curSales += num;
+                        GameManager.Instance.curSales += amount;
                         textChange.color = new Color(0.043137256f, 0.5176471f, 0f, 1.0f);
-                        textChange.text = "+" + num;
+                        textChange.text = "+" + amount;
                         textChange.gameObject.SetActive(true);
                     }
-                    else if (num < 0)
+                    else if (amount < 0)
                     {
-                        GameManager.Instance.curLost += Math.Abs(num);
+                        GameManager.Instance.curLost += Math.Abs(amount);
                         textChange.color = new Color(0.7490196f, 0.27058825f, 0.23921569f, 1f);
-                        textChange.text = "" + num;
+                        textChange.text = "" + amount;
                         textChange.gameObject.SetActive(true);
                     }
                 }
@@ -146,48 +146,48 @@ public class NormalNPC : MonoBehaviour
             return;
         }
         dialogInfo = null;
-        var tmp_0 = eventInfo[0].Split('*', StringSplitOptions.RemoveEmptyEntries);
-        if (tmp_0.Length > 1)
+        var branches = eventInfo[0].Split('*', StringSplitOptions.RemoveEmptyEntries);
+        if (branches.Length > 1)
         {
-            for (int i = 0; i < tmp_0.Length; i+=2)
+            for (int i = 0; i < branches.Length; i+=2)
             {
-                var b = true;
-                var t = tmp_0[i].Split(',', StringSplitOptions.RemoveEmptyEntries);
-                for (int j = 0; j < t.Length; j++)
+                var hasBranch = true;
+                var conditions = branches[i].Split(',', StringSplitOptions.RemoveEmptyEntries);
+                for (int j = 0; j < conditions.Length; j++)
                 {
-                    if (t[j] == "_re")
+                    if (conditions[j] == "_re")
                     {
-                        if (t[j + 2][0] == '>' &&
-                            GameManager.Instance.npcManager.relationDict.ContainsKey(t[j + 1]) &&
-                            GameManager.Instance.npcManager.relationDict[t[j + 1]] > int.Parse(t[j + 2].Substring(1)))
+                        if (conditions[j + 2][0] == '>' &&
+                            GameManager.Instance.npcManager.relationDict.ContainsKey(conditions[j + 1]) &&
+                            GameManager.Instance.npcManager.relationDict[conditions[j + 1]] > int.Parse(conditions[j + 2].Substring(1)))
                         {
                             j += 2;
                         }
-                        else if (t[j + 2][0] == '<' &&
-                            GameManager.Instance.npcManager.relationDict.ContainsKey(t[j + 1]) &&
-                            GameManager.Instance.npcManager.relationDict[t[j + 1]] < int.Parse(t[j + 2].Substring(1)))
+                        else if (conditions[j + 2][0] == '<' &&
+                            GameManager.Instance.npcManager.relationDict.ContainsKey(conditions[j + 1]) &&
+                            GameManager.Instance.npcManager.relationDict[conditions[j + 1]] < int.Parse(conditions[j + 2].Substring(1)))
                         {
                             j += 2;
                         }
                         else
                         {
-                            b = false;
+                            hasBranch = false;
                             break;
                         }
                     }
                     else
                     {
-                        if (!GameManager.Instance.dataManager.storyBrunchTable.Contains(t[j]))
+                        if (!GameManager.Instance.dataManager.storyBrunchTable.Contains(conditions[j]))
                         {
-                            b = false;
+                            hasBranch = false;
                             break;
                         }
                     }
                 }
 
-                if (b)
+                if (hasBranch)
                 {
-                    dialogInfo =  jd[tmp_0[i + 1]].ToString().Split('#');
+                    dialogInfo =  jd[branches[i + 1]].ToString().Split('#');
                     break;
                 }
             }
@@ -195,8 +195,8 @@ public class NormalNPC : MonoBehaviour
 
         if (dialogInfo == null)
         {
-            Debug.Log(tmp_0[tmp_0.Length-1]);
-            dialogInfo = jd[tmp_0[tmp_0.Length-1]].ToString().Split('#');
+            Debug.Log(branches[branches.Length-1]);
+            dialogInfo = jd[branches[branches.Length-1]].ToString().Split('#');
         }
         ShowNPCDialog();
     }
@@ -212,8 +212,8 @@ public class NormalNPC : MonoBehaviour
             if (!String.IsNullOrEmpty(dialogInfo[i * 2 + 1]))
             {
                 buttonList.Add(dialogInfo[i * 2 + 1]);
-                var tmp = new List<string>(dialogInfo[(i + 1) * 2].Split(','));
-                flagList.Add(tmp.Contains("_set"));
+                var buttonEvents = new List<string>(dialogInfo[(i + 1) * 2].Split(','));
+                flagList.Add(buttonEvents.Contains("_set"));
             }
         }
         
@@ -434,8 +434,8 @@ public class NormalNPC : MonoBehaviour
 
     private int CommentCoculateSingle(List<int> juice, List<int> recipeList)
     {
-        var score = 0;
-        var judge = 0;
+        var correctCount = 0;
+        var wrongCount = 0;
         var recipeCount = recipeList.Count;
         var juiceCount = juice.Count;
         Debug.Log("recipeCount"+recipeCount);
@@ -450,29 +450,29 @@ public class NormalNPC : MonoBehaviour
             Debug.Log(i);
             if (juice.Contains(i))
             {
-                score++;
+                correctCount++;
             }
             else
             {
-                judge++;
-                Debug.Log(judge);
+                wrongCount++;
+                Debug.Log(wrongCount);
             }
         }
 
-        judge += juiceCount - recipeCount > 0 ? juiceCount - recipeCount : 0;
-        judge = judge > recipeCount ? recipeCount : judge;
-        return 100 - (int) ((judge / (float) recipeCount) * 70);
+        wrongCount += juiceCount - recipeCount > 0 ? juiceCount - recipeCount : 0;
+        wrongCount = wrongCount > recipeCount ? recipeCount : wrongCount;
+        return 100 - (int) ((wrongCount / (float) recipeCount) * 70);
     }
 
     private int CommentCoculate(List<List<int>> juice)
     {
         var result = 0;
-        var tmp = new List<List<int>>();
-        recipeList.ForEach(i => { tmp.Add(i); });
+        var remainingRecipes = new List<List<int>>();
+        recipeList.ForEach(i => { remainingRecipes.Add(i); });
        
-        for (var j = 0; j < tmp.Count;)
+        for (var j = 0; j < remainingRecipes.Count;)
         {
-            var recipe = tmp[j];
+            var recipe = remainingRecipes[j];
             recipe.Sort();
             var index = 0;
             var max = 0;
@@ -497,7 +497,7 @@ public class NormalNPC : MonoBehaviour
                 }
             }
             result += max;
-            tmp.Remove(tmp[j]);
+            remainingRecipes.Remove(remainingRecipes[j]);
 
             juice.Remove(juice[index]); 
         }
