@@ -422,15 +422,15 @@ public class Juicer : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
         buttonJuicing.GetComponent<Image>().raycastTarget = false;
         liquidList.Add(type);
         hasLiquid = true;
-        if (type == 8)
+        if (type == (int)LiquidType.Water)
         {
             liquidWaveAnimation.GetComponent<RawImage>().color = new Vector4(0.043f, 0.54f, 1f, 1);
         }
-        else if (type == 9)
+        else if (type == (int)LiquidType.Soda)
         {
             liquidWaveAnimation.GetComponent<RawImage>().color = new Vector4(0.455f, 0.77f, 0, 1);
         }
-        else if (type == 10)
+        else if (type == (int)LiquidType.Honey)
         {
             liquidWaveAnimation.GetComponent<RawImage>().color = new Vector4(0.917f, 0.639f, 0, 1);
         }

@@ -275,7 +275,7 @@ public class NormalNPC : MonoBehaviour
     IEnumerator Pay()
     {
         GameManager.Instance.taskManager.ChallengeEvent(0);
-        GameManager.Instance.taskManager.AchievementEvent(0, 1);
+        GameManager.Instance.taskManager.AchievementEvent(TaskAchievementType.Customer, 1);
         if (payment > 0)
         {
             textChange.color = new Color(0.24705882f, 0.8117647f, 0.20392157f, 1.0f);
