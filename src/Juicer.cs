@@ -202,21 +202,21 @@ public class Juicer : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
 
     private void UpdateDurabilityUI()
     {
-        int a = ((int)GameManager.Instance.dataManager.juicerDurability - 1) / 10 + 1;
+        int unitCount = ((int)GameManager.Instance.dataManager.juicerDurability - 1) / 10 + 1;
         if((int)GameManager.Instance.dataManager.juicerDurability == 0)
         {
-            a = 0;
+            unitCount = 0;
         }
         for(int i = 0; i < durabilityUI.childCount; i++)
         {
             Image image = durabilityUI.GetChild(i).GetComponent<Image>();
-            if(a <= 2)
+            if(unitCount <= 2)
             {
                 image.sprite = durabilityUnit[0];
                 juiceTime = baseJuiceTime + 1;
                 buttonRepair.gameObject.SetActive(true);
             }
-            else if(a <= 5)
+            else if(unitCount <= 5)
             {
                 image.sprite = durabilityUnit[1];
                 juiceTime = baseJuiceTime + 0.5f;
@@ -228,7 +228,7 @@ public class Juicer : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
                 juiceTime = baseJuiceTime;
                 buttonRepair.gameObject.SetActive(false);
             }
-            image.DOFade(i < a ? 1 : 0, 0);
+            image.DOFade(i < unitCount ? 1 : 0, 0);
         }
     }
 
@@ -384,10 +384,10 @@ public class Juicer : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
 
     public void SetCutFruitsSprite(int bitStatus)
     {
-        int temp = bitStatus;
+        int fruitBits = bitStatus;
         imageCutFruits.GetComponent<Image>().sprite = cutFruitsSprites[bitStatus];
         juicingColor = new Color(0, 0, 0, 0);
-        int num = 0;
+        int colorCount = 0;
         for (int i = 0; i < 3; i++)
         {
             Debug.Log(bitStatus);
@@ -397,23 +397,23 @@ public class Juicer : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
                 if (i == 0)
                 {
                     juicingColor += new Color(255 / 255f, 93 / 255f, 93 / 255f, 1);
-                    num++;
+                    colorCount++;
                 }
                 else if (i == 1)
                 {
                     juicingColor += new Color(246 / 255f, 236 / 255f, 119 / 255f, 1);
-                    num++;
+                    colorCount++;
                 }
-                else if (i == 2 && temp == 4)
+                else if (i == 2 && fruitBits == 4)
                 {
                     juicingColor += new Color(120 / 255f, 147 / 255f, 98 / 255f, 1);
-                    num++;
+                    colorCount++;
                 }
             }
             bitStatus >>= 1;
         }
 
-        juicingColor /= num;
+        juicingColor /= colorCount;
 
     }
 
