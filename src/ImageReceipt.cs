@@ -15,7 +15,7 @@ public class ImageReceipt : MonoBehaviour, IPointerClickHandler
     private Vector2 hidePos;
     private GameObject imageShrink;
 
-    private IEnumerator tmp;
+    private IEnumerator mouseListener;
     private void Awake()
     {
         hidePos = GetComponent<RectTransform>().anchoredPosition;
@@ -47,10 +47,10 @@ public class ImageReceipt : MonoBehaviour, IPointerClickHandler
         transform.DOScale(new Vector3(1, 1, 1), 0.5f).SetEase(Ease.OutBack).OnComplete(()=>{
         });
         isZoomed = true;
-        if(tmp != null)
-            StopCoroutine(tmp);
-        tmp = MouseListener();
-        StartCoroutine(tmp);
+        if(mouseListener != null)
+            StopCoroutine(mouseListener);
+        mouseListener = MouseListener();
+        StartCoroutine(mouseListener);
     }
 
     private void ShowReceipt()
