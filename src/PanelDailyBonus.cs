@@ -36,12 +36,12 @@ public class PanelDailyBonus : MonoBehaviour
 
     private void InitButtons()
     {
-        int tmpInfo = signInfo;
+        int signBits = signInfo;
         for (int i = 0; i < 7; i++)
         {
             if (i < totalDay)
             {
-                if ((tmpInfo & 1) == 0)
+                if ((signBits & 1) == 0)
                 {
                     signButtons[i].transform.Find("ImageReissue").gameObject.SetActive(true);
                 }
@@ -52,7 +52,7 @@ public class PanelDailyBonus : MonoBehaviour
             }
             else if (i == totalDay)
             {
-                if ((tmpInfo & 1) == 0)
+                if ((signBits & 1) == 0)
                 {
                     signButtons[i].GetComponent<Image>().sprite = canSignSprite[(i == 6 ? 1 : 0)];
                 }
@@ -65,7 +65,7 @@ public class PanelDailyBonus : MonoBehaviour
             {
                 signButtons[i].GetComponent<Image>().raycastTarget = false;
             }
-            tmpInfo >>= 1;
+            signBits >>= 1;
         }
     }
     public void ButtonOnClick(int index)
@@ -103,12 +103,12 @@ public class PanelDailyBonus : MonoBehaviour
         Umeng.Analytics.Event("sign_total", "sign_total_" + totalSignCount);
         GameManager.Instance.dataManager.SetInt("totalSignCount", totalSignCount);
         ParticleSystem par = signButtons[index].GetComponent<ParticleSystem>();
-        var _emission = par.emission;
+        var emission = par.emission;
         switch (index)
         {
             case 0:
                 GameManager.Instance.dataManager.AddCoins(20);
-                _emission.rateOverTime = 100.0f;
+                emission.rateOverTime = 100.0f;
                 par.Play();
                 break;
             case 1:
@@ -128,35 +128,35 @@ public class PanelDailyBonus : MonoBehaviour
                 else
                 {
                     GameManager.Instance.dataManager.AddCoins(25);
-                    _emission.rateOverTime = 125.0f;
+                    emission.rateOverTime = 125.0f;
                     par.Play();
                 }
                 break;
             case 2:
                 GameManager.Instance.dataManager.AddCoins(30);
-                _emission.rateOverTime = 150.0f;
+                emission.rateOverTime = 150.0f;
                 par.Play();
                 break;
             case 3:
                 GameManager.Instance.dataManager.AddCoins(40);
-                _emission.rateOverTime = 200.0f;
+                emission.rateOverTime = 200.0f;
                 par.Play();
                 break;
             case 4:
                 GameManager.Instance.dataManager.AddCoins(50);
-                _emission.rateOverTime = 250.0f;
+                emission.rateOverTime = 250.0f;
                 par.Play();
                 break;
             case 5:
                 GameManager.Instance.dataManager.AddCoins(60);
-                _emission.rateOverTime = 300.0f;
+                emission.rateOverTime = 300.0f;
                 par.Play();
                 break;
             case 6:
                 if (!GameManager.Instance.dataManager.itemStatusTable.ContainsKey(52))
                 {
                     GameManager.Instance.dataManager.AddCoins(50);
-                    _emission.rateOverTime = 250.0f;
+                    emission.rateOverTime = 250.0f;
                     par.Play();
 
                     GameManager.Instance.dataManager.Unlock(52);
@@ -172,7 +172,7 @@ public class PanelDailyBonus : MonoBehaviour
                 else
                 {
                     GameManager.Instance.dataManager.AddCoins(70);
-                    _emission.rateOverTime = 350.0f;
+                    emission.rateOverTime = 350.0f;
                     par.Play();
                 }
                 break;
