@@ -114,6 +114,6 @@ public class PanelBuyLottery : MonoBehaviour
 
 	public void Close()
 	{
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 	}
 }

@@ -54,9 +54,9 @@ public class PanelBuyProps : MonoBehaviour
 	{
 		// The tween is created paused and is not auto-killed, so the same tween can be replayed
 		// with Restart on every update.
-		tweenShakeTextBuyNumWithCoins = textBuyNumWithCoins.transform.DOShakeScale(0.3f, new Vector3(0.15f, 0.3f), 10).SetAutoKill(autoKillOnCompletion: false)
+		tweenShakeTextBuyNumWithCoins = textBuyNumWithCoins.transform.DOShakeScale(0.3f, new Vector3(0.15f, 0.3f), 10).SetAutoKill(false)
 			.Pause();
-		tweenShakeTextBuyNumWithPaperMoney = textBuyNumWithPaperMoney.transform.DOShakeScale(0.3f, new Vector3(0.15f, 0.3f), 10).SetAutoKill(autoKillOnCompletion: false)
+		tweenShakeTextBuyNumWithPaperMoney = textBuyNumWithPaperMoney.transform.DOShakeScale(0.3f, new Vector3(0.15f, 0.3f), 10).SetAutoKill(false)
 			.Pause();
 	}
 
@@ -137,6 +137,6 @@ public class PanelBuyProps : MonoBehaviour
 
 	public void Close()
 	{
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 	}
 }
