@@ -20,36 +20,36 @@ public class NPCEventHandler
             case "_paperMoney":
                 GameManager.Instance.otherIncome += int.Parse(info[1]);
                 GameManager.Instance.dataManager.AddPaperMoney(int.Parse(info[1]));
-                int payOrIncome0 = int.Parse(info[1]);
+                int paperMoneyAmount = int.Parse(info[1]);
                 Text paperChange = GameManager.Instance.uiManager.canvasUI.transform.Find("PanelTopUI/ImagePaperMoney/TextChange").GetComponent<Text>();
-                if (payOrIncome0 > 0)
+                if (paperMoneyAmount > 0)
                 {
                     paperChange.color = new Color(0.24705882352941173f, 0.8117647058823529f, 0.20392156862745098f, 1.0f);
-                    paperChange.text = "+" + payOrIncome0;
+                    paperChange.text = "+" + paperMoneyAmount;
                     paperChange.gameObject.SetActive(true);
                 }
-                else if (payOrIncome0 < 0)
+                else if (paperMoneyAmount < 0)
                 {
                     paperChange.color = new Color(0.7490196078431373f, 0.2705882352941176f, 0.23921568627450981f, 1.0f);
-                    paperChange.text = "" + payOrIncome0;
+                    paperChange.text = "" + paperMoneyAmount;
                     paperChange.gameObject.SetActive(true);
                 }
 
                 break;
             case "_coins":
                 GameManager.Instance.dataManager.AddCoins(int.Parse(info[1]));
-                int payOrIncome1 = int.Parse(info[1]);
+                int coinsAmount = int.Parse(info[1]);
                 Text coinChange = GameManager.Instance.uiManager.canvasUI.transform.Find("PanelTopUI/ImagePlayerCoins/TextChange").GetComponent<Text>();
-                if (payOrIncome1 > 0)
+                if (coinsAmount > 0)
                 {
                     coinChange.color = new Color(0.043137256f, 0.5176471f, 0f, 1.0f);
-                    coinChange.text = "+" + payOrIncome1;
+                    coinChange.text = "+" + coinsAmount;
                     coinChange.gameObject.SetActive(true);
                 }
-                else if (payOrIncome1 < 0)
+                else if (coinsAmount < 0)
                 {
                     coinChange.color = new Color(0.7490196078431373f, 0.2705882352941176f, 0.23921568627450981f, 1.0f);
-                    coinChange.text = "" + payOrIncome1;
+                    coinChange.text = "" + coinsAmount;
                     coinChange.gameObject.SetActive(true);
                 }
                 break;
