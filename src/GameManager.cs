@@ -330,19 +330,19 @@ public class GameManager : MonoBehaviour
 
     private bool StoryConditionJudgement(string condition)
     {
-        var con1 = condition.Split(new[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
-        var flag1 = false;
-        foreach (var c in con1)
+        var groups = condition.Split(new[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
+        var anyGroupMet = false;
+        foreach (var c in groups)
         {
-            var con2 = c.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            var flag2 = true;
-            for (var i = 0; i < con2.Length; i++)
+            var terms = c.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            var allTermsMet = true;
+            for (var i = 0; i < terms.Length; i++)
             {
-                var co = con2[i];
+                var co = terms[i];
                 if (co == "_re")
                 {
-                    var name = con2[i + 1];
-                    var re = con2[i + 2];
+                    var name = terms[i + 1];
+                    var re = terms[i + 2];
                     int r;
                     if (re[0] == '>')
                     {
@@ -354,7 +354,7 @@ public class GameManager : MonoBehaviour
                             continue;
                         }
 
-                        flag2 = false;
+                        allTermsMet = false;
                         break;
                     }
 
@@ -367,7 +367,7 @@ public class GameManager : MonoBehaviour
                             continue;
                         }
 
-                        flag2 = false;
+                        allTermsMet = false;
                         break;
                     }
 
@@ -376,25 +376,25 @@ public class GameManager : MonoBehaviour
 
                 if (co[0] == '!' && dataManager.storyBrunchTable.Contains(co.Replace("!", "")))
                 {
-                    flag2 = false;
+                    allTermsMet = false;
                     break;
                 }
 
                 if (co[0] != '!' && !dataManager.storyBrunchTable.Contains(co))
                 {
-                    flag2 = false;
+                    allTermsMet = false;
                     break;
                 }
             }
 
-            if (flag2)
+            if (allTermsMet)
             {
-                flag1 = true;
+                anyGroupMet = true;
                 break;
             }
         }
 
-        return flag1;
+        return anyGroupMet;
     }
 
     private void InitTodayStoryNPC()
