@@ -425,8 +425,8 @@ public class GameManager : MonoBehaviour
             todayNormalNPC.Add(t);
         }
 
-        var tt = Instance.resManager.GetTextAsset("CustomNormal");
-        var jd = JsonMapper.ToObject(tt.text);
+        var normalTable = Instance.resManager.GetTextAsset("CustomNormal");
+        var jd = JsonMapper.ToObject(normalTable.text);
         var d = dataManager.gameDay;
         var i = -1;
 
@@ -545,12 +545,12 @@ public class GameManager : MonoBehaviour
     public void ShareSuccess()
     {
         Analytics.Event("share_success");
-        DateTime l = DateTime.Now.Date;
-        if (dataManager.lastShareDate.Date != l)
+        DateTime today = DateTime.Now.Date;
+        if (dataManager.lastShareDate.Date != today)
         {
             dataManager.AddPaperMoney(15);
-            dataManager.lastShareDate = l;
-            dataManager.SetString("lastShareDate", l.ToString());
+            dataManager.lastShareDate = today;
+            dataManager.SetString("lastShareDate", today.ToString());
         }
     }
 
