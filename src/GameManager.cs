@@ -285,8 +285,7 @@ public class GameManager : MonoBehaviour
                 else
                 {
                     
-                    float time = UnityEngine.Random.Range(0f, 2f);
-                    Invoke("CreateNPC", time);
+                    Invoke("CreateNPC", UnityEngine.Random.Range(0f, 2f));
                 }
 
                 break;
