@@ -177,14 +177,14 @@ public class Cup : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandl
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        GameObject obj = eventData.pointerCurrentRaycast.gameObject;
+        GameObject target = eventData.pointerCurrentRaycast.gameObject;
         GetComponent<Image>().raycastTarget = true;
         onDrag = false;
         // The machine accepts the cup only if the cup is full, has no ice cream yet and the
         // machine has ice cream to give.
-        if (obj != null && obj.CompareTag("IceCreamMachine") && iceCreamType == -1 && isFull && obj.GetComponent<IceCreamMachine>().hasIceCream)
+        if (target != null && target.CompareTag("IceCreamMachine") && iceCreamType == -1 && isFull && target.GetComponent<IceCreamMachine>().hasIceCream)
         {
-            transform.SetParent(obj.transform.Find("CupSlot"));
+            transform.SetParent(target.transform.Find("CupSlot"));
             transform.localPosition = Vector3.zero;
             // Locks the cup in the machine slot until SetIceCream's tween brings it home.
             onAnimation = true;
@@ -194,12 +194,12 @@ public class Cup : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandl
             if(GameManager.Instance.guideManager.guideStatus == 14)
             {
                 GameManager.Instance.guideManager.HideFinger();
-                GameManager.Instance.guideManager.ShowFinger(obj.transform.Find("ButtonOriginal"));
-                GameManager.Instance.guideManager.Highlight(obj.transform.Find("ButtonOriginal"));
+                GameManager.Instance.guideManager.ShowFinger(target.transform.Find("ButtonOriginal"));
+                GameManager.Instance.guideManager.Highlight(target.transform.Find("ButtonOriginal"));
                 GameManager.Instance.guideManager.guideStatus++;
             }
         }
-        else if (obj != null && obj.CompareTag("TrashCan"))
+        else if (target != null && target.CompareTag("TrashCan"))
         {
             transform.localPosition = originalPos;
             ClearCup();

@@ -56,12 +56,12 @@ public class DecorationBase : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     {
         onDrag = false;
         Debug.Log("EndDrag");
-        GameObject obj = eventData.pointerCurrentRaycast.gameObject;
+        GameObject target = eventData.pointerCurrentRaycast.gameObject;
         // The dragged item is always destroyed. Money is spent only when the cup has no topping
         // yet.
-        if (obj != null && obj.CompareTag("Cup"))
+        if (target != null && target.CompareTag("Cup"))
         {
-            Cup cup = obj.GetComponent<Cup>();
+            Cup cup = target.GetComponent<Cup>();
             if (cup.decorationType == -1)
             {
                 cup.SetDecoration((int)decorationType);

@@ -47,10 +47,10 @@ public class DeskCupSlot : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
     public void OnEndDrag(PointerEventData eventData)
     {
         onDrag = false;
-        GameObject obj = eventData.pointerCurrentRaycast.gameObject;
+        GameObject target = eventData.pointerCurrentRaycast.gameObject;
         GetComponent<Image>().raycastTarget = true;
         // Delivery requires a Customer drop target and at least one cup clone under the slot.
-        if (obj != null && obj.CompareTag("Customer") && transform.childCount > 0)
+        if (target != null && target.CompareTag("Customer") && transform.childCount > 0)
         {
             // A copy is broadcast because Clear empties juiceList right after.
             List<List<int>> tmp = new List<List<int>>();
