@@ -87,8 +87,8 @@ public class FruitBase : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
         // fruit keeps the startPos from its first drag.
         if (status == "Normal")
         {
-            var arrow = Instantiate(selfPrefab, transform.position, Quaternion.identity, transform.parent);
-            arrow.transform.SetSiblingIndex(1);
+            var shelfCopy = Instantiate(selfPrefab, transform.position, Quaternion.identity, transform.parent);
+            shelfCopy.transform.SetSiblingIndex(1);
             // sprite[0] is the image before cutting, and Cut switches to sprite[1].
             imageSelf.sprite = sprite[0];
             imageSelf.SetNativeSize();
