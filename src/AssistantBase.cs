@@ -376,7 +376,7 @@ public class AssistantBase : MonoBehaviour, IPointerClickHandler
     {
         WaitWhile waitWhileNoGarbageOrNoHealth =
             new WaitWhile(() => GameManager.Instance.garbageList.Count == 0 || data.health < 1);
-        WaitForSeconds waitForOneSecond = new WaitForSeconds(1.5f);
+        WaitForSeconds waitAfterClean = new WaitForSeconds(1.5f);
 
         while (true)
         {
@@ -405,7 +405,7 @@ public class AssistantBase : MonoBehaviour, IPointerClickHandler
                 DOTween.To(() => timer, x => timer = x, 1, 1f).OnComplete(() => { RecycleCleanObject(go); });
             }
             garbage.Clean(5 + data.skillLv[1] * 5);
-            yield return waitForOneSecond;
+            yield return waitAfterClean;
         }
     }
 
