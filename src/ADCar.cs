@@ -15,10 +15,10 @@ using UnityEngine.EventSystems;
 public class ADCar : MonoBehaviour,IPointerClickHandler
 {
     /// <summary>
-    /// Tweens 0 and 1 spin the wheels and tween 2 bounces the body; they are created paused so Show
-    /// and Hide can start and stop them.
+    /// The two wheel tweens spin the wheels and tweenBody bounces the body; they are created paused
+    /// so Show and Hide can start and stop them.
     /// </summary>
-    protected Tweener tweener_0, tweener_1,tweener_2;
+    protected Tweener tweenWheel0, tweenWheel1,tweenBody;
     protected Vector2 startPos, outPos, showPos;
     protected float width;
 
@@ -27,9 +27,9 @@ public class ADCar : MonoBehaviour,IPointerClickHandler
 
     protected void Start()
     {
-        tweener_2 = transform.Find("ImageCar").GetComponent<RectTransform>().DOPunchAnchorPos(new Vector2(0, 1.5f), 0.1f).SetEase(Ease.Linear).SetLoops(-1).Pause();
-        tweener_0 = transform.Find("Wheel_0").DOLocalRotate(new Vector3(0, 0, -360), 1f, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1).Pause();
-        tweener_1 = transform.Find("Wheel_1").DOLocalRotate(new Vector3(0, 0, -360), 1f, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1).Pause();
+        tweenBody = transform.Find("ImageCar").GetComponent<RectTransform>().DOPunchAnchorPos(new Vector2(0, 1.5f), 0.1f).SetEase(Ease.Linear).SetLoops(-1).Pause();
+        tweenWheel0 = transform.Find("Wheel_0").DOLocalRotate(new Vector3(0, 0, -360), 1f, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1).Pause();
+        tweenWheel1 = transform.Find("Wheel_1").DOLocalRotate(new Vector3(0, 0, -360), 1f, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1).Pause();
         startPos = GetComponent<RectTransform>().anchoredPosition;
         var parent = GameObject.Find("CanvasBg");
         width = parent.GetComponent<RectTransform>().rect.width;
@@ -51,14 +51,14 @@ public class ADCar : MonoBehaviour,IPointerClickHandler
     protected virtual void Show()
     {
         onShow = true;
-        tweener_0.Play();
-        tweener_1.Play();
-        tweener_2.Play();
+        tweenWheel0.Play();
+        tweenWheel1.Play();
+        tweenBody.Play();
         transform.GetComponent<RectTransform>().DOAnchorPos(showPos, 10).OnComplete(delegate () {
-            // The wheels stop once the car is parked, but tween 2 keeps the body bouncing until
+            // The wheels stop once the car is parked, but tweenBody keeps the body bouncing until
             // Hide finishes.
-            tweener_0.Pause();
-            tweener_1.Pause();
+            tweenWheel0.Pause();
+            tweenWheel1.Pause();
             StartCoroutine(GetTime());
             GetComponent<Image>().raycastTarget = true;
         });
@@ -72,12 +72,12 @@ public class ADCar : MonoBehaviour,IPointerClickHandler
             return;
         GetComponent<Image>().raycastTarget = false;
         onShow = false;
-        tweener_0.Play();
-        tweener_1.Play();
+        tweenWheel0.Play();
+        tweenWheel1.Play();
         transform.GetComponent<RectTransform>().DOAnchorPos(outPos, 10).SetEase(Ease.Linear).OnComplete(delegate () {
-            tweener_0.Pause();
-            tweener_1.Pause();
-            tweener_2.Pause();
+            tweenWheel0.Pause();
+            tweenWheel1.Pause();
+            tweenBody.Pause();
             adCount = 0;
             Destroy(gameObject);
         });
@@ -115,8 +115,8 @@ public class ADCar : MonoBehaviour,IPointerClickHandler
 
     protected void OnDestroy()
     {
-        tweener_0.Kill();
-        tweener_1.Kill();
-        tweener_2.Kill();
+        tweenWheel0.Kill();
+        tweenWheel1.Kill();
+        tweenBody.Kill();
     }
 }
