@@ -276,18 +276,18 @@ public class Cup : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandl
             {
                 // The clone copies the cup's current look, including straw, ice cream and topping.
                 // It is shrunk, made non-interactive and placed in the desk slot.
-                GameObject tmp = Instantiate(gameObject, deskCupSlot.transform);
-                tmp.GetComponent<Cup>().enabled = false;
+                GameObject servedCup = Instantiate(gameObject, deskCupSlot.transform);
+                servedCup.GetComponent<Cup>().enabled = false;
                 // The clone's Awake added the skin bonus again; it is taken back out here.
-                tmp.GetComponent<Cup>().Unequip(curID);
-                tmp.GetComponent<RectTransform>().sizeDelta *= 0.4f;
-                tmp.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
-                tmp.GetComponent<Image>().raycastTarget = false;
+                servedCup.GetComponent<Cup>().Unequip(curID);
+                servedCup.GetComponent<RectTransform>().sizeDelta *= 0.4f;
+                servedCup.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
+                servedCup.GetComponent<Image>().raycastTarget = false;
                 // A copy is passed because ClearCup empties recipeList at the end of this
                 // callback.
-                List<int> tmpList = new List<int>();
-                recipeList.ForEach(i => tmpList.Add(i));
-                deskCupSlot.AddJuice(tmpList);
+                List<int> recipeCopy = new List<int>();
+                recipeList.ForEach(i => recipeCopy.Add(i));
+                deskCupSlot.AddJuice(recipeCopy);
                 cupNum++;
                 // When the served count reaches the round's recipeJuiceNum, the game status is set
                 // to Complete.

@@ -53,9 +53,9 @@ public class DeskCupSlot : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
         if (target != null && target.CompareTag("Customer") && transform.childCount > 0)
         {
             // A copy is broadcast because Clear empties juiceList right after.
-            List<List<int>> tmp = new List<List<int>>();
-            juiceList.ForEach(i => tmp.Add(i));
-            EventCenter.Broadcast(EventType.GiveJuiceToNPC, tmp);
+            List<List<int>> juiceCopy = new List<List<int>>();
+            juiceList.ForEach(i => juiceCopy.Add(i));
+            EventCenter.Broadcast(EventType.GiveJuiceToNPC, juiceCopy);
             Clear();
             if (GameManager.Instance.guideManager.guideStatus == 12)
             {
