@@ -267,9 +267,9 @@ public class Bowl : MonoBehaviour, IDragHandler,IBeginDragHandler,IEndDragHandle
     {
         fruitsList.Clear();
         GetComponent<Image>().sprite = sprites[0];
-        foreach (var obj in bowlUITable.Values)
+        foreach (var fruitView in bowlUITable.Values)
         {
-            obj.SetActive(false);
+            fruitView.SetActive(false);
         }
         bowlStatus = 0;
     }

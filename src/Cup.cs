@@ -325,9 +325,9 @@ public class Cup : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandl
         iceCreamType = -1;
         transform.Find("StrawSlot/Straw").gameObject.SetActive(false);
         transform.Find("IceCream").GetComponent<Image>().fillAmount = 0;
-        foreach (GameObject obj in decorationSlots)
+        foreach (GameObject slot in decorationSlots)
         {
-            obj.SetActive(false);
+            slot.SetActive(false);
         }
     }
 

@@ -29,17 +29,17 @@ public class GuideManager : MonoBehaviour
 
     public void ShowFinger(Transform ts)
     {
-        GameObject temp = Instantiate(GameManager.Instance.uiManager.uiPrefabs["GuideFinger"], guideCanvas);
-        temp.transform.position = ts.position;
-        finger.Add(temp);
+        GameObject newFinger = Instantiate(GameManager.Instance.uiManager.uiPrefabs["GuideFinger"], guideCanvas);
+        newFinger.transform.position = ts.position;
+        finger.Add(newFinger);
     }
 
     public void ShowFinger(Transform t1, Transform t2)
     {
-        GameObject temp = Instantiate(GameManager.Instance.uiManager.uiPrefabs["GuideFinger"], guideCanvas);
-        temp.transform.position = t1.position;
-        temp.transform.DOMove(t2.position, 1).SetLoops(-1);
-        finger.Add(temp);
+        GameObject newFinger = Instantiate(GameManager.Instance.uiManager.uiPrefabs["GuideFinger"], guideCanvas);
+        newFinger.transform.position = t1.position;
+        newFinger.transform.DOMove(t2.position, 1).SetLoops(-1);
+        finger.Add(newFinger);
     }
 
     public void ShowText(string info)
