@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class TextPaperMoney : MonoBehaviour
 {
-    private IEnumerator tmp;
+    private IEnumerator textAnimation;
 
     private Text text;
 
@@ -18,11 +18,11 @@ public class TextPaperMoney : MonoBehaviour
 
     public void UpdateText()
     {
-        if (tmp != null)
-            StopCoroutine(tmp);
+        if (textAnimation != null)
+            StopCoroutine(textAnimation);
 
-        tmp = TextAnimation();
-        StartCoroutine(tmp);
+        textAnimation = TextAnimation();
+        StartCoroutine(textAnimation);
     }
 
     private IEnumerator TextAnimation()
@@ -30,14 +30,14 @@ public class TextPaperMoney : MonoBehaviour
         WaitForSecondsRealtime wait = new WaitForSecondsRealtime(0.01f);
 
         int count = 0;
-        float tmp = int.Parse(text.text);
-        float difference = GameManager.Instance.dataManager.paperMoney - tmp;
+        float shown = int.Parse(text.text);
+        float difference = GameManager.Instance.dataManager.paperMoney - shown;
 
         while (int.Parse(text.text) != GameManager.Instance.dataManager.paperMoney)
         {
             count++;
-            tmp += Mathf.Abs(difference / 30) > 0.5f ? difference / 30 : (difference > 0 ? 0.5f : -0.5f);
-            text.text = ((int)tmp).ToString();
+            shown += Mathf.Abs(difference / 30) > 0.5f ? difference / 30 : (difference > 0 ? 0.5f : -0.5f);
+            text.text = ((int)shown).ToString();
             if (count >= 30)
             {
                 text.text = GameManager.Instance.dataManager.paperMoney.ToString();

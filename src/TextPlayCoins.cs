@@ -19,7 +19,7 @@ public class TextPlayCoins : MonoBehaviour
     /// <summary>
     /// Holds the running animation so that a new change can stop it before starting another.
     /// </summary>
-    IEnumerator tmp;
+    IEnumerator textAnimation;
     /* --------------------------- 变量 -------------------------*/
 
     /* --------------------------- 函数 -------------------------*/
@@ -32,10 +32,10 @@ public class TextPlayCoins : MonoBehaviour
 
     public void UpdateText()
     {
-        if (tmp != null)
-            StopCoroutine(tmp);
-        tmp = TextAnimation();
-        StartCoroutine(tmp);
+        if (textAnimation != null)
+            StopCoroutine(textAnimation);
+        textAnimation = TextAnimation();
+        StartCoroutine(textAnimation);
     }
 
     IEnumerator TextAnimation()
@@ -43,15 +43,15 @@ public class TextPlayCoins : MonoBehaviour
         // Realtime waits keep the count running even when the game's time scale is paused.
         WaitForSecondsRealtime wait = new WaitForSecondsRealtime(0.01f);
         int count = 0;
-        float num1 = int.Parse(text.text);
-        float num2 = GameManager.Instance.dataManager.playerCoins - num1;  //总的差值
+        float shown = int.Parse(text.text);
+        float difference = GameManager.Instance.dataManager.playerCoins - shown;  //总的差值
         while (int.Parse(text.text) != GameManager.Instance.dataManager.playerCoins)
         {
             count++;
             // Each tick moves a thirtieth of the gap, but at least half a coin: 100 to 400 steps
             // by 10, while 100 to 105 steps by 0.5 and takes ten ticks.
-            num1 += Math.Abs(num2 / 30f) > 0.5f ? num2 / 30f : num2 > 0 ? 0.5f : -0.5f;
-            text.text = ((int)num1).ToString();
+            shown += Math.Abs(difference / 30f) > 0.5f ? difference / 30f : difference > 0 ? 0.5f : -0.5f;
+            text.text = ((int)shown).ToString();
             //如果差值太大，花费太多时间，直接结束
             if (count >= 30)
             {
