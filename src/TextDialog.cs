@@ -7,7 +7,7 @@ using System;
 
 public class TextDialog : MonoBehaviour
 {
-    private IEnumerator tmp;
+    private IEnumerator dialogCoroutine;
 
     public Text[] textButtons;
     private Image imageTriangle;
@@ -33,15 +33,15 @@ public class TextDialog : MonoBehaviour
         {
             t.transform.parent.gameObject.SetActive(false);
         }
-        if (tmp != null)
-            StopCoroutine(tmp);
+        if (dialogCoroutine != null)
+            StopCoroutine(dialogCoroutine);
 
         int buttonCount = 0;
         transform.parent.parent.gameObject.SetActive(true);
         if (buttonInfo == null || buttonInfo.Length == 0)
         {
-            tmp = ShowDialog(text, buttonCount);
-            StartCoroutine(tmp);
+            dialogCoroutine = ShowDialog(text, buttonCount);
+            StartCoroutine(dialogCoroutine);
             return;
         }
 
@@ -71,30 +71,30 @@ public class TextDialog : MonoBehaviour
             textButtons[i].transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(maxLen, 100);
         }
 
-        tmp = ShowDialog(text, buttonCount);
-        StartCoroutine(tmp);
+        dialogCoroutine = ShowDialog(text, buttonCount);
+        StartCoroutine(dialogCoroutine);
     }
 
     private IEnumerator ShowDialog(string dialog, int buttonCount)
     {
         GetComponent<Text>().text = "";
         EventCenter.Broadcast(EventType.TalkStart);
-        string[] tmp = dialog.Split('|');
-        Debug.Log(tmp[0]);
+        string[] pages = dialog.Split('|');
+        Debug.Log(pages[0]);
 
-        for(int j = 0; j<tmp.Length;j++)
+        for(int j = 0; j<pages.Length;j++)
         {
-            transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(1000, (GetByteLenght(tmp[j]) - 1) / 34 * 50 + 200 + 20);
+            transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(1000, (GetByteLenght(pages[j]) - 1) / 34 * 50 + 200 + 20);
         Debug.Log(GetByteLenght(dialog));
-        for (int i = 0; i < tmp[j].Length; i++)
+        for (int i = 0; i < pages[j].Length; i++)
         {
-            char ch = tmp[j][i];
+            char ch = pages[j][i];
             if (ch == ' ')
             {
                 ch = '\u00a0';
             }
             GetComponent<Text>().text += ch;
-            if (i == tmp[j].Length - 1 && j < tmp.Length - 1)
+            if (i == pages[j].Length - 1 && j < pages.Length - 1)
             {
                 triangleAnimation.Restart();
                 EventCenter.Broadcast(EventType.TalkEnd);
@@ -110,7 +110,7 @@ public class TextDialog : MonoBehaviour
                 yield return new WaitForSeconds(0.5f);
                 EventCenter.Broadcast(EventType.TalkStart);
             }
-            if (i == tmp[j].Length - 1)
+            if (i == pages[j].Length - 1)
             {
                 for (int k = 0; k < buttonCount; k++)
                 {
