@@ -13,7 +13,7 @@ public class PanelMonkey : MonoBehaviour {
     int totalMonkeyCount;
     // 主动打中了几次
     int hitCount;
-    IEnumerator tmp;
+    IEnumerator stayCoroutine;
     private void Awake() {
         monkeys = new List<RectTransform>();
         EventCenter.AddListener(EventType.Complete, Close);
@@ -39,10 +39,10 @@ public class PanelMonkey : MonoBehaviour {
         if (hitCount == 3) {
             hitCount = 0;
             curIndex = monkeys.Count - 1;
-            tmp = StayTimeCount();
+            stayCoroutine = StayTimeCount();
             tweeners[curIndex].OnComplete(
                 () => {
-                    StartCoroutine(tmp);
+                    StartCoroutine(stayCoroutine);
                     EventCenter.Broadcast(EventType.MonkeyShow, GetComponent<PanelMonkey>());
                 }
             ).Restart();
@@ -50,9 +50,9 @@ public class PanelMonkey : MonoBehaviour {
         }
         else {
             curIndex = Random.Range(0, monkeys.Count - 1);
-            tmp = StayTimeCount();
+            stayCoroutine = StayTimeCount();
             tweeners[curIndex].OnComplete(
-                () => { StartCoroutine(tmp); EventCenter.Broadcast(EventType.MonkeyShow, GetComponent<PanelMonkey>()); }
+                () => { StartCoroutine(stayCoroutine); EventCenter.Broadcast(EventType.MonkeyShow, GetComponent<PanelMonkey>()); }
             ).Restart();
             monkeys[curIndex].GetComponent<Image>().raycastTarget = true;
         }
@@ -93,7 +93,7 @@ public class PanelMonkey : MonoBehaviour {
         GameManager.Instance.taskManager.ChallengeEvent(6);
         monkeys[curIndex].GetComponent<Image>().raycastTarget = false;
         monkeys[curIndex].Find("PunchAnimation").gameObject.SetActive(true);
-        StopCoroutine(tmp);
+        StopCoroutine(stayCoroutine);
         tweeners[curIndex].OnRewind(() => {
             monkeys[curIndex].Find("PunchAnimation").gameObject.SetActive(false);
         }).PlayBackwards();
@@ -106,8 +106,7 @@ public class PanelMonkey : MonoBehaviour {
             Close();
             return;
         }
-        float temp = Random.Range(40, 60);
-        Invoke("RandomMonkey", temp);
+        Invoke("RandomMonkey", Random.Range(40, 60));
     }
 
     public Vector2 GetCurMonkeyPos() {
@@ -115,8 +114,8 @@ public class PanelMonkey : MonoBehaviour {
     }
 
     private void Close() {
-        if (tmp != null)
-            StopCoroutine(tmp);
+        if (stayCoroutine != null)
+            StopCoroutine(stayCoroutine);
         EventCenter.RemoveListener(EventType.Complete, Close);
         Destroy(gameObject);
     }
