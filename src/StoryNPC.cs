@@ -61,11 +61,11 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
             Debug.Log(GameManager.Instance.npcManager.relationDict[jd["Character"].ToString()]);
         }
         
-        JsonData tmp = JsonMapper.ToObject(GameManager.Instance.resManager.GetTextAsset("NPCInfo").text);
+        JsonData npcInfoJd = JsonMapper.ToObject(GameManager.Instance.resManager.GetTextAsset("NPCInfo").text);
 
         textName = dialogText.transform.parent.Find("ImageName/TextName").GetComponent<Text>();
         bool active = false;
-        foreach(JsonData i in tmp)
+        foreach(JsonData i in npcInfoJd)
         {
             if(jd != null&&i["Character"].ToString()==jd["Character"].ToString())
             {
@@ -110,8 +110,8 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
         dialogInfo = jd["dialog_1"].ToString().Split('#');  
         if(jd.ContainsKey("recipe")&&!string.IsNullOrEmpty(jd["recipe"].ToString()))
         {
-            string[] temp = jd["recipe"].ToString().Split('#');
-            int length = temp.Length;
+            string[] recipeInfo = jd["recipe"].ToString().Split('#');
+            int length = recipeInfo.Length;
             juiceNum = length/2;
             GameManager.Instance.recipeJuiceNum = juiceNum;
 
@@ -120,20 +120,20 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
             for (int i = 1; i < length; i+=2)
             {
                 
-                juicePrice += Int32.Parse(temp[i]);
+                juicePrice += Int32.Parse(recipeInfo[i]);
             }
 
             for (int i = 0; i < length; i += 2)
             {
-                string[] tmp = temp[i].Split(',');
-                List<int> tmp2 = new List<int>();
-                foreach (string s in tmp)
+                string[] ingredients = recipeInfo[i].Split(',');
+                List<int> recipe = new List<int>();
+                foreach (string s in ingredients)
                 {
-                    tmp2.Add(int.Parse(s));
+                    recipe.Add(int.Parse(s));
                 }
-                Debug.Log(tmp2.Count);
-                GameManager.Instance.curRecipeList.Add(tmp2);
-                recipeList.Add(tmp2);
+                Debug.Log(recipe.Count);
+                GameManager.Instance.curRecipeList.Add(recipe);
+                recipeList.Add(recipe);
             }
         }
         ShowNPCDialog();
@@ -147,8 +147,7 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
             StartCoroutine(EndDialog());
             return;
         }
-        string[] tmp = dialogInfo[2*( i + 1)].Split(',');
-        EventHandler(tmp);
+        EventHandler(dialogInfo[2*( i + 1)].Split(','));
     }
 
     protected void EventHandler(string[] eventInfo)
@@ -249,25 +248,25 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
         else
         {
             dialogInfo = null;
-            string[] ss = eventInfo[0].Split('*' , StringSplitOptions.RemoveEmptyEntries);
+            string[] branches = eventInfo[0].Split('*' , StringSplitOptions.RemoveEmptyEntries);
             
-            if (ss.Length > 1)
+            if (branches.Length > 1)
             {
-                for (int i = 0; i < ss.Length; i+=2)
+                for (int i = 0; i < branches.Length; i+=2)
                 {
                     bool hasBranch = true;
                     {
-                        string[] tmp = ss[i].Split(',',StringSplitOptions.RemoveEmptyEntries);
+                        string[] conditions = branches[i].Split(',',StringSplitOptions.RemoveEmptyEntries);
 
-                        for (int j = 0; j < tmp.Length; j++)
+                        for (int j = 0; j < conditions.Length; j++)
                         {
-                            if (tmp[j] == "_re")
+                            if (conditions[j] == "_re")
                             {
-                                if (tmp[j + 2][0] == '>')
+                                if (conditions[j + 2][0] == '>')
                                 {
-                                    if (GameManager.Instance.npcManager.relationDict.ContainsKey(tmp[j + 1]) &&
-                                        GameManager.Instance.npcManager.relationDict[tmp[j + 1]] >
-                                        Int32.Parse(tmp[j + 2].TrimStart('>')))
+                                    if (GameManager.Instance.npcManager.relationDict.ContainsKey(conditions[j + 1]) &&
+                                        GameManager.Instance.npcManager.relationDict[conditions[j + 1]] >
+                                        Int32.Parse(conditions[j + 2].TrimStart('>')))
                                     {
                                         j += 2;
                                         continue;
@@ -275,11 +274,11 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
                                     hasBranch = false;
                                     break;
                                 }
-                                if (tmp[j + 2][0] == '<')
+                                if (conditions[j + 2][0] == '<')
                                 {
-                                    if (GameManager.Instance.npcManager.relationDict.ContainsKey(tmp[j + 1]) &&
-                                        GameManager.Instance.npcManager.relationDict[tmp[j + 1]] <
-                                        Int32.Parse(tmp[j + 2].TrimStart('<')))
+                                    if (GameManager.Instance.npcManager.relationDict.ContainsKey(conditions[j + 1]) &&
+                                        GameManager.Instance.npcManager.relationDict[conditions[j + 1]] <
+                                        Int32.Parse(conditions[j + 2].TrimStart('<')))
                                     {
                                         j += 2;
                                         continue;
@@ -292,7 +291,7 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
                             }
                             else
                             {
-                                if (GameManager.Instance.dataManager.storyBrunchTable.Contains(tmp[j]) == false)
+                                if (GameManager.Instance.dataManager.storyBrunchTable.Contains(conditions[j]) == false)
                                 {
                                     hasBranch = false;
                                     break;
@@ -306,7 +305,7 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
                     
                     if (hasBranch == true)
                     {
-                        dialogInfo = jd[ss[i+1]].ToString().Split('#');
+                        dialogInfo = jd[branches[i+1]].ToString().Split('#');
                         break;
                     }
                
@@ -315,7 +314,7 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
 
             if (dialogInfo == null)
             {
-                dialogInfo = jd[ss[ss.Length-1]].ToString().Split('#');
+                dialogInfo = jd[branches[branches.Length-1]].ToString().Split('#');
             }
          
             
@@ -486,23 +485,23 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
             if (string.IsNullOrEmpty(dialogInfo[i*2+1]) == false)
             {
                 answerList.Add(dialogInfo[i*2+1]);
-                List<String> tmp = new List<String>(dialogInfo[(i+1)*2].Split(','));
-                meetTheBranch.Add(tmp.Contains("_set"));
+                List<String> answerEvents = new List<String>(dialogInfo[(i+1)*2].Split(','));
+                meetTheBranch.Add(answerEvents.Contains("_set"));
             }
         }
 
-        string[] temp = dialogInfo[0].Split('%',StringSplitOptions.RemoveEmptyEntries);
-        if (temp.Length <= 1)
+        string[] faceAndText = dialogInfo[0].Split('%',StringSplitOptions.RemoveEmptyEntries);
+        if (faceAndText.Length <= 1)
         {
             NPCCurFaceName = "Default";
         }
         else
         {
-            NPCCurFaceName = temp[0];
+            NPCCurFaceName = faceAndText[0];
         }
         
         
-        dialogText.ShowDialog(temp[temp.Length-1],answerList.ToArray(),meetTheBranch);
+        dialogText.ShowDialog(faceAndText[faceAndText.Length-1],answerList.ToArray(),meetTheBranch);
     }
     
     protected void RelationshipChanged(int value)
@@ -707,16 +706,16 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
         {
             EventHandler(branch[1].Split(',' , StringSplitOptions.RemoveEmptyEntries));
         }
-        string[] temp = branch[0].Split('%',StringSplitOptions.RemoveEmptyEntries);
-        if (temp.Length <= 1)
+        string[] faceAndText = branch[0].Split('%',StringSplitOptions.RemoveEmptyEntries);
+        if (faceAndText.Length <= 1)
         {
             NPCCurFaceName = "Default";
         }
         else
         {
-            NPCCurFaceName = temp[0];
+            NPCCurFaceName = faceAndText[0];
         }
-        dialogText.ShowDialog(temp[temp.Length-1] , null , null);
+        dialogText.ShowDialog(faceAndText[faceAndText.Length-1] , null , null);
     }
     
     protected void AchievementNPC()
@@ -787,16 +786,16 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
     {
         
         int rate = 0;
-        List<List<int>> tmp = new List<List<int>>();
+        List<List<int>> restRecipes = new List<List<int>>();
         recipeList.ForEach(i =>
         {
-            tmp.Add(i);
+            restRecipes.Add(i);
         });
 
 
-        for (int i = 0; i < tmp.Count;)
+        for (int i = 0; i < restRecipes.Count;)
         {
-            List<int> recipe1 = tmp[i];
+            List<int> recipe1 = restRecipes[i];
             recipe1.Sort();
 
             int selIndex = 0;
@@ -806,17 +805,17 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
             {
                 List<int> recipe2 = juice[j];
                 recipe2.Sort();
-                int temp = CommentCoculateSingle(recipe2, recipe1);
-                if (temp > maxRate)
+                int singleRate = CommentCoculateSingle(recipe2, recipe1);
+                if (singleRate > maxRate)
                 {
-                    maxRate = temp;
+                    maxRate = singleRate;
                     selIndex = j;
                 }
             }
 
             rate += maxRate;
             Debug.Log("tmpRate:" + maxRate);
-            tmp.Remove(tmp[i]);
+            restRecipes.Remove(restRecipes[i]);
             juice.Remove(juice[selIndex]);
         }
         return rate / juiceNum;
