@@ -45,8 +45,8 @@ public class TaskManager{
 
         // GetTextAsset returns null if the asset is missing or not yet loaded, and reading .text
         // would then throw.
-        var jsonString = GameManager.Instance.resManager.GetTextAsset("TaskDescription");
-        var jsonData = JsonMapper.ToObject(jsonString.text);
+        var textAsset = GameManager.Instance.resManager.GetTextAsset("TaskDescription");
+        var jsonData = JsonMapper.ToObject(textAsset.text);
         achievementJd = jsonData["Achievement"];
         achievementNum = achievementJd.Count;
 
@@ -151,8 +151,7 @@ public class TaskManager{
                 GameManager.Instance.dataManager.AddCoins(challengeReward[curChallengeID] * 2);
 
                 //随机挑一个挑战
-                var lotteryId = UnityEngine.Random.Range(0, challengeTarget.Count);
-                curChallengeID = lotteryId;
+                curChallengeID = UnityEngine.Random.Range(0, challengeTarget.Count);
                 curChallengeProcess = 0;
 
                 SaveChallengeData();
@@ -165,8 +164,7 @@ public class TaskManager{
         else{
             GameManager.Instance.dataManager.AddCoins(challengeReward[curChallengeID]);
             //随机挑一个挑战
-            var lotteryId = UnityEngine.Random.Range(0, challengeTarget.Count);
-            curChallengeID = lotteryId;
+            curChallengeID = UnityEngine.Random.Range(0, challengeTarget.Count);
             curChallengeProcess = 0;
             SaveChallengeData();
             //友盟打点
