@@ -20,7 +20,7 @@ public class PanelUseExProp : MonoBehaviour
 
     private PanelAssistantAttribute panelAssistantAttribute;
 
-    Dictionary<int, int> addHealthDict = new Dictionary<int, int> { { 600, 50 }, { 601, 100 }, { 602, 200 } };
+    Dictionary<int, int> addExDict = new Dictionary<int, int> { { 600, 50 }, { 601, 100 }, { 602, 200 } };
 
     public void SetInfo(PanelAssistantAttribute panelAssistantAttribute)
     {
@@ -115,7 +115,7 @@ public class PanelUseExProp : MonoBehaviour
         int index = id - 600;
         if (!GameManager.Instance.dataManager.itemStatusTable.ContainsKey(id) || GameManager.Instance.dataManager.itemStatusTable[id] <= 0)
         {
-            GameObject go = Instantiate(GameManager.Instance.uiManager.uiPrefabs["PanelStore"], GameManager.Instance.uiManager.canvasUI.transform);
+            Instantiate(GameManager.Instance.uiManager.uiPrefabs["PanelStore"], GameManager.Instance.uiManager.canvasUI.transform);
         }
         if ((useNum[index] + num < 0) || !GameManager.Instance.dataManager.itemStatusTable.ContainsKey(id) || useNum[index] + num > GameManager.Instance.dataManager.itemStatusTable[id])
         {
@@ -126,9 +126,9 @@ public class PanelUseExProp : MonoBehaviour
         propButtonList[index].Find("ImageUseNum/TextUseNum").GetComponent<Text>().text = useNum[index].ToString();
         tweenTextShake[index].Restart();
 
-        if (addHealthDict.ContainsKey(id))
+        if (addExDict.ContainsKey(id))
         {
-            addExNum += num * addHealthDict[id];
+            addExNum += num * addExDict[id];
             transform.Find("ImageLevel/TextAddNum").GetComponent<Text>().text = "+" + addExNum.ToString();
         }
     }
