@@ -26,9 +26,9 @@ public class PanelGarbage : MonoBehaviour
 
         //找到子物体
         childCount = transform.childCount;
-        for (int index = 0; index < childCount; index++)
+        for (int i = 0; i < childCount; i++)
         {
-            garbageSlots.Add(transform.GetChild(index));
+            garbageSlots.Add(transform.GetChild(i));
         }
         InitGarbage();
 
