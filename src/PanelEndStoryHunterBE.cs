@@ -17,27 +17,27 @@ public class PanelEndStoryHunterBE : MonoBehaviour
 
     void ShowEndStory()
     {
-        JsonData temp = endStoryJD["BEHunter"];
+        JsonData lines = endStoryJD["BEHunter"];
         var panels = GetComponentsInChildren<Image>();
         var text = GetComponentInChildren<Text>();
 
         var sq = DOTween.Sequence();
         sq.Append(panels[0].DOFade(1, 1).OnComplete(() =>
         {
-            text.text = temp[0].ToString();
+            text.text = lines[0].ToString();
         }));
         sq.Append(panels[1].DOFade(1, 5));
         sq.Join(text.DOFade(1, 1.5f));
         sq.Append(text.DOFade(0, 1.5f).OnComplete(() =>
         {
-            text.text = temp[1].ToString();
+            text.text = lines[1].ToString();
         }));
 
         sq.Append(panels[2].DOFade(1, 5));
         sq.Join(text.DOFade(1, 1.5f));
         sq.Append(text.DOFade(0, 1.5f).OnComplete(() =>
         {
-            text.text = temp[2].ToString();
+            text.text = lines[2].ToString();
         }));
 
         sq.Append(panels[3].DOFade(1, 5));

@@ -68,12 +68,12 @@ public class PanelNews : MonoBehaviour {
         jd = LitJson.JsonMapper.ToObject(ta.text);
         if (jd.ContainsKey(GameManager.Instance.dataManager.gameDay.ToString()) && jd[GameManager.Instance.dataManager.gameDay.ToString()].ContainsKey("News")) {
             textNews.text = jd[GameManager.Instance.dataManager.gameDay.ToString()]["News"].ToString();
-            Sprite temp = GameManager.Instance.resManager.GetSprite("NewsPic", GameManager.Instance.dataManager.gameDay.ToString());
-            if (temp == null) {
+            Sprite newsPic = GameManager.Instance.resManager.GetSprite("NewsPic", GameManager.Instance.dataManager.gameDay.ToString());
+            if (newsPic == null) {
                 imageNewsPic.sprite = GameManager.Instance.resManager.GetSprite("NewsPic", "Default");
             }
             else {
-                imageNewsPic.sprite = temp;
+                imageNewsPic.sprite = newsPic;
             }
             hasStoryNews = true;
         }

@@ -50,9 +50,9 @@ public class PanelNews1 : MonoBehaviour
             Close();
             return;
         }
-        string[] temp = storyJd[GameManager.Instance.dataManager.gameDay.ToString()]["News"].ToString().Split('#');
-        textTitle.text = temp[0];
-        textNews.text = temp[1];
+        string[] titleAndNews = storyJd[GameManager.Instance.dataManager.gameDay.ToString()]["News"].ToString().Split('#');
+        textTitle.text = titleAndNews[0];
+        textNews.text = titleAndNews[1];
         Sprite sprite = GameManager.Instance.resManager.GetSprite("NewsPic", GameManager.Instance.dataManager.gameDay.ToString());
         imageNewsPic.sprite = sprite;
         StartCoroutine(Rotate());
