@@ -91,7 +91,7 @@ public class ADCar : MonoBehaviour,IPointerClickHandler
             adCount++; 
             GameManager.Instance.dataManager.AddPaperMoney(20);
             GameManager.Instance.taskManager.ChallengeEvent(3);
-            GameManager.Instance.taskManager.AchievementEvent(8, 1);
+            GameManager.Instance.taskManager.AchievementEvent(TaskAchievementType.WatchingAds, 1);
             Umeng.Analytics.Event("adcar", "adcar_get_reward");
             if (adCount >= 3)
                 Hide();
