@@ -25,7 +25,7 @@ public class NormalNPC : MonoBehaviour
     private float patience;
     private float maxPatience;
     private Animator animator;
-    private int curAnimationStateName;
+    private int curAnimationStateHash;
     private Text textChange;
     
     void Awake()
@@ -258,14 +258,14 @@ public class NormalNPC : MonoBehaviour
         {
             animator.SetInteger("TalkController", npcFace);
             animator.speed = 1;
-            curAnimationStateName = animator.GetCurrentAnimatorStateInfo(0).shortNameHash;
+            curAnimationStateHash = animator.GetCurrentAnimatorStateInfo(0).shortNameHash;
         }
     }
     void EndTalkAnimation()
     {
         if (animator != null)
         {
-            animator.Play(curAnimationStateName,0,0);
+            animator.Play(curAnimationStateHash,0,0);
             animator.speed = 0;
         }
     }

@@ -28,7 +28,7 @@ public class StoryNPC : MonoBehaviour, IPointerClickHandler, IBattle
     protected Text textChange;
     protected float patience;
     public bool havaRelation;
-    protected int curAnimationStateName;
+    protected int curAnimationStateHash;
     protected string NPCCurFaceName;
     protected string lastNPCFace;
     protected bool isBattle;
